@@ -1,0 +1,57 @@
+namespace Cydevex.JukeDoX.Controls.Documents.Behaviors
+{
+    using Cydevex.JukeDoX.Documents;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Interactivity;
+
+    public class DataGridSelectedItemsBehavior : Behavior<DataGrid>
+    {
+        public static readonly DependencyProperty SelectedRangeIndexProperty =
+            DependencyProperty.Register("SelectedRangeIndex", typeof(GridRange), typeof(DataGridSelectedItemsBehavior), new PropertyMetadata(new GridRange()));
+
+        public GridRange SelectedRangeIndex
+        {
+            get { return (GridRange)GetValue(SelectedRangeIndexProperty); }
+            set { this.SetValue(SelectedRangeIndexProperty, value); }
+        }
+
+        protected override void OnAttached()
+        {
+            base.OnAttached();
+            this.AssociatedObject.SelectedCellsChanged += this.AssociatedObject_SelectedCellsChanged;
+        }
+
+        protected override void OnDetaching()
+        {
+            this.AssociatedObject.SelectedCellsChanged -= this.AssociatedObject_SelectedCellsChanged;
+            base.OnDetaching();
+        }
+
+        private void AssociatedObject_SelectedCellsChanged(object sender, System.Windows.Controls.SelectedCellsChangedEventArgs e)
+        {
+            // An emptied selection keeps the last reported range instead of clearing it.
+            if (this.AssociatedObject.SelectedCells.Count == 0)
+            {
+                return;
+            }
+            // DisplayIndex is the on-screen position, so after columns are reordered the range
+            // uses visual order.
+            var cl = this.AssociatedObject.SelectedCells.Min(c => c.Column.DisplayIndex);
+            var cr = this.AssociatedObject.SelectedCells.Max(c => c.Column.DisplayIndex);
+            var rows = this.AssociatedObject.SelectedCells.Select(c => (IList<JDXTableCell>)c.Item);
+            // The range is the bounding rectangle of all selected cells. For example, cells at
+            // column 1 row 1 and column 3 row 4 give columns 1–3 and rows 1–4, including
+            // unselected cells in between.
+            var rt = rows.Min(r => this.AssociatedObject.Items.IndexOf(r));
+            var rb = rows.Max(r => this.AssociatedObject.Items.IndexOf(r));
+
+            // A new instance is assigned on each change, so the dependency property sees a
+            // different value and its binding updates.
+            SelectedRangeIndex = new GridRange{ ColumnFrom = cl, ColumnTo = cr, RowFrom = rt, RowTo = rb };
+        }
+
+    }
+}

@@ -1,0 +1,45 @@
+using Cydevex.JukeDoX.Controls.Views;
+using Cydevex.JukeDoX.FileList;
+
+namespace Cydevex.JukeDoX.Documents
+{
+    public class DocumentPropertyService : IDocumentPropertyService
+    {
+        private readonly DocumentManager docman;
+
+        public DocumentPropertyService(DocumentManager docman)
+        {
+            this.docman = docman;
+        }
+
+        /// <summary>
+        /// Does nothing while no document is open.
+        /// </summary>
+        public void ShowPropertyDialog()
+        {
+            if (docman.CurrentDocument == null)
+                return;
+            var props = docman.CurrentDocument.Properties;
+            ShowPropertyDialog(props);
+        }
+
+        /// <summary>
+        /// A null file, or a file with no loaded Document, shows no dialog.
+        /// </summary>
+        public void ShowPropertyDialog(DocumentFile file)
+        {
+            if (file?.Document == null)
+                return;
+            var props = file.Document.Properties;
+            ShowPropertyDialog(props);
+        }
+
+        private void ShowPropertyDialog(DocumentProperty props)
+        {
+            var dlg = new PropertyDialog();
+            dlg.VM.Properties = props;
+            // The dialog is modal, so this call blocks until it closes.
+            dlg.ShowDialog();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.IO;
+using System.Linq;
+
+namespace Cydevex.JukeDoX.Recording {
+	public static class FilePathUtil {
+		/// <summary>
+		/// Replaces invalid file name characters with underscores, then keeps at most v characters.
+		/// </summary>
+		public static string GetFileName( string text , int v ) {
+			return new string( text.Select( FixPathChar )
+					.Take( v )
+					.ToArray() );
+		}
+
+		public static string FixName( string name ) {
+			return new string( name.Select( FixPathChar )
+					.ToArray() );
+		}
+
+		private static char FixPathChar( char arg ) {
+			if ( Path.GetInvalidFileNameChars().Contains( arg ) ) return '_';
+
+			return arg;
+		}
+	}
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace Cydevex.JukeDoX.UpdateCheck {
+	public class UpdateCheker : IUpdateChecker {
+
+		private readonly Uri   checkUrl;
+		#region Property
+
+		#endregion
+
+
+		public UpdateCheker( string checkUrl ) {
+			this.checkUrl = new Uri( checkUrl );
+		}
+
+		public async Task<UpdateInfo> CheckUpdate() {
+			try {
+				var response = await this.GetServerResource();
+				// A response that arrives but is not a success status counts as a connection
+				// error.
+				if ( !response.IsSuccessStatusCode ) return new UpdateInfo( UpdateInfo.UpdateCheckError.ConnectionError );
+				try {
+					var content = await response.Content.ReadAsStringAsync();
+					return this.FillData( content );
+				} catch ( Exception ) {
+					return new UpdateInfo( UpdateInfo.UpdateCheckError.UnknownError );
+				}
+			} catch ( Exception ) {
+				// Any failure, including the request itself failing, becomes an unknown error
+				// rather than an exception.
+				return new UpdateInfo( UpdateInfo.UpdateCheckError.UnknownError );
+			}
+		}
+
+		private async Task<HttpResponseMessage> GetServerResource() {
+			using ( var http = new HttpClient() ) {
+				var response = await http.GetAsync( this.checkUrl );
+				return response;
+			}
+		}
+
+		/// <summary>
+		/// Expects "version,url" text; fewer than two fields or a bad version or address throws and
+		/// is reported as an unknown error.
+		/// </summary>
+		private UpdateInfo FillData( string str ) {
+			var d = str.Split( ',' );
+			var ver = d[0].Trim();
+			var url = d[1].Trim();
+			var localVer = new Version( ver );
+			var fileUri = new Uri( url );
+			return new UpdateInfo( localVer , fileUri );
+		}
+	}
+}
