@@ -34,9 +34,9 @@ namespace Cydevex.JukeDoX.Controls.ChapterList.Behaviors
 
         private void AssociatedObject_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            // Only a TreeViewItem's DataContext is used; any other selected object, or a
-            // non-chapter context, sets Chapter to null.
-            var item = (e.NewValue as TreeViewItem)?.DataContext as JDXChapter;
+            // A tree bound to chapters selects the chapter itself; a TreeViewItem gives its
+            // DataContext. Anything else sets Chapter to null.
+            var item = e.NewValue as JDXChapter ?? (e.NewValue as TreeViewItem)?.DataContext as JDXChapter;
             this.Chapter = item;
         }
     }

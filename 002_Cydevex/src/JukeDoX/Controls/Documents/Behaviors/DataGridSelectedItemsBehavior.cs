@@ -37,10 +37,9 @@ namespace Cydevex.JukeDoX.Controls.Documents.Behaviors
             {
                 return;
             }
-            // DisplayIndex is the on-screen position, so after columns are reordered the range
-            // uses visual order.
-            var cl = this.AssociatedObject.SelectedCells.Min(c => c.Column.DisplayIndex);
-            var cr = this.AssociatedObject.SelectedCells.Max(c => c.Column.DisplayIndex);
+            // The index in Columns is the model column, whatever order the columns are shown in.
+            var cl = this.AssociatedObject.SelectedCells.Min(c => this.AssociatedObject.Columns.IndexOf(c.Column));
+            var cr = this.AssociatedObject.SelectedCells.Max(c => this.AssociatedObject.Columns.IndexOf(c.Column));
             var rows = this.AssociatedObject.SelectedCells.Select(c => (IList<JDXTableCell>)c.Item);
             // The range is the bounding rectangle of all selected cells. For example, cells at
             // column 1 row 1 and column 3 row 4 give columns 1–3 and rows 1–4, including

@@ -79,12 +79,9 @@ namespace Cydevex.JukeDoX.Controls.FileList.ViewModels
 
 
 
-			// Keeps a running count of checked files: +1 when one becomes checked, -1 when one is
-			// unchecked, never below zero. Checking A and B, then unchecking A, gives 1, 2, 1, so
-			// the commands stay enabled.
+			// True while any file in the list is checked, looked up again on each check change.
 			var selected = FileList.ObserveElementProperty(e => e.IsSelected)
-							.Scan(0, (count, x) => count + (x.Value ? 1 : (count > 0 ? -1 : 0)))
-							.Select(c => c > 0);
+							.Select(_ => FileList.Any(f => f.IsSelected));
 
 			var currentFileSelected = docman.ObserveProperty(d => d.CurrentFile)
 										.Select(f => f != null);
@@ -110,7 +107,7 @@ namespace Cydevex.JukeDoX.Controls.FileList.ViewModels
 			PlayFile = currentFileSelected.ToReactiveCommand();
 			PlayFile.Subscribe(() => OnPlayFile(docman.CurrentFile));
 
-			// Enabled only while at least one file is checked, per the running count above.
+			// Enabled only while at least one file is checked.
 			RecordFile = selected.ToReactiveCommand();
 			RecordFile.Subscribe(OnRecordFile);
 
