@@ -77,9 +77,9 @@ namespace Cydevex.JukeDoX.Dialog.Recording.ViewModels
 
         private void OnError(Exception e)
         {
-            // A TaskCanceledException is treated as a user stop rather than an error; either way
-            // Result is false.
-            if (e is TaskCanceledException)
+            // An OperationCanceledException (TaskCanceledException included) is treated as a
+            // user stop rather than an error; either way Result is false.
+            if (e is OperationCanceledException)
             {
                 this.Log.Add("ユーザーの操作で録音が中止されました。");
             }

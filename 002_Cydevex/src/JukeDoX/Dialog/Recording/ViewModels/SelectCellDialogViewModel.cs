@@ -43,9 +43,8 @@ namespace Cydevex.JukeDoX.Dialog.Recording.ViewModels
             }
             this.IsHorizontal = new Reactive.Bindings.ReactiveProperty<bool>(true);
             this.SelectFolder = new Reactive.Bindings.ReactiveCommand();
-            // If the folder picker is cancelled it returns null, which clears Folder and disables
-            // OK.
-            this.SelectFolder.Subscribe(_ => this.Folder.Value = selectFolder(this.Folder.Value));
+            // A cancelled folder picker returns null and keeps the folder.
+            this.SelectFolder.Subscribe(_ => this.Folder.Value = selectFolder(this.Folder.Value) ?? this.Folder.Value);
 
             var folderIsNotEmpty = this.Folder.Select(s => !string.IsNullOrWhiteSpace(s));
             var prefixIsNotEmpty = this.Prefix.Select(s => !string.IsNullOrWhiteSpace(s));

@@ -65,10 +65,9 @@ namespace Cydevex.JukeDoX.Dialog.Recording.ViewModels
             }
             {
                 this.SelectFolder = new ReactiveCommand();
-                // Whatever selectFolder returns, including null, replaces the folder. A null or
-                // blank result disables Ok until a folder is chosen again.
+                // A cancelled folder picker returns null and keeps the folder.
                 this.SelectFolder.Subscribe(_ =>
-                    Folder.Value = selectFolder(Folder.Value));
+                    Folder.Value = selectFolder(Folder.Value) ?? Folder.Value);
             }
             {
                 this.AddNewDelimiter = new ReactiveCommand();
