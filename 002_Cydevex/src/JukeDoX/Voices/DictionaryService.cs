@@ -92,9 +92,16 @@ namespace Cydevex.JukeDoX.Voices {
       if (es == null) {
         return;
       }
-      // Entries are registered one at a time, so an exception partway through leaves the earlier
-      // ones in d.
+      Register(d, es);
+    }
+
+    /// <summary>
+    /// Entries are registered one at a time, so an exception partway through leaves the earlier
+    /// ones in d. An entry whose word is already in d replaces it (the Overwrite choice).
+    /// </summary>
+    internal static void Register(IDIC d, IEnumerable<Entry> es) {
       foreach (var entry in es) {
+        d.UnRegister(entry.Word);
         d.Register(entry);
       }
     }

@@ -302,6 +302,7 @@ namespace Cydevex.Voices.FineSpeech.WPF.Model {
 			set {
 				if (!IsAccnentSettable) {
 					_HasAccent = false;
+					return;
 				}
 				SetField(ref _HasAccent, value);
 			}
