@@ -1,3 +1,4 @@
+using Cydevex.JukeDoX.Controls.ChapterList.ViewModels;
 using System.Windows.Controls;
 
 namespace Cydevex.JukeDoX.Controls.ChapterList.Views
@@ -8,11 +9,13 @@ namespace Cydevex.JukeDoX.Controls.ChapterList.Views
     public partial class ChapterPanel : UserControl
     {
         /// <summary>
-        /// The view is built entirely from its XAML tree.
+        /// The view is built entirely from its XAML tree. The behaviour subscribed first, so it has
+        /// copied the selected chapter when the handler added here passes it to SelectChapter.
         /// </summary>
         public ChapterPanel()
         {
             InitializeComponent();
+            this.chapterTree.SelectedItemChanged += (s, e) => (this.DataContext as ChapterPanelViewModel)?.SelectChapter.Execute(this.treeBehavior.Chapter);
         }
     }
 }

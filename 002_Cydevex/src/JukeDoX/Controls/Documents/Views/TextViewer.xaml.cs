@@ -37,7 +37,20 @@ namespace Cydevex.JukeDoX.Controls.Documents.Views
 
             vm.GridVisiblityUpdated += Vm_GridVisiblityUpdated;
             vm.SetRichTextBox( this.textBox );
+            // The grid follows the chapter shown at load time, and DataGrid.Columns, which cannot
+            // be bound, follows the view model's columns.
+            Vm_GridVisiblityUpdated( vm, vm.JDXTable.Value != null );
+            vm.Columns.CollectionChanged += ( s, a ) => SetColumns( vm );
+            SetColumns( vm );
+        }
 
+        private void SetColumns(TextViewerViewModel vm)
+        {
+            this.dataGrid.Columns.Clear();
+            foreach (var c in vm.Columns)
+            {
+                this.dataGrid.Columns.Add( c );
+            }
         }
 
         /// <summary>
