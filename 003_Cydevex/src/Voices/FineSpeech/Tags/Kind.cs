@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using Cydevex.Voices.Tags;
+
+namespace Cydevex.Voices.FineSpeech.Tags
+{
+    /// <summary>
+    /// FineSpeech の話者を切り替えるタグ。値は音声の IDName です。
+    /// </summary>
+    public class Kind : VoiceTag
+    {
+        public Kind() : base("話者", "話者", "ここから読み上げる話者を切り替えます。", "[^＞]+")
+        {
+        }
+
+        public void Init(IEnumerable<IVoice> voices)
+        {
+            Values.Clear();
+            foreach (var v in voices)
+            {
+                Values.Add(new VoiceTagValue(v.IDName, v.DisplayName));
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Cydevex.Voices.Tags;
+
+namespace Cydevex.Voices.SAPI.Tags
+{
+    /// <summary>
+    /// Microsoft の音声の速さ (-10～10)。
+    /// </summary>
+    public class SVS : VoiceTag
+    {
+        public SVS() : base("MS速さ", "MS速さ", "Microsoft の音声の速さ (-10～10) を変えます。", @"-?\d+", Range(-10, 10))
+        {
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System.Globalization;
+
+namespace Cydevex.Voices
+{
+    /// <summary>
+    /// 音声の言語。同じカルチャなら等しいので、辞書のキーや Distinct に使えます。
+    /// </summary>
+    public class VoiceLanguage
+    {
+        public VoiceLanguage(CultureInfo culture)
+        {
+            Culture = culture;
+        }
+
+        public CultureInfo Culture { get; }
+
+        public string DisplayName => Culture.DisplayName;
+
+        public override bool Equals(object obj)
+        {
+            return obj is VoiceLanguage l && l.Culture.Name == Culture.Name;
+        }
+
+        public override int GetHashCode()
+        {
+            return Culture.Name.GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return DisplayName;
+        }
+    }
+}
