@@ -66,9 +66,7 @@ namespace Cydevex.Audio
 
         private byte[] Expand(byte[] wavedata)
         {
-            // Multiplies bits per sample by the sample count: 16 * 1024 = 16384 bytes, which at 2
-            // bytes per sample is 8192 samples, more than the minimum.
-            var required = wf.BitsPerSample * MinumumSampleSize;
+            var required = wf.BlockAlign * MinumumSampleSize;
             if (wavedata.Length < required)
             {
                 // Array.Resize fills the new tail with zeros, which is silence for 16-bit PCM.
@@ -108,8 +106,8 @@ namespace Cydevex.Audio
             }
             else
             {
-                // Same size as the padding in Expand: 16384 bytes of silence.
-                var buffer = new byte[wf.BitsPerSample * MinumumSampleSize];
+                // Same size as the padding in Expand.
+                var buffer = new byte[wf.BlockAlign * MinumumSampleSize];
                 {
                     var encoder = SelectEngine();
                     {
@@ -139,15 +137,13 @@ namespace Cydevex.Audio
                 if (samples < MinumumSampleSize)
                 {
                     var difference = MinumumSampleSize - samples;
-                    // Bits per sample again stands in for bytes, so the pad is twice the sample
-                    // shortfall, e.g. 24 samples short gives 384 bytes, 192 samples.
-                    var buffer = new byte[wf.BitsPerSample * difference];
+                    var buffer = new byte[wf.BlockAlign * difference];
                     yield return new RawSourceWaveStream(buffer, 0, buffer.Length, wf);
                 }
             }
             else
             {
-                var buffer = new byte[wf.BitsPerSample * MinumumSampleSize];
+                var buffer = new byte[wf.BlockAlign * MinumumSampleSize];
                 yield return new RawSourceWaveStream(buffer, 0, buffer.Length, wf);
             }
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Cydevex.Voices.FineSpeech.Wrapper;
-using Microsoft.Speech.Synthesis;
 using Cydevex.Voices.FineSpeech.UserDictionary;
 using Cydevex.JukeDoX.Voices.Mute;
 using Cydevex.Voices.Dictionary;

@@ -45,5 +45,13 @@ namespace Cydevex.JukeDoX.Voices.FineSpeech.UserDictionary
             }
             return 0;
         }
+
+        /// <summary>
+        /// Parse の逆。0 や範囲外の番号は空文字列です。
+        /// </summary>
+        public static string GetName(int kind)
+        {
+            return kind >= 1 && kind <= fskind.Length ? fskind[kind - 1] : "";
+        }
     }
 }
