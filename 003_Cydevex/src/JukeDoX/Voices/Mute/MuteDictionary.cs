@@ -28,7 +28,7 @@ namespace Cydevex.JukeDoX.Voices.Mute
 
         public Cydevex.Voices.VoiceLanguage Language { get; }
 
-        public IDictionaryEntryValidator Validator { get; }
+        public IDictionaryEntryValidator Validator { get; } = new MuteEntryValidator();
 
         public VoiceDictionaryEntry Register(VoiceDictionaryEntry newEntry)
         {
