@@ -1,7 +1,8 @@
 // Stand-in for Microsoft.Speech.dll (Speech Platform SDK 11), which no package registry serves.
 // It has only the members Cydevex's Speech Platform synth calls: two installed voices (ja-JP and
-// en-US), voice selection, rate, volume, output to an audio stream and SpeakSsml. The sound is a
-// tone per character computed from the text, the voice, the pitch in the SSML and the settings.
+// en-US), voice selection, rate, volume, output to an audio stream or to nothing, and SpeakSsml.
+// The sound is a tone per character computed from the text, the voice, the SSML pitch and the
+// settings.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -94,6 +95,11 @@ namespace Microsoft.Speech.Synthesis
             format = formatInfo;
         }
 
+        public void SetOutputToNull()
+        {
+            output = Stream.Null;
+        }
+
         /// <summary>
         /// Every character gets 90 ms (at rate 0); letters sound at the voice's frequency raised
         /// by the prosody pitch (x-low..x-high) and shifted by the character code, other
@@ -139,7 +145,7 @@ namespace Microsoft.Speech.Synthesis
 
         public void Dispose()
         {
-            output = Stream.Null;
+            SetOutputToNull();
         }
     }
 }
