@@ -209,6 +209,21 @@ namespace Cydevex.Voices.FineSpeech.Wrapper
         ATTS_D_POS_KIGOU,
     }
 
+    /// <summary>
+    /// One user dictionary word, passed to ATTS_registWordA and ATTS_findWordA and returned in
+    /// arrays by ATTS_findWordA: fixed ANSI buffers, then the part of speech. The buffer sizes
+    /// bound the lengths WordValidator and ReadingValidator accept.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+    public struct TATTSUserWord
+    {
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
+        public string word;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
+        public string reading;
+        public UserDicWordKind kind;
+    }
+
     public enum InputKind
     {
         ATTS_D_INPUT_KIND_TEXT = 1,
