@@ -26,9 +26,17 @@ namespace Cydevex.Voices.FineSpeech.Wrapper
             this.dll = dll;
             Voice = voice;
             Check(dll.ATTS_create(ref instance));
-            Check(dll.ATTS_loadDictionaryA(instance, DictionaryKind.ATTS_D_DIC_KIND_LNG, voice.LangDictionaryFile, 0));
-            Check(dll.ATTS_loadDictionaryA(instance, DictionaryKind.ATTS_D_DIC_KIND_WAVE, voice.WaveDictionaryFile, 0));
-            Check(dll.ATTS_setPcmType(instance, PcmType.ATTS_D_PCM_TYEP_16LINEAR));
+            try
+            {
+                Check(dll.ATTS_loadDictionaryA(instance, DictionaryKind.ATTS_D_DIC_KIND_LNG, voice.LangDictionaryFile, 0));
+                Check(dll.ATTS_loadDictionaryA(instance, DictionaryKind.ATTS_D_DIC_KIND_WAVE, voice.WaveDictionaryFile, 0));
+                Check(dll.ATTS_setPcmType(instance, PcmType.ATTS_D_PCM_TYEP_16LINEAR));
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
         }
 
         public FineSpeechVoice Voice { get; }
