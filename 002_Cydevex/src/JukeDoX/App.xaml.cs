@@ -1,5 +1,6 @@
-using Microsoft.Practices.Unity;
-using Microsoft.Practices.ServiceLocation;
+using Unity;
+using Unity.Lifetime;
+using CommonServiceLocator;
 using Cydevex.JukeDoX.Documents;
 using Cydevex.JukeDoX.Voices;
 using Cydevex.JukeDoX.Playback;

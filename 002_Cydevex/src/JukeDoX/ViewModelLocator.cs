@@ -1,4 +1,4 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Cydevex.JukeDoX.ViewModels;
 using Cydevex.Voices.FineSpeech.WPF.ViewModel;
 
