@@ -57,7 +57,7 @@ namespace Cydevex.JukeDoX.UpdateCheck
 				string title = "最新バージョン取得エラー";
 				// Only the connection failure gets an extra line; other errors show the generic
 				// message.
-				if (updateInfo.Error == UpdateInfo.UpdateCheckError.CannotConnect)
+				if (updateInfo.Error == UpdateInfo.UpdateCheckError.ConnectionError)
 				{
 					text += System.Environment.NewLine;
 					text += "サーバーに接続できませんでした。";

@@ -14,7 +14,6 @@ using Cydevex.JukeDoX.Recording;
 using Cydevex.JukeDoX.UpdateCheck;
 using Cydevex.JukeDoX.Voices;
 using Cydevex.JukeDoX.WindowManaging;
-using Cydevex.Utility;
 
 namespace Cydevex.JukeDoX.ViewModels
 {
@@ -118,8 +117,8 @@ namespace Cydevex.JukeDoX.ViewModels
 
             // Repeat and shuffle flags are read-only views of the playback setting; they change
             // only through the Set* commands below, which write that setting.
-            this.IsNoRepeat = playback.Setting.ObserveProperty(s => s.RepeatMode).Select(s => s == RepeatMode.NoRepeat).ToReadOnlyReactiveProperty();
-            this.IsAllRepeat = playback.Setting.ObserveProperty(s => s.RepeatMode).Select(s => s == RepeatMode.AllRepeat).ToReadOnlyReactiveProperty();
+            this.IsNoRepeat = playback.Setting.ObserveProperty(s => s.RepeatMode).Select(s => s == RepeatMode.Off).ToReadOnlyReactiveProperty();
+            this.IsAllRepeat = playback.Setting.ObserveProperty(s => s.RepeatMode).Select(s => s == RepeatMode.On).ToReadOnlyReactiveProperty();
             this.IsShuffleEnabled = playback.Setting.ObserveProperty(s => s.IsShufflePlay).ToReadOnlyReactiveProperty();
             this.IsShuffleDisabled = playback.Setting.ObserveProperty(s => s.IsShufflePlay).Select(s => !s).ToReadOnlyReactiveProperty();
 
@@ -182,9 +181,9 @@ namespace Cydevex.JukeDoX.ViewModels
             this.RecordDelimiter.Subscribe(() => { OnRecordDelimiter(); });
 
             this.SetNoRepeat = new ReactiveCommand();
-            this.SetNoRepeat.Subscribe(() => { playback.Setting.RepeatMode = RepeatMode.NoRepeat; });
+            this.SetNoRepeat.Subscribe(() => { playback.Setting.RepeatMode = RepeatMode.Off; });
             this.SetAllRepeat = new ReactiveCommand();
-            this.SetAllRepeat.Subscribe(() => { playback.Setting.RepeatMode = RepeatMode.AllRepeat; });
+            this.SetAllRepeat.Subscribe(() => { playback.Setting.RepeatMode = RepeatMode.On; });
             this.SetShuffleDisabled = new ReactiveCommand();
             this.SetShuffleDisabled.Subscribe(() => { playback.Setting.IsShufflePlay = false; });
             this.SetShuffleEnabled = new ReactiveCommand();

@@ -1,0 +1,39 @@
+using Cydevex.JukeDoX.Activation;
+using Cydevex.JukeDoX.Properties;
+using System.Windows;
+
+namespace Cydevex.JukeDoX.Views
+{
+    /// <summary>
+    /// ユーザー登録画面。試用期間の残りか登録が必要なことを示し、登録コードの申し込みと入力を受け付ける。
+    /// </summary>
+    public partial class UserRegistrationDialog : Window
+    {
+        private readonly ActivationService activation;
+
+        /// <param name="canContinue">試用期間内で、閉じても使い続けられるか</param>
+        internal UserRegistrationDialog(ActivationService activation, string text, bool canContinue)
+        {
+            InitializeComponent();
+            this.activation = activation;
+            Title = ActivationMessageResource.UserRegCheckCaption;
+            message.Text = text;
+            close.Content = canContinue ? "試用を続ける" : "終了";
+        }
+
+        private void Request_Click(object sender, RoutedEventArgs e)
+        {
+            var error = activation.RequestCode(mail.Text, mailConfirm.Text);
+            if (error != null)
+            {
+                MessageBox.Show(this, error, ActivationMessageResource.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+        }
+
+        private void Register_Click(object sender, RoutedEventArgs e)
+        {
+            var error = activation.Register(mail.Text, mailConfirm.Text, code.Text);
+            MessageBox.Show(this, error, ActivationMessageResource.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+        }
+    }
+}
