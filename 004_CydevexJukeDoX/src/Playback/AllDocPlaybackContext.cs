@@ -105,7 +105,7 @@ namespace Cydevex.JukeDoX.Playback
                 return true;
             }
 
-            if (setting.RepeatMode != RepeatPlayMode.NONE)
+            if (setting.RepeatMode != RepeatMode.Off)
             {
                 MoveNextFile(true);
                 MoveStartChapter();

@@ -60,7 +60,7 @@ namespace Cydevex.JukeDoX.Playback
         return true;
       }
 
-      if (this.setting.RepeatMode != RepeatMode.None)
+      if (this.setting.RepeatMode != RepeatMode.Off)
       {
         // MoveNextFile, MoveStartChapter and MoveStartChapter are no-ops here; the calls keep the
         // same step order as the chapter context, and only the final MoveStartPosition rewinds.
@@ -206,7 +206,7 @@ namespace Cydevex.JukeDoX.Playback
         return true;
       }
 
-      if (this.setting.RepeatMode != RepeatMode.None)
+      if (this.setting.RepeatMode != RepeatMode.Off)
       {
         // loop is true, so after the last file playback wraps to the first file instead of
         // stopping.
@@ -326,7 +326,7 @@ namespace Cydevex.JukeDoX.Playback
         return true;
       }
 
-      if (this.setting.RepeatMode != RepeatMode.None)
+      if (this.setting.RepeatMode != RepeatMode.Off)
       {
         this.MoveStartPosition();
         return true;

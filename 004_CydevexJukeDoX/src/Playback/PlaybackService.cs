@@ -508,7 +508,7 @@ namespace Cydevex.JukeDoX.Playback
 				// The global voice setting is the base and is overridden by the file or chapter
 				// context, chosen by ReadSettingContext.
 				VoiceSetting vs = this.voice.Setting;
-				if (this.Setting.ReadSettingContext == ReadSettingContext.File)
+				if (this.Setting.ReadSettingContext == ReadSettingContext.FromFileStart)
 					vs = this.voice.ParseSetting(ttr.FromFileContext, vs);
 				else
 					vs = this.voice.ParseSetting(ttr.FromChapterContext, vs);

@@ -32,7 +32,7 @@ namespace Cydevex.JukeDoX.Playback
 		{
 			var jdxTable = chapter.Table;
 			var selectedRange = jdxTable.SelectedRange;
-			if ( setting.TableReadMode == TableReadModeType.Horizontal )
+			if ( setting.TableReadMode == TableReadMode.Horizontal )
 			{
 				return jdxTable.GetByRangeHorizontal( selectedRange ).Select( c => chapter.ChapterSync.Get( c ) );
 			}

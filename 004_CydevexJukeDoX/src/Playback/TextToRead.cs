@@ -41,9 +41,9 @@ namespace Cydevex.JukeDoX.Playback
     /// </summary>
     public class TextWalker
     {
-        readonly Voices.ITextSplitter splitter;
+        readonly Cydevex.Voices.ITextSplitter splitter;
 
-        public TextWalker( string text, int index, Voices.ITextSplitter spl )
+        public TextWalker( string text, int index, Cydevex.Voices.ITextSplitter spl )
         {
             this.splitter = spl;
             OriginalText = text;

@@ -121,7 +121,7 @@ namespace Cydevex.JukeDoX.Recording
     {
       // With any other setting the context starts empty. If the chapter is not found in the tree,
       // the text of every chapter ends up in the context.
-      if (playSetting.ReadSettingContext == ReadSettingContext.FromFileBase)
+      if (playSetting.ReadSettingContext == ReadSettingContext.FromFileStart)
       {
         // ファイルの頭から読む場合、コンテクストを初期化
         var chapterAll = delims.File.Document.ChapterTree.GetAllChapters();

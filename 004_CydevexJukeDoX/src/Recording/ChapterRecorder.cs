@@ -130,7 +130,7 @@ namespace Cydevex.JukeDoX.Recording
                 this.TaskIndex++;
                 this.subject.OnNext(new RecordingProgress($"チャプター{index}録音完了", this.TaskIndex, this.TaskCount));
             }
-            else if (playSetting.ReadSettingContext == ReadSettingContext.Always)
+            else if (playSetting.ReadSettingContext == ReadSettingContext.FromFileStart)
                 this.Context.Append(c.ToString());
             else
                 this.Context.Clear();

@@ -20,13 +20,13 @@ namespace Cydevex.JukeDoX.Recording
         public string OutFolder { get; set; }
 
         /// <summary>
-        /// index is padded to at least two digits. The width grows with the integer part of
-        /// log10(count). For example, count 50 gives width 2, so index 7 becomes "07". count 1000
-        /// gives width 3.
+        /// index is padded to at least two digits, and to as many digits as count has. For
+        /// example, count 50 gives width 2, so index 7 becomes "07". count 1000
+        /// gives width 4.
         /// </summary>
         public string GetPath(string prefix, int index, JDXTableCell cell, int count, Codec c)
         {
-            int len = (int)Math.Log10(count);
+            int len = (int)Math.Log10(count) + 1;
             if (len < 2)
                 len = 2;
             string col = ExcelUtil.ToExcelColumn(cell.ColmnIndex);

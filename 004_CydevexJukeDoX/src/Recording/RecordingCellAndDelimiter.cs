@@ -27,7 +27,7 @@ namespace Cydevex.JukeDoX.Recording
         /// </summary>
         public string GetPath(string prefix, JDXTableCell cell, int cellIndex, int cellCount, int inCellIndex, Codec codec)
         {
-            int len = (int)Math.Log10(cellCount);
+            int len = (int)Math.Log10(cellCount) + 1;
             if (len < 2)
                 len = 2;
             string col = ExcelUtil.ToExcelColumn(cell.ColmnIndex);

@@ -13,9 +13,9 @@ namespace Cydevex.JukeDoX.Recording
         public DocumentFile File { get; set; }
         public IList<JDXChapter> Chapters { get; set; }
         /// <summary>
-        /// True when the chapter list is empty. Chapters must be set first, or reading this throws.
+        /// True when exactly one chapter is listed. Chapters must be set first, or reading this throws.
         /// </summary>
-        public bool IsSingle => Chapters.Count == 0;
+        public bool IsSingle => Chapters.Count == 1;
         public string OutFile { get; set; }
 
         public string OutFolder { get; set; }

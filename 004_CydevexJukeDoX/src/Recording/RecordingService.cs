@@ -451,9 +451,19 @@ namespace Cydevex.JukeDoX.Recording
         {
             delims.File.Document.FlowDocumentSync.Save();
 
-            using (var rec = new FileAllChapterDelimiterRecorder(delims, this.voice, this.encoder, this.cache, this.playSetting))
+            if (this.setting.RecordFilePerChapter)
             {
-                return this.dialog.OpenProgress(rec);
+                using (var rec = new FileAllChapterDelimiterRecorder(delims, this.voice, this.encoder, this.cache, this.playSetting))
+                {
+                    return this.dialog.OpenProgress(rec);
+                }
+            }
+            else
+            {
+                using (var rec = new FileSingleDelimiterRecorder(delims, this.voice, this.encoder, this.cache, this.playSetting))
+                {
+                    return this.dialog.OpenProgress(rec);
+                }
             }
         }
 

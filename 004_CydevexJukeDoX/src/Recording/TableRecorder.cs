@@ -101,7 +101,7 @@ namespace Cydevex.JukeDoX.Recording
     /// </summary>
     private void InitContext()
     {
-      if (playSetting.ReadSettingContext == ReadSettingContext.FromFileBase)
+      if (playSetting.ReadSettingContext == ReadSettingContext.FromFileStart)
       {
         // ファイルの頭から読む場合、コンテクストを初期化
         var chapterAll = cells.File.Document.ChapterTree.GetAllChapters();

@@ -95,7 +95,7 @@ namespace Cydevex.JukeDoX.Recording
 
         private void InitContext()
         {
-            if (this.playSetting.ReadSettingContext == ReadSettingContext.FromDocumentStart)
+            if (this.playSetting.ReadSettingContext == ReadSettingContext.FromFileStart)
             {
                 foreach(JDXChapter c in this.cellds.File.Document.ChapterTree.GetAllChapters())
                 {

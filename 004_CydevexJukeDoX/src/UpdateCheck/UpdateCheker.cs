@@ -27,9 +27,11 @@ namespace Cydevex.JukeDoX.UpdateCheck {
 				} catch ( Exception ) {
 					return new UpdateInfo( UpdateInfo.UpdateCheckError.UnknownError );
 				}
+			} catch ( HttpRequestException ) {
+				// A failed request is a connection error.
+				return new UpdateInfo( UpdateInfo.UpdateCheckError.ConnectionError );
 			} catch ( Exception ) {
-				// Any failure, including the request itself failing, becomes an unknown error
-				// rather than an exception.
+				// Any other failure becomes an unknown error rather than an exception.
 				return new UpdateInfo( UpdateInfo.UpdateCheckError.UnknownError );
 			}
 		}

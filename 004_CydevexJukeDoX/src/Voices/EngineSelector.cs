@@ -1,4 +1,3 @@
-using Cydevex.Generic;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Text.RegularExpressions;

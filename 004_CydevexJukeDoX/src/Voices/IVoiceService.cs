@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Cydevex.Voices;
 using Cydevex.Voices.FineSpeech;
-using Cydevex.Voices.GoogleTTS;
 using Cydevex.Voices.MS;
 using Cydevex.JukeDoX.Voices.Mute;
 using Cydevex.Voices.Dictionary;

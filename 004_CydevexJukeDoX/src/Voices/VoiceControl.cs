@@ -1,9 +1,7 @@
-using Cydevex.JukeDoX.Voices.Initilizing;
 using Cydevex.JukeDoX.Voices.Mute;
 using Cydevex.Voices;
 using Cydevex.Voices.FineSpeech;
 using Cydevex.Voices.MS;
-using Cydevex.Voices.MS.LibraryData;
 using Cydevex.Voices.SAPI.UserDictionary;
 using Cydevex.Voices.Tags;
 using Cydevex.Voices.Null;
@@ -13,6 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Cydevex.Voices.Dictionary;
+using Cydevex.JukeDoX3Personal.Voice.Utility;
 
 namespace Cydevex.JukeDoX.Voices
 {
@@ -149,6 +148,8 @@ namespace Cydevex.JukeDoX.Voices
       else
       {
         var d = SAPI.Synth(text, currentSetting);
+        // The Microsoft engines' 22.05 kHz output goes through the low-pass noise filter.
+        SapiNoiseFilter.Apply16(d.WaveBuffer);
 
         currentSetting = ParseSetting(
           text,
@@ -173,7 +174,7 @@ namespace Cydevex.JukeDoX.Voices
     {
       var setting = ParseSetting(context, this.Setting);
 
-      if (setting.DefaultEngine == VoiceEngineType.FineSpeech)
+      if (setting.DefaultEngine == VoiceEngine.FineSpeech)
       {
         return this.FineSpeech.Dictionary;
       }

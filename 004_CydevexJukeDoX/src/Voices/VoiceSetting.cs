@@ -65,7 +65,7 @@ namespace Cydevex.JukeDoX.Voices
             this._FSKind = "ゆき";
             this._FSLangNumelic = DefaultParams.LangNumelic;
             this._FSLangSign = DefaultParams.LangSign;
-            this._FSLangParse = LangPrameterParse.ParseAlways;
+            this._FSLangParse = LangPrameterParse.ATTS_D_SPL_AUTO;
             this._FSLangTextCommand = DefaultParams.LangTextCommand;
             this._FSLangCharWidth = DefaultParams.LangCharWiwdth;
             this._FSSpeed = 5;
@@ -287,7 +287,7 @@ namespace Cydevex.JukeDoX.Voices
             this.FSKind = "ゆき";
             this.FSLangNumelic = DefaultParams.LangNumelic;
             this.FSLangSign = DefaultParams.LangSign;
-            this.FSLangParse = LangPrameterParse.ParseAlways;
+            this.FSLangParse = LangPrameterParse.ATTS_D_SPL_AUTO;
             this.FSLangTextCommand = DefaultParams.LangTextCommand;
             this.FSLangCharWidth = DefaultParams.LangCharWiwdth;
             this.FSSpeed = 5;
@@ -311,7 +311,7 @@ namespace Cydevex.JukeDoX.Voices
             this.FSKind = "ゆき";
             this.FSLangNumelic = DefaultParams.LangNumelic;
             this.FSLangSign = DefaultParams.LangSign;
-            this.FSLangParse = LangPrameterParse.ParseAlways;
+            this.FSLangParse = LangPrameterParse.ATTS_D_SPL_AUTO;
             this.FSLangTextCommand = DefaultParams.LangTextCommand;
             this.FSLangCharWidth = DefaultParams.LangCharWiwdth;
             this.FSSpeed = 5;

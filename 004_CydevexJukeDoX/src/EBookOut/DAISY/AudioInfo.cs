@@ -22,9 +22,8 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
 
 		string ToNpt( TimeSpan ts )
 		{
-			// Written as seconds.milliseconds, for example 1.5 s gives "npt=1.500s". The "s"
-			// format holds only the seconds component, so minutes and above are dropped.
-			var s = ts.ToString( "s\\.fff" );
+			// Written as seconds.milliseconds, for example 1.5 s gives "npt=1.500s".
+			var s = ts.TotalSeconds.ToString( "0.000", System.Globalization.CultureInfo.InvariantCulture );
 			return $"npt={s}s";
 		}
 	}

@@ -100,7 +100,7 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
             {
                 token.ThrowIfCancellationRequested();
                 var id = AddHeadding( Enumerable.Empty<Content>() );
-                Ncc.AddTitleChapter( chapter.Name, $"{Smil.FileName}#{id}" );
+                Ncc.AddChapter( chapter.Level ?? 0, chapter.Name, $"{Smil.FileName}#{id}" );
                 return;
             }
 
@@ -111,9 +111,7 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
                     token.ThrowIfCancellationRequested();
                     var e  = contents[ 0 ];
                     var id = AddHeadding( e );
-                    // Level.Value throws when the chapter has no level, even though AddHeadding
-                    // handles that case.
-                    Ncc.AddChapter( chapter.Level.Value, chapter.Name, $"{Smil.FileName}#{id}" );
+                    Ncc.AddChapter( chapter.Level ?? 0, chapter.Name, $"{Smil.FileName}#{id}" );
                     continue;
                 }
                 token.ThrowIfCancellationRequested();
@@ -155,7 +153,7 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
         {
             // With no text, an empty audio segment is added first so the container always has an
             // id to link to.
-            if ( !contents.Where( c => c.ContentType == ContentType.Text ).Any() )
+            if ( !contents.Any( c => c.ContentType == ContentType.Text && !string.IsNullOrWhiteSpace( c.Text ) ) )
             {
                 yield return CreateTextContent( "", container );
             }

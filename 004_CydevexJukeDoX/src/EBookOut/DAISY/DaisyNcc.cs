@@ -74,6 +74,7 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
             Head.Add(CreateMeta("dc:subject", info.Subject));
             Head.Add(CreateMeta("dc:title", info.Title));
             Head.Add(CreateMeta("ncc:charset", "UTF-8"));
+            Head.Add(CreateMeta("ncc:generator", info.Generator));
             Head.Add(CreateMeta("ncc:narrator", info.Narrator));
             Head.Add(CreateMeta("ncc:producedDate", info.Date));
         }

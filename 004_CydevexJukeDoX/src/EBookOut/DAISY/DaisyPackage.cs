@@ -76,14 +76,14 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
 
         public string SaveResource(Uri source)
         {
-            var path = source.AbsolutePath;
+            var path = source.LocalPath;
             var filename = Path.GetFileName(path);
 
             var newPath = Path.Combine(this.rootDir, filename);
 
-            // File.Copy without overwrite throws if a file with this name is already in rootDir,
-            // so two resources with the same file name clash.
-            File.Copy(path, newPath);
+            // A resource already copied is copied again; different files with one name still
+            // share it.
+            File.Copy(path, newPath, true);
             return filename;
         }
 
