@@ -214,10 +214,11 @@ namespace Cydevex.JukeDoX
                     .Select(f => f.FullName)
                     .ToArray()
                     .Select(i => LoadFile(i)));
-                // Task.WhenAll keeps enumeration order, so docFiles[0] belongs to the first file
-                // enumerated.
-                if (docFiles.Any())
-                    SetCurrentFiles(docFiles[0], docFiles);
+                // Task.WhenAll keeps enumeration order, and files that did not load are null, so
+                // ok[0] is the first file that loaded.
+                var ok = docFiles.Where(f => f != null).ToArray();
+                if (ok.Any())
+                    SetCurrentFiles(ok[0], ok);
             }
         }
 
@@ -292,8 +293,9 @@ namespace Cydevex.JukeDoX
 
         public void SavePlaylist(string path)
         {
-            // This is -1 when there is no current file.
-            var cindex = FileList.IndexOf(CurrentFile);
+            // Counted over saved entries, as temporary files are not written. This is -1 when
+            // there is no current file.
+            var cindex = FileList.Where(f => !f.IsTemp).ToList().IndexOf(CurrentFile);
             flWriter.Write(path, FileList, cindex);
         }
 

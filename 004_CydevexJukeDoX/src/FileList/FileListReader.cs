@@ -31,7 +31,7 @@ namespace Cydevex.JukeDoX.FileList
         /// The first line of the playlist holds the last index as "#&lt;n&gt;", written by
         /// FileListWriter.
         /// </summary>
-        static readonly string indexPtn = @"^#(?<num>\d+)$";
+        static readonly string indexPtn = @"^#(?<num>-?\d+)$";
 
 
         public PlaylistData GetItems( string playlistFile )

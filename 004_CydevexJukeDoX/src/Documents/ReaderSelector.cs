@@ -1,0 +1,59 @@
+namespace Cydevex.JukeDoX.Documents
+{
+	using Cydevex.JukeDoX.Documents.Reader;
+	using Cydevex.JukeDoX.Documents.Texts.Text;
+	using System;
+	using System.IO;
+	using System.Linq;
+
+	/// <summary>
+	/// Picks the reader for a document by its file extension.
+	/// </summary>
+	public class ReaderSelector
+	{
+		private readonly ReaderSetting setting;
+		private readonly IDocumentReadCacheService cache;
+		private readonly Tuple<string, string, Func<IDocumentReader>>[] readers;
+
+		public ReaderSelector(ReaderSetting setting, IDocumentReadCacheService cache)
+		{
+			this.setting = setting;
+			this.cache = cache;
+			// Description, extension and a new reader for each supported format.
+			this.readers = new[]
+			{
+				Tuple.Create<string, string, Func<IDocumentReader>>("テキスト文書", ".txt", () => new AozoraTextReader(this.setting.TextAozoraRubyMode)),
+			};
+		}
+
+		/// <summary>
+		/// Every supported format, then each format on its own, as open-dialog filters.
+		/// </summary>
+		public Tuple<string, string>[] AllFilter =>
+			new[] { this.AllTypeFilter }
+			.Concat(this.readers.Select(r => Tuple.Create(r.Item1, "*" + r.Item2)))
+			.ToArray();
+
+		public Tuple<string, string> AllTypeFilter =>
+			Tuple.Create("対応文書", string.Join(";", this.readers.Select(r => "*" + r.Item2)));
+
+		/// <summary>
+		/// A new reader for the file, or null when no reader supports it.
+		/// </summary>
+		public IDocumentReader Select(string path)
+		{
+			var ext = Path.GetExtension(path);
+			return this.readers
+				.FirstOrDefault(r => string.Equals(r.Item2, ext, StringComparison.OrdinalIgnoreCase))?
+				.Item3();
+		}
+
+		/// <summary>
+		/// A folder that a reader opens as one document.
+		/// </summary>
+		public bool IsSpecialFolder(string folder)
+		{
+			return Directory.Exists(folder) && this.Select(folder) != null;
+		}
+	}
+}
