@@ -12,6 +12,10 @@ namespace Cydevex.JukeDoX.Documents
 	public class DocumentData : INotifyPropertyChanged
 	{
 		private FlowDocumentSync flowDocumentSync;
+		// Set with the sync. Through these, code that runs without an editor names no WPF type, so
+		// the model loads where WPF does not.
+		private Action<JDXChapter> selectChapter;
+		private Action saveEditor;
 		private string savedText;
 
 		public DocumentData(JDXChapterTree tree, DocumentProperty properties, ITableSetting tableSetting)
@@ -56,6 +60,8 @@ namespace Cydevex.JukeDoX.Documents
 				{
 					this.savedText = this.GetText();
 					this.flowDocumentSync = new FlowDocumentSync(this.ChapterTree);
+					this.selectChapter = this.flowDocumentSync.SelectChapter;
+					this.saveEditor = this.flowDocumentSync.Save;
 					if (this.CurrentChapter != this.DummyRootChapter)
 					{
 						this.flowDocumentSync.SelectChapter(this.CurrentChapter);
@@ -82,7 +88,7 @@ namespace Cydevex.JukeDoX.Documents
 
 			this.CurrentChapter = c;
 			// Without a sync yet, the sync selects the chapter when it is built.
-			this.flowDocumentSync?.SelectChapter(c);
+			this.selectChapter?.Invoke(c);
 		}
 
 		/// <summary>
@@ -91,12 +97,12 @@ namespace Cydevex.JukeDoX.Documents
 		/// </summary>
 		public bool IsDirty()
 		{
-			if (this.flowDocumentSync == null)
+			if (this.saveEditor == null)
 			{
 				return false;
 			}
 
-			this.flowDocumentSync.Save();
+			this.saveEditor();
 			return this.GetText() != this.savedText;
 		}
 
@@ -105,7 +111,7 @@ namespace Cydevex.JukeDoX.Documents
 		/// </summary>
 		internal void WriteBack()
 		{
-			this.flowDocumentSync?.Save();
+			this.saveEditor?.Invoke();
 		}
 
 		internal void MarkSaved()

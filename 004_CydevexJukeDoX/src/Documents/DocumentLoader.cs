@@ -49,9 +49,10 @@ namespace Cydevex.JukeDoX.Documents
 				var count = this.rubySaver.Register(result.ChapterTree, result.Rubies);
 				if (count > 0)
 				{
+					var info = $"ルビ{count}語を辞書に登録しました。";
 					this.file.HasLoadingInfo = true;
-					this.file.Info = $"ルビ{count}語を辞書に登録しました。";
-					this.notify.Notify($"{this.file.FileName}: {this.file.Info}", Notification.NotificationType.Info);
+					this.file.Info = info;
+					this.notify.Notify($"{this.file.FileName}: {info}", Notification.NotificationType.Info);
 				}
 
 				this.file.Document = new DocumentData(result.ChapterTree, result.Properties, this.tableSetting);
