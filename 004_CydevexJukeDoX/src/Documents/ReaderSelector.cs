@@ -42,6 +42,12 @@ namespace Cydevex.JukeDoX.Documents
 		/// </summary>
 		public IDocumentReader Select(string path)
 		{
+			// Extensions name files only; a folder named like a file is not read by a file reader.
+			if (Directory.Exists(path))
+			{
+				return null;
+			}
+
 			var ext = Path.GetExtension(path);
 			return this.readers
 				.FirstOrDefault(r => string.Equals(r.Item2, ext, StringComparison.OrdinalIgnoreCase))?
