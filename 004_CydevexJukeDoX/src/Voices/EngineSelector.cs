@@ -2,7 +2,6 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Text.RegularExpressions;
 using System.Windows;
-using Cydevex.JukeDoX.Properties;
 using Cydevex.Voices.Tags;
 using Cydevex.JukeDoX.WindowManaging;
 

@@ -49,7 +49,7 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
             try
             {
                 Directory.CreateDirectory(folder);
-                file.Document.FlowDocumentSync.Save();
+                file.Document.WriteBack();
 
                 var token = cts.Token;
                 IProgress<string> progress = Progress;
