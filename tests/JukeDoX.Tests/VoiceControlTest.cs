@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using Cydevex.JukeDoX;
+using Cydevex.JukeDoX.Voices;
+using Cydevex.JukeDoX3Personal.Voice.Utility;
+using Xunit;
+
+namespace JukeDoX.Tests
+{
+    public class VoiceControlTest
+    {
+        private const string Ja = "Stand-in Speech Platform Voice (ja-JP)";
+
+        // エンジンの代役はテストの出力フォルダー、利用者のデータは一時フォルダー
+        private class Folders : IAppFolderService
+        {
+            public string ExeFolder => AppDomain.CurrentDomain.BaseDirectory;
+            public string UserRomingFolder { get; } = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            public string TempFolder => UserRomingFolder;
+        }
+
+        [Fact]
+        public void SynthSilencesPausesAndSwitchesEngineByTag()
+        {
+            var vc = new VoiceControl(new VoiceControlInitInfo(new Folders()), new VoiceSetting { SAPIName = Ja });
+            var s = vc.Setting.CloneEx();
+
+            Assert.Equal(new byte[22050 * 2 * 2], vc.Synth("＜ポーズ：：2＞", ref s).WaveBuffer);
+
+            var fs = vc.FineSpeech.Synth("あいう", s).WaveBuffer;
+            Assert.Equal(fs, vc.Synth("あいう", ref s).WaveBuffer);
+
+            var ms = vc.SAPI.Synth("あいう", s).WaveBuffer;
+            SapiNoiseFilter.Apply16(ms);
+            Assert.NotEqual(fs, ms);
+            Assert.Equal(ms, vc.Synth("＜音声：：" + Ja + "＞あいう", ref s).WaveBuffer);
+            Assert.Equal(VoiceEngine.SAPI, s.DefaultEngine);
+            Assert.Equal(ms, vc.Synth("あいう", ref s).WaveBuffer);
+        }
+    }
+}
