@@ -1,6 +1,5 @@
 using Cydevex.Voices.Dictionary;
 using Cydevex.Voices.GUI.Model;
-using Cydevex.Voices.GUI.View;
 using Reactive.Bindings;
 using System;
 using System.Collections.Generic;

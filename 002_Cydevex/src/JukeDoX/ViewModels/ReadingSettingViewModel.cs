@@ -39,14 +39,14 @@ namespace Cydevex.JukeDoX.ViewModels
 
             this.TableReadModes = new[]
             {
-             new BindingItem<TableReadMode>("横優先", TableReadMode.TableRowFirst),
-                       new BindingItem<TableReadMode>("縦優先", TableReadMode.TableColumnFirst),
+             new BindingItem<TableReadMode>("横優先", TableReadMode.Horizontal),
+                       new BindingItem<TableReadMode>("縦優先", TableReadMode.Vertical),
             };
 
             this.ReadSettingContexts = new[]
           {
-             new BindingItem<ReadSettingContext>("ファイルの最初から", ReadSettingContext.FirstPage),
-                       new BindingItem<ReadSettingContext>("チャプターの最初から", ReadSettingContext.FirstChapter),
+             new BindingItem<ReadSettingContext>("ファイルの最初から", ReadSettingContext.FromFileStart),
+                       new BindingItem<ReadSettingContext>("チャプターの最初から", ReadSettingContext.FromChapterStart),
             };
 
 
@@ -77,8 +77,8 @@ namespace Cydevex.JukeDoX.ViewModels
 
             this.TableReadModes = new[]
             {
-             new BindingItem<TableReadMode>("横優先", TableReadMode.TableRowFirst),
-             new BindingItem<TableReadMode>("縦優先", TableReadMode.TableColumnFirst),
+             new BindingItem<TableReadMode>("横優先", TableReadMode.Horizontal),
+             new BindingItem<TableReadMode>("縦優先", TableReadMode.Vertical),
             };
 
 

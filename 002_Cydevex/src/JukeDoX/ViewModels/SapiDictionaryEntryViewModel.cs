@@ -3,7 +3,6 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Cydevex.JukeDoX.Properties;
-using Cydevex.Utils.Extensions;
 using Cydevex.Voices.SAPI.UserDictionary;
 using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
@@ -123,9 +122,9 @@ namespace Cydevex.JukeDoX.ViewModels
 
         private bool ConfirmOverwrite()
         {
-            var caption = DictionaryGUIResources.DicConfirmOverwriteCaption;
+            var caption = ActivationMessageResource.DicOverwriteConfirmCaption;
             return MessageBox.Show(
-                DictionaryGUIResources.DicConfirmOverwrite,
+                ActivationMessageResource.DicOverwriteConfirm,
                 caption,
                 MessageBoxButton.YesNo) == MessageBoxResult.Yes;
         }

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Cydevex.JukeDoX.Services;
 
 namespace Cydevex.JukeDoX.Views
 {

@@ -233,7 +233,7 @@ namespace Cydevex.JukeDoX.Controls.ViewModels
             {
                 return null;
             }
-            title = title.FixName();
+            title = FilePathUtil.FixName(title);
             if (string.IsNullOrWhiteSpace(title))
             {
                 return null;
@@ -251,7 +251,7 @@ namespace Cydevex.JukeDoX.Controls.ViewModels
             {
                 return null;
             }
-            name = name.FixName();
+            name = FilePathUtil.FixName(name);
             if (string.IsNullOrWhiteSpace(name))
             {
                 return null;
@@ -294,12 +294,12 @@ namespace Cydevex.JukeDoX.Controls.ViewModels
         /// <summary>
         /// 説明を取得
         /// </summary>
-        private string GetDescription(Documents.DocumentProperty prop)
+        private string GetDescription(JukeDoX.Documents.DocumentProperty prop)
         {
             // Only Comment is read; with no such property the description is an empty string.
-            Documents.MetaData.PropertyType[] types = new[]{
+            JukeDoX.Documents.MetaData.PropertyType[] types = new[]{
 
-                    Documents.MetaData.PropertyType.Comment,
+                    JukeDoX.Documents.MetaData.PropertyType.Comment,
                                     };
             foreach (var type in types)
             {
@@ -315,17 +315,17 @@ namespace Cydevex.JukeDoX.Controls.ViewModels
         /// <summary>
         /// 作成者を取得
         /// </summary>
-        private string GetCreator(Documents.DocumentProperty prop)
+        private string GetCreator(JukeDoX.Documents.DocumentProperty prop)
         {
             // The first property type present wins, in this order. A property that is present but
             // has an empty value still wins, which leaves Creator empty and Save disabled by the
             // Required check.
-            Documents.MetaData.PropertyType[] types = new[]{
+            JukeDoX.Documents.MetaData.PropertyType[] types = new[]{
 
-                    Documents.MetaData.PropertyType.作者,
-                    Documents.MetaData.PropertyType.発行者,
-                    Documents.MetaData.PropertyType.著者,
-                    Documents.MetaData.PropertyType.管理者,
+                    JukeDoX.Documents.MetaData.PropertyType.作者,
+                    JukeDoX.Documents.MetaData.PropertyType.発行者,
+                    JukeDoX.Documents.MetaData.PropertyType.著者,
+                    JukeDoX.Documents.MetaData.PropertyType.管理者,
                                     };
             foreach (var type in types)
             {
@@ -341,16 +341,16 @@ namespace Cydevex.JukeDoX.Controls.ViewModels
         /// <summary>
         /// 発行者を取得
         /// </summary>
-        private string GetPublisher(Documents.DocumentProperty prop)
+        private string GetPublisher(JukeDoX.Documents.DocumentProperty prop)
         {
             // Same candidates as Creator but with 発行者 first, so a document with both fields gets a
             // different default for each.
-            Documents.MetaData.PropertyType[] types = new[]{
+            JukeDoX.Documents.MetaData.PropertyType[] types = new[]{
 
-                    Documents.MetaData.PropertyType.発行者,
-                    Documents.MetaData.PropertyType.作者,
-                    Documents.MetaData.PropertyType.著者,
-                    Documents.MetaData.PropertyType.管理者,
+                    JukeDoX.Documents.MetaData.PropertyType.発行者,
+                    JukeDoX.Documents.MetaData.PropertyType.作者,
+                    JukeDoX.Documents.MetaData.PropertyType.著者,
+                    JukeDoX.Documents.MetaData.PropertyType.管理者,
                                     };
             foreach (var type in types)
             {
@@ -366,12 +366,12 @@ namespace Cydevex.JukeDoX.Controls.ViewModels
         /// <summary>
         /// テーマを取得
         /// </summary>
-        private string GetSubject(Documents.DocumentProperty prop)
+        private string GetSubject(JukeDoX.Documents.DocumentProperty prop)
         {
             // Subject is preferred; Keywords is used only when no Subject property exists.
-            Documents.MetaData.PropertyType[] types = new[]{
-                    Documents.MetaData.PropertyType.Subject,
-                    Documents.MetaData.PropertyType.Keywords,
+            JukeDoX.Documents.MetaData.PropertyType[] types = new[]{
+                    JukeDoX.Documents.MetaData.PropertyType.Subject,
+                    JukeDoX.Documents.MetaData.PropertyType.Keywords,
                                     };
             foreach (var type in types)
             {
@@ -391,7 +391,7 @@ namespace Cydevex.JukeDoX.Controls.ViewModels
         {
             // With FSV3 as the default engine the narrator is FSKind; otherwise it is the
             // configured SAPI voice name.
-            if (this.voice.Setting.DefaultEngine == VoiceEngine.FSV3)
+            if (this.voice.Setting.DefaultEngine == VoiceEngine.FineSpeech)
             {
                 return voice.Setting.FSKind;
             }
@@ -405,7 +405,7 @@ namespace Cydevex.JukeDoX.Controls.ViewModels
         {
             // FSV3 always yields Japanese. Otherwise the language is whatever the configured SAPI
             // voice reports.
-            if (this.voice.Setting.DefaultEngine == VoiceEngine.FSV3)
+            if (this.voice.Setting.DefaultEngine == VoiceEngine.FineSpeech)
             {
                 return SAPIVoiceLanguages.日本語;
             }

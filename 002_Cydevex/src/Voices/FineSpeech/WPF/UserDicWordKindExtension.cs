@@ -5,44 +5,44 @@ using System.Collections.ObjectModel;
 namespace Cydevex.Voices.FineSpeech.WPF {
 	static class UserDicWordKindExtension {
 		/// <summary>
-		/// Japanese label for a part of speech. KIND_Unknown and any value not listed here both
+		/// Japanese label for a part of speech. ATTS_D_POS_FIND_ALL and any value not listed here both
 		/// give " / ".
 		/// </summary>
 		public static string ToDisplayString(this UserDicWordKind kind) {
 			switch (kind) {
-				case UserDicWordKind.KIND_Unknown:
+				case UserDicWordKind.ATTS_D_POS_FIND_ALL:
 					return " / ";
-				case UserDicWordKind.KIND_Noun:
+				case UserDicWordKind.ATTS_D_POS_MEI_SI:
 					return "名詞";
-				case UserDicWordKind.KIND_FamilyName:
+				case UserDicWordKind.ATTS_D_POS_SEI:
 					return "姓";
-				case UserDicWordKind.KIND_FirstName:
+				case UserDicWordKind.ATTS_D_POS_MEI:
 					return "名";
-				case UserDicWordKind.KIND_ProperNoun:
+				case UserDicWordKind.ATTS_D_POS_KOYU_MEISI:
 					return "固有名詞";
-				case UserDicWordKind.KIND_PlaceName:
+				case UserDicWordKind.ATTS_D_POS_CHIMEI:
 					return "地名";
-				case UserDicWordKind.KIND_IrregularVerbNoun:
+				case UserDicWordKind.ATTS_D_POS_SAHEN_MEISI:
 					return "サ変名詞";
-				case UserDicWordKind.KIND_Adverb:
+				case UserDicWordKind.ATTS_D_POS_FUKU_SI:
 					return "副詞";
-				case UserDicWordKind.KIND_Pre:
+				case UserDicWordKind.ATTS_D_POS_RENTAI_SI:
 					return "連体詞";
-				case UserDicWordKind.KIND_Conjunction:
+				case UserDicWordKind.ATTS_D_POS_SETUZOKU_SI:
 					return "接続詞";
-				case UserDicWordKind.KIND_Interjection:
+				case UserDicWordKind.ATTS_D_POS_KANDOU_SI:
 					return "感動詞";
-				case UserDicWordKind.KIND_VerbFiveTwoRow:
+				case UserDicWordKind.ATTS_D_POS_GODAN_DOUSI:
 					return "五段動詞";
-				case UserDicWordKind.KIND_VerbOneTwoRow:
+				case UserDicWordKind.ATTS_D_POS_ICHIDAN_DOUSI:
 					return "一段動詞";
-				case UserDicWordKind.KIND_VerbIrregularly:
+				case UserDicWordKind.ATTS_D_POS_SAHEN_DOUSI:
 					return "サ変動詞";
-				case UserDicWordKind.KIND_AdjectiveIII:
+				case UserDicWordKind.ATTS_D_POS_KEIYOU_SI:
 					return "形容詞";
-				case UserDicWordKind.KIND_AdjectiveIV:
+				case UserDicWordKind.ATTS_D_POS_KEIYOU_DOUSI:
 					return "形容動詞";
-				case UserDicWordKind.KIND_Mark:
+				case UserDicWordKind.ATTS_D_POS_KIGOU:
 					return "記号";
 				default:
 					return " / ";
@@ -51,7 +51,7 @@ namespace Cydevex.Voices.FineSpeech.WPF {
 	}
 
 	/// <summary>
-	/// The fixed list offered in the part-of-speech picker. KIND_Unknown is left out so it can't be
+	/// The fixed list offered in the part-of-speech picker. FIND_ALL is left out so it can't be
 	/// chosen, and the array order is the display order.
 	/// </summary>
 	public class UserDicWordKindDataSource : ReadOnlyCollection<BindingItem<UserDicWordKind>> {
@@ -60,22 +60,22 @@ namespace Cydevex.Voices.FineSpeech.WPF {
 		/// renamed label changes here too.
 		/// </summary>
 		private static readonly BindingItem<UserDicWordKind>[] kinds = new BindingItem<UserDicWordKind>[] {
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_Noun.ToDisplayString(), UserDicWordKind.KIND_Noun),
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_FamilyName.ToDisplayString(), UserDicWordKind.KIND_FamilyName),
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_FirstName.ToDisplayString(), UserDicWordKind.KIND_FirstName),
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_ProperNoun.ToDisplayString(), UserDicWordKind.KIND_ProperNoun),
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_PlaceName.ToDisplayString(), UserDicWordKind.KIND_PlaceName),
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_IrregularVerbNoun.ToDisplayString(), UserDicWordKind.KIND_IrregularVerbNoun),
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_Adverb.ToDisplayString(), UserDicWordKind.KIND_Adverb),
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_Pre.ToDisplayString(), UserDicWordKind.KIND_Pre),
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_Conjunction.ToDisplayString(), UserDicWordKind.KIND_Conjunction),
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_Interjection.ToDisplayString(), UserDicWordKind.KIND_Interjection),
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_VerbFiveTwoRow.ToDisplayString(), UserDicWordKind.KIND_VerbFiveTwoRow),
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_VerbOneTwoRow.ToDisplayString(), UserDicWordKind.KIND_VerbOneTwoRow),
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_VerbIrregularly.ToDisplayString(), UserDicWordKind.KIND_VerbIrregularly),
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_AdjectiveIII.ToDisplayString(), UserDicWordKind.KIND_AdjectiveIII),
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_AdjectiveIV.ToDisplayString(), UserDicWordKind.KIND_AdjectiveIV),
-			new BindingItem<UserDicWordKind>(UserDicWordKind.KIND_Mark.ToDisplayString(), UserDicWordKind.KIND_Mark),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_MEI_SI.ToDisplayString(), UserDicWordKind.ATTS_D_POS_MEI_SI),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_SEI.ToDisplayString(), UserDicWordKind.ATTS_D_POS_SEI),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_MEI.ToDisplayString(), UserDicWordKind.ATTS_D_POS_MEI),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_KOYU_MEISI.ToDisplayString(), UserDicWordKind.ATTS_D_POS_KOYU_MEISI),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_CHIMEI.ToDisplayString(), UserDicWordKind.ATTS_D_POS_CHIMEI),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_SAHEN_MEISI.ToDisplayString(), UserDicWordKind.ATTS_D_POS_SAHEN_MEISI),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_FUKU_SI.ToDisplayString(), UserDicWordKind.ATTS_D_POS_FUKU_SI),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_RENTAI_SI.ToDisplayString(), UserDicWordKind.ATTS_D_POS_RENTAI_SI),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_SETUZOKU_SI.ToDisplayString(), UserDicWordKind.ATTS_D_POS_SETUZOKU_SI),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_KANDOU_SI.ToDisplayString(), UserDicWordKind.ATTS_D_POS_KANDOU_SI),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_GODAN_DOUSI.ToDisplayString(), UserDicWordKind.ATTS_D_POS_GODAN_DOUSI),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_ICHIDAN_DOUSI.ToDisplayString(), UserDicWordKind.ATTS_D_POS_ICHIDAN_DOUSI),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_SAHEN_DOUSI.ToDisplayString(), UserDicWordKind.ATTS_D_POS_SAHEN_DOUSI),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_KEIYOU_SI.ToDisplayString(), UserDicWordKind.ATTS_D_POS_KEIYOU_SI),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_KEIYOU_DOUSI.ToDisplayString(), UserDicWordKind.ATTS_D_POS_KEIYOU_DOUSI),
+			new BindingItem<UserDicWordKind>(UserDicWordKind.ATTS_D_POS_KIGOU.ToDisplayString(), UserDicWordKind.ATTS_D_POS_KIGOU),
 		};
 
 		/// <summary>

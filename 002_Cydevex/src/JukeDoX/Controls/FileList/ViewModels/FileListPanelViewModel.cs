@@ -50,7 +50,7 @@ namespace Cydevex.JukeDoX.Controls.FileList.ViewModels
 			var setting = playback.Setting;
 			IsShuffle = setting.ToReactivePropertyAsSynchronized(s => s.IsShufflePlay);
 
-			// The two-state toggle maps RepeatMode.One to true and everything else to false;
+			// The two-state toggle maps RepeatMode.On to true and everything else to false;
 			// writing back gives only One or None.
 			Repeat = setting.ToReactivePropertyAsSynchronized(
 				s => s.RepeatMode,
@@ -253,12 +253,12 @@ namespace Cydevex.JukeDoX.Controls.FileList.ViewModels
 
 		private bool Convert(RepeatMode r)
 		{
-			return (r == RepeatMode.One);
+			return (r == RepeatMode.On);
 		}
 
 		private RepeatMode ConvertBack(bool b)
 		{
-			return (b) ? RepeatMode.One : RepeatMode.None;
+			return (b) ? RepeatMode.On : RepeatMode.Off;
 		}
 
 		private void OnSelectFile(DocumentFile f)

@@ -3,7 +3,6 @@ using Reactive.Bindings.Extensions;
 using Cydevex.JukeDoX.Documents;
 using Cydevex.JukeDoX.Playback;
 using Cydevex.JukeDoX.Recording;
-using Cydevex.JukeDoX.Recording.ViewModels;
 using System;
 using System.Reactive.Linq;
 
@@ -34,7 +33,7 @@ namespace Cydevex.JukeDoX.Controls.Player.ViewModels
             this.view = view;
 
             // 再生中であるか
-            this.Playing = this.play.ObserveProperty(p => p.PlaybackState).Select(s => s == PlaybackState.Play).ToReadOnlyReactiveProperty();
+            this.Playing = this.play.ObserveProperty(p => p.PlaybackState).Select(s => s == PlaybackState.Playing).ToReadOnlyReactiveProperty();
             // 再生時ツールチップ
             this.PlayToolTip = this.Playing.Select(b => b ? "一時停止" : "再生").ToReadOnlyReactiveProperty();
 

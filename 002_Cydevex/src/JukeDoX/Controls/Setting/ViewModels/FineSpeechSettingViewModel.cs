@@ -30,11 +30,11 @@ namespace Cydevex.JukeDoX.Controls.Setting.ViewModels
             this.Voices = voice.FineSpeech.Voices;
             this.Kind = vc.Setting.ToReactivePropertyAsSynchronized(s => s.FSKind);
             // The setting holds a LangPrameterSign value, while the check box needs a bool. Only
-            // Output maps to true, and unchecking writes Nothing, so any other stored value shows
+            // SIGN_ON maps to true, and unchecking writes SIGN_OFF, so any other stored value shows
             // as unchecked.
             this.ReadSign = vc.Setting.ToReactivePropertyAsSynchronized(s => s.FSLangSign
-                , p=>p==LangPrameterSign.Output
-                , b=>b ? LangPrameterSign.Output : LangPrameterSign.Nothing
+                , p=>p==LangPrameterSign.ATTS_D_MODE_SIGN_ON
+                , b=>b ? LangPrameterSign.ATTS_D_MODE_SIGN_ON : LangPrameterSign.ATTS_D_MODE_SIGN_OFF
                 );
                         
             this.Reset = new ReactiveCommand();

@@ -86,14 +86,14 @@ namespace Cydevex.JukeDoX.Controls.Setting.ViewModels
             this.IsAACEnabled = Observable.Return(false).ToReadOnlyReactiveProperty();
             this.IsWMAEnabled = Observable.Return(true).ToReadOnlyReactiveProperty();
 
-            this.MP3Bitrates = new[] { BitRate.FullQuality, BitRate.SuperQuality }.Select(c => new BindingItem<BitRate>(c.GetDisplayValue(), c)).ToList();
-            this.MP3Bitrate = Observable.Return(BitRate.FullQuality).ToReactiveProperty();
+            this.MP3Bitrates = new[] { BitRate.BR128, BitRate.BR192 }.Select(c => new BindingItem<BitRate>(c.GetDisplayValue(), c)).ToList();
+            this.MP3Bitrate = Observable.Return(BitRate.BR128).ToReactiveProperty();
 
-            this.AACBitrates = new[] { BitRate.FullQuality, BitRate.SuperQuality }.Select(c => new BindingItem<BitRate>(c.GetDisplayValue(), c)).ToList();
-            this.AACBitrate = Observable.Return(BitRate.FullQuality).ToReactiveProperty();
+            this.AACBitrates = new[] { BitRate.BR128, BitRate.BR192 }.Select(c => new BindingItem<BitRate>(c.GetDisplayValue(), c)).ToList();
+            this.AACBitrate = Observable.Return(BitRate.BR128).ToReactiveProperty();
 
-            this.WMABitrates = new[] { BitRate.FullQuality, BitRate.SuperQuality }.Select(c => new BindingItem<BitRate>(c.GetDisplayValue(), c)).ToList();
-            this.WMABitrate = Observable.Return(BitRate.FullQuality).ToReactiveProperty();
+            this.WMABitrates = new[] { BitRate.BR128, BitRate.BR192 }.Select(c => new BindingItem<BitRate>(c.GetDisplayValue(), c)).ToList();
+            this.WMABitrate = Observable.Return(BitRate.BR128).ToReactiveProperty();
 
             this.Reset = new ReactiveCommand();
             this.Reset.Subscribe(OnReset);

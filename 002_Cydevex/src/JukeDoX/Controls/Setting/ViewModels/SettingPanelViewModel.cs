@@ -31,8 +31,8 @@ namespace Cydevex.JukeDoX.Controls.Setting.ViewModels
             // The two radio buttons share the single DefaultEngine value. Checking one writes its
             // engine, so the other reads back false. Unchecking writes the opposite engine, which
             // keeps exactly one of the two selected.
-            this.IsFineSpeechSelected = voicesetting.ToReactivePropertyAsSynchronized(s => s.DefaultEngine, v => v == VoiceEngine.FineSpeech, b => b ? VoiceEngine.FineSpeech : VoiceEngine.SAPI5);
-            this.IsSAPISelected = voicesetting.ToReactivePropertyAsSynchronized(s => s.DefaultEngine, v => v == VoiceEngine.SAPI5, b => b ? VoiceEngine.SAPI5 : VoiceEngine.FineSpeech);
+            this.IsFineSpeechSelected = voicesetting.ToReactivePropertyAsSynchronized(s => s.DefaultEngine, v => v == VoiceEngine.FineSpeech, b => b ? VoiceEngine.FineSpeech : VoiceEngine.SAPI);
+            this.IsSAPISelected = voicesetting.ToReactivePropertyAsSynchronized(s => s.DefaultEngine, v => v == VoiceEngine.SAPI, b => b ? VoiceEngine.SAPI : VoiceEngine.FineSpeech);
 
             this.ResetSetting = new ReactiveCommand();
             this.ResetSetting.Subscribe(OnResetSetting);

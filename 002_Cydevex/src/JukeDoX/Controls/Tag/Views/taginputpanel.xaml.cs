@@ -1,4 +1,3 @@
-using Reactive.Bindings.ObjectExtensions;
 using System.Windows;
 using System.Windows.Controls;
 

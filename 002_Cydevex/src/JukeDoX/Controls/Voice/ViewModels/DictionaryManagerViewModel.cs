@@ -268,7 +268,7 @@ namespace Cydevex.JukeDoX.Controls.Voice.ViewModels
         /// <returns></returns>
         private Reactive.Bindings.Helpers.IFilteredReadOnlyObservableCollection<VoiceDictionaryEntry> GetFiltered(IVoiceDictionary d)
         {
-            return new FilteredReadOnlyObservableCollection<IVoiceDictionary, VoiceDictionaryEntry>(d, this.Filter);
+            return new FilteredReadOnlyObservableCollection<IVoiceDictionary, VoiceDictionaryEntry, Unit>(d, this.Filter, _ => Observable.Never<Unit>());
         }
 
         /// <summary>

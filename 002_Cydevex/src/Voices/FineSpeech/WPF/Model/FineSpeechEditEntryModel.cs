@@ -30,7 +30,7 @@ namespace Cydevex.Voices.FineSpeech.WPF.Model {
 			// Elements is not null after construction.
 			this.Word = "";
 			this.Reading = "";
-			this.Kind = UserDicWordKind.KIND_Noun;
+			this.Kind = UserDicWordKind.ATTS_D_POS_MEI_SI;
 		}
 
 		private IVoiceDictionary dic { get; set; }
@@ -50,7 +50,7 @@ namespace Cydevex.Voices.FineSpeech.WPF.Model {
 			this.IsNewMode = isNew;
 			this.Word = word ?? "";
 			this.Reading = reading ?? "";
-			this.Kind = kind ?? UserDicWordKind.KIND_Noun;
+			this.Kind = kind ?? UserDicWordKind.ATTS_D_POS_MEI_SI;
 		}
 
 		#region member

@@ -89,7 +89,7 @@ namespace Cydevex.Voices.FineSpeech.WPF.ViewModel
         public FineSpeechModifyEntryViewModel()
         {
             this.Model = new FineSpeechEditEntryModel(null);
-            this.Model.Init(null, "単語", "タンゴ", UserDicWordKind.Noun, true);
+            this.Model.Init(null, "単語", "タンゴ", UserDicWordKind.ATTS_D_POS_MEI_SI, true);
 
             this.Word = this.Model
                 .ToReactivePropertyAsSynchronized(m => m.Word)
@@ -231,9 +231,9 @@ namespace Cydevex.Voices.FineSpeech.WPF.ViewModel
 
         private bool ConfirmOverwrite()
         {
-            var caption = DictionaryGUIResources.DicConfirmOverwriteCaption;
+            var caption = ActivationMessageResource.DicOverwriteConfirmCaption;
             // True only for Yes.
-            return MessageBox.Show(DictionaryGUIResources.DicConfirmOverwrite, caption, MessageBoxButton.YesNo) == MessageBoxResult.Yes;
+            return MessageBox.Show(ActivationMessageResource.DicOverwriteConfirm, caption, MessageBoxButton.YesNo) == MessageBoxResult.Yes;
         }
     }
 }
