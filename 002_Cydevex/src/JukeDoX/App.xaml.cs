@@ -67,6 +67,8 @@ namespace Cydevex.JukeDoX
 
             // This runs before InitContainer, so it registers only what activation needs. If the
             // check fails, the app closes before any window or splash screen is shown.
+            // Until the main window exists, closing another window must not end the app.
+            this.ShutdownMode = ShutdownMode.OnExplicitShutdown;
             if (!this.CheckRegistration())
             {
                 Shutdown();
@@ -95,6 +97,7 @@ namespace Cydevex.JukeDoX
             // ビューの生成
             this.MainWindow = new Cydevex.JukeDoX.Views.MainWindow();
             this.MainWindow.Show();
+            this.ShutdownMode = ShutdownMode.OnMainWindowClose;
 
             ss.Close();
         }
@@ -195,7 +198,6 @@ namespace Cydevex.JukeDoX
             //保存クラスをシングルトンで利用する。
             this.Container.RegisterType<DocumentManager>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<FineSpeechEditEntryModel>(new ContainerControlledLifetimeManager());
-            this.Container.RegisterType<IActivationService, ActivationService>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<IAppDialogService, AppDialogService>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<IAppInfoService, AppInfoService>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<IAutoRubySaver, AutoRubySaver>(new ContainerControlledLifetimeManager());
@@ -216,7 +218,10 @@ namespace Cydevex.JukeDoX
             this.Container.RegisterType<IUpdateChekerService, UpdateCheckerService>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<IViewerService, ViewerService>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<IVoiceDictionaryService, DictionaryService>(new ContainerControlledLifetimeManager());
-            this.Container.RegisterType<IVoiceService, VoiceControl>(new ContainerControlledLifetimeManager());
+            // VoiceControl is also asked for by its class, so the class holds the one instance
+            // and IVoiceService maps to it.
+            this.Container.RegisterType<VoiceControl>(new ContainerControlledLifetimeManager());
+            this.Container.RegisterType<IVoiceService, VoiceControl>();
             this.Container.RegisterType<IWindowService, WindowService>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<NotificationManager>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<ReaderSelector>(new ContainerControlledLifetimeManager());
