@@ -131,5 +131,18 @@ namespace Cydevex.JukeDoX.Views
         private void mainWindow_Closed(object sender, EventArgs e)
         {
         }
+
+        /// <summary>
+        /// メニューを常に表示しないときは、ポインタがメニューの帯にある間だけ表示する
+        /// </summary>
+        private void menuArea_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            VM.PointerOnMenu.Value = true;
+        }
+
+        private void menuArea_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            VM.PointerOnMenu.Value = false;
+        }
     }
 }

@@ -33,7 +33,8 @@ namespace Cydevex.JukeDoX.Views
 
         private void Window_Closed(object sender, EventArgs e)
         {
-            
+            // The view model is the locator's single instance, so a closed window must stop listening.
+            VM.CloseRequested -= VM_CloseRequested;
         }
     }
 }
