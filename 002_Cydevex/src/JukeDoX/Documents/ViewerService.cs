@@ -31,7 +31,7 @@ namespace Cydevex.JukeDoX.Documents
                 .Select(d => d?.FlowDocumentSync)
                 .ToReadOnlyReactiveProperty();
             this.JDXColors = Enum.GetValues(typeof(JDXColor)).Cast<JDXColor>()
-                .Select(c => new NamedJDXColor { Name = c.GetDisplayName(), Code = c })
+                .Select(c => new NamedJDXColor(c))
                 .ToList();
         }
 
