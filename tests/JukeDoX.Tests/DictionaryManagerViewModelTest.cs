@@ -1,0 +1,102 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Cydevex.JukeDoX.Controls.Voice.ViewModels;
+using Cydevex.JukeDoX.Voices;
+using Cydevex.Voices.Dictionary;
+using Cydevex.Voices.FineSpeech.WPF.Model;
+using Cydevex.Voices.GUI.Model;
+using Xunit;
+
+namespace JukeDoX.Tests
+{
+    public class DictionaryManagerViewModelTest
+    {
+        // The entry dialog as the user fills it in: the word given here, read ネコ.
+        private class EntryDialog : IVoiceDictionaryService
+        {
+            public string Word;
+            public void ShowAdd(IVoiceDictionary d, string word, string reading) => d.Register(Entry(Word, "ネコ"));
+            public void ShowManager() { }
+            public void ShowModify(IVoiceDictionary d, VoiceDictionaryEntry e) { }
+            public void Export(IVoiceDictionary d) { }
+            public void Import(IVoiceDictionary d) { }
+        }
+
+        private static VoiceDictionaryEntry Entry(string word, string reading) => new VoiceDictionaryEntry { Word = word, Reading = reading, Kind = (VoiceDictionaryEntryKinds)1 };
+
+        private static string[] Words(IEnumerable<VoiceDictionaryEntry> es) => es.Select(e => e.Word + e.Reading).OrderBy(w => w).ToArray();
+
+        [Fact]
+        public void AddSearchRemoveThenOkSavesAndCancelRestores()
+        {
+            var voice = new VoiceControl(new VoiceControlInitInfo(new AppFolders()), new VoiceSetting());
+            var dialog = new EntryDialog();
+            var vm = new DictionaryManagerViewModel(voice, dialog);
+            var closes = new List<bool>();
+            vm.CloseRequested += (s, ok) => closes.Add(ok);
+
+            dialog.Word = "猫";
+            vm.Add.Execute();
+            dialog.Word = "子猫";
+            vm.Add.Execute();
+            vm.SearchText.Value = "子";
+            vm.UpdateSearch.Execute();
+            Assert.Equal(new[] { "子猫ネコ" }, Words(vm.Filtered.Value));
+
+            vm.OK.Execute();
+            vm.Save();
+            Assert.False(vm.IsNeedSave());
+            vm.SelectedEntry.Value = vm.Filtered.Value.Single();
+            vm.Remove.Execute(vm.Filtered.Value.ToList());
+            Assert.Empty(vm.Filtered.Value);
+            Assert.True(vm.IsNeedSave());
+
+            vm.Cancel.Execute();
+            vm.Restore();
+            Assert.Equal(new[] { true, false }, closes);
+            Assert.Equal(new[] { "子猫ネコ", "猫ネコ" }, Words(voice.FineSpeech.Dictionary));
+        }
+
+        [Fact]
+        public void ImportAddsKeepsOrOverwritesAsChosenAlsoIntoTheMuteDictionary()
+        {
+            var voice = new VoiceControl(new VoiceControlInitInfo(new AppFolders()), new VoiceSetting());
+            var fs = voice.FineSpeech.Dictionary;
+            var path = Path.Combine(new AppFolders().TempFolder, "export.txt");
+            foreach (var e in new[] { Entry("猫", "ネコ"), Entry("犬", "イヌ"), Entry("馬", "ウマ") }) fs.Register(e);
+            using (var w = new DictionaryWriter(path)) w.Write(fs);
+            fs.UnRegister("猫");
+            fs.Register(Entry("犬", "ワンコ"));
+            fs.Register(Entry("馬", "ウマウマ"));
+
+            var model = new ImportSelectionModel(new DictionaryReader(File.OpenText(path)).GetEntries(), fs);
+            model.ImportingList.Single(i => i.Word == "犬").ImportTask = ImportTask.Keep;
+            model.ImportingList.Single(i => i.Word == "馬").ImportTask = ImportTask.Overwrite;
+            DictionaryService.Register(fs, model.GetResut());
+            Assert.Equal(new[] { "犬ワンコ", "猫ネコ", "馬ウマ" }, Words(fs));
+
+            var mute = new ImportSelectionModel(new DictionaryReader(File.OpenText(path)).GetEntries(), voice.Mute);
+            DictionaryService.Register(voice.Mute, mute.GetResut());
+            Assert.Equal(new[] { "犬", "猫", "馬" }, Words(voice.Mute));
+        }
+
+        [Fact]
+        public void EntryModelEditsReadingAndAccentAndOverwrites()
+        {
+            var voice = new VoiceControl(new VoiceControlInitInfo(new AppFolders()), new VoiceSetting());
+            var fs = voice.FineSpeech.Dictionary;
+            fs.Register(Entry("猫", "ビョウ"));
+            var model = new FineSpeechEditEntryModel(voice);
+            model.Init(fs, "猫", "ねこ", null, true);
+            Assert.Equal("ネコ", model.Reading);
+
+            model.Elements[0].HasAccent = true;
+            model.Elements[1].HasAccent = true;
+            Assert.Equal("ネ’コ", model.Reading);
+            Assert.True(model.IsOverwriting());
+            model.Overwrite();
+            Assert.Equal("ネ’コ", fs.Get("猫").Reading);
+        }
+    }
+}
