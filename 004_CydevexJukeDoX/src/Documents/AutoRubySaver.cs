@@ -3,18 +3,21 @@ namespace Cydevex.JukeDoX.Documents
 	using Cydevex.JukeDoX.ChapterList;
 	using Cydevex.JukeDoX.Documents.Reader;
 	using Cydevex.JukeDoX.Voices;
+	using Cydevex.JukeDoX.Voices.FineSpeech.UserDictionary;
 	using Cydevex.Voices.Dictionary;
 	using System.Collections.Generic;
 	using System.Linq;
 
 	/// <summary>
 	/// Registers each ruby word with its reading in the user dictionary of the voice that reads it
-	/// there. Words already in that dictionary, and entries it does not accept, are left out.
+	/// there, as a noun. Words already in that dictionary, and entries it does not accept, are left
+	/// out.
 	/// </summary>
 	public class AutoRubySaver : IAutoRubySaver
 	{
 		private readonly ReaderSetting setting;
 		private readonly IVoiceService voice;
+		private readonly FSUserDicConverter conv = new FSUserDicConverter();
 
 		public AutoRubySaver(ReaderSetting setting, IVoiceService voice)
 		{
@@ -39,8 +42,15 @@ namespace Cydevex.JukeDoX.Documents
 				var i = chapters.IndexOf(r.Chapter);
 				var context = string.Concat(texts.Take(i)) + texts[i].Substring(0, r.Offset);
 				var dic = this.voice.GetDictionary(context);
-				var entry = new VoiceDictionaryEntry { Word = r.Word, Reading = r.Reading };
-				if (dic == null || dic.Contains(r.Word) || !dic.Validator.IsValid(entry))
+				// Ruby is read in hiragana; like the dictionary screen, the engine's form (katakana) is
+				// used where it converts.
+				var entry = new VoiceDictionaryEntry
+				{
+					Word = this.conv.ConvertWord(r.Word) ?? r.Word,
+					Reading = this.conv.ConvertReading(r.Reading) ?? r.Reading,
+					Kind = VoiceDictionaryEntryKinds.Noun,
+				};
+				if (dic == null || dic.Contains(entry.Word) || !dic.Validator.IsValid(entry))
 				{
 					continue;
 				}
