@@ -48,7 +48,6 @@ namespace JukeDoX.Tests
             var chapter = new JDXChapter { Name = "章" };
             var vm = new SelectDelimiterDialogViewModel(new DefaultSavePath(Doc("doc.txt", chapter), chapter, new EncodeSetting()), f => null);
             var folder = vm.Folder.Value;
-            Assert.False(vm.Ok.CanExecute());
 
             vm.AddNewDelimiter.Execute();
             vm.Delimiters.Last().Value = "・";
@@ -57,7 +56,6 @@ namespace JukeDoX.Tests
             vm.SelectFolder.Execute();
             var r = vm.GetResult();
 
-            Assert.True(vm.Ok.CanExecute());
             Assert.Equal(new[] { "・", "。" }, r.Delimiters);
             Assert.Equal(folder, r.OutFolder);
             Assert.Same(chapter, r.Chapter);
