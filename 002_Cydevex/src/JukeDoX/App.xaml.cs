@@ -68,8 +68,6 @@ namespace Cydevex.JukeDoX
 
             // This runs before InitContainer, so it registers only what activation needs. If the
             // check fails, the app closes before any window or splash screen is shown.
-            // Until the main window exists, closing another window must not end the app.
-            this.ShutdownMode = ShutdownMode.OnExplicitShutdown;
             if (!this.CheckRegistration())
             {
                 Shutdown();
@@ -98,7 +96,6 @@ namespace Cydevex.JukeDoX
             // ビューの生成
             this.MainWindow = new Cydevex.JukeDoX.Views.MainWindow();
             this.MainWindow.Show();
-            this.ShutdownMode = ShutdownMode.OnMainWindowClose;
 
             ss.Close();
         }
