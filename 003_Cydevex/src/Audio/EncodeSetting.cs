@@ -14,13 +14,7 @@ namespace Cydevex.Audio
     {
         public EncodeSetting()
         {
-            this._SamplingRate = 44100;
-            this._BitDepth = 16;
-            this._ChannelCount = 2;
-            this._Codec = Codec.WAV;
-            this._MP3BitRate = BitRate.BR128;
-            this._AACBitRate = BitRate.BR128;
-            this._WMABitRate = BitRate.BR128;
+            Reset();
         }
 
         private static bool HasMediaFoundation => Environment.OSVersion.Platform == PlatformID.Win32NT;
@@ -80,7 +74,7 @@ namespace Cydevex.Audio
         }
 
         /// <summary>
-        /// Same defaults as the constructor, set through the properties so bindings are notified.
+        /// The defaults, set through the properties so bindings are notified.
         /// </summary>
         public void Reset()
         {

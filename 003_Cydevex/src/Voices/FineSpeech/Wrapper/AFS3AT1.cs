@@ -10,7 +10,7 @@ namespace Cydevex.Voices.FineSpeech.Wrapper
     /// </summary>
     public class AFS3AT1 : IDisposable
     {
-        private static readonly bool unix = Environment.OSVersion.Platform == PlatformID.Unix || Environment.OSVersion.Platform == PlatformID.MacOSX;
+        private static readonly bool unix = Environment.OSVersion.Platform == PlatformID.Unix;
         private IntPtr module;
 
         public AFS3AT1(string dllPath)
