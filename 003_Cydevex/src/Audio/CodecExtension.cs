@@ -3,7 +3,7 @@ namespace Cydevex.Audio
     public static class CodecExtension
     {
         /// <summary>
-        /// 先頭にドットの付いた拡張子。エンコーダーが書き出すファイルの拡張子と同じです。
+        /// The extension with its leading dot, the same one the encoder gives the file it writes.
         /// </summary>
         public static string GetExtension(this Codec codec)
         {
@@ -16,7 +16,7 @@ namespace Cydevex.Audio
         }
 
         /// <summary>
-        /// ビット/秒
+        /// Bits per second
         /// </summary>
         public static int GetValue(this BitRate bitRate)
         {

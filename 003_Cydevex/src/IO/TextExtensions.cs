@@ -9,8 +9,8 @@ namespace Cydevex.IO
         private static readonly Encoding[] bomEncodings = { Encoding.UTF8, Encoding.Unicode, Encoding.BigEndianUnicode };
 
         /// <summary>
-        /// ストリームの残りを文字列として読みます。BOM があればその符号化、なければ UTF-8、
-        /// UTF-8 として不正なら Shift_JIS (CP932) で読みます。
+        /// Reads the rest of the stream as text: in the encoding of its BOM if it has one, else as
+        /// UTF-8, else, when that is not valid UTF-8, as Shift_JIS (CP932).
         /// </summary>
         public static string ReadAsText(this Stream stream)
         {

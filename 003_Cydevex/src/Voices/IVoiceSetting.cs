@@ -3,7 +3,7 @@ using System.ComponentModel;
 namespace Cydevex.Voices
 {
     /// <summary>
-    /// エンジンの設定。画面が変更通知で結び付きます。
+    /// An engine's setting; the screens bind to it through its change notifications.
     /// </summary>
     public interface IVoiceSetting : INotifyPropertyChanged
     {

@@ -1,7 +1,7 @@
 namespace Cydevex.Voices
 {
     /// <summary>
-    /// 合成結果。WaveBuffer はヘッダなしの PCM (22050 Hz, 16 bit, mono) です。
+    /// A synthesis result. WaveBuffer is headerless PCM (22050 Hz, 16-bit, mono).
     /// </summary>
     public class SynthesizedData
     {

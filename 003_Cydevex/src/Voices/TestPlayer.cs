@@ -5,8 +5,8 @@ using Cydevex.Audio;
 namespace Cydevex.Voices
 {
     /// <summary>
-    /// 試聴用プレーヤー。VoicePlayer で再生し、音が終わると Task が完了します。
-    /// 新しい再生は前の再生を止め、その Task も完了させます。
+    /// Plays test sounds through VoicePlayer; the Task completes when the sound ends. A new Play
+    /// stops the one before and completes its Task too.
     /// </summary>
     public class TestPlayer
     {
@@ -19,7 +19,7 @@ namespace Cydevex.Voices
         }
 
         /// <summary>
-        /// VoicePlayer は 22050 Hz, 16 bit, mono で再生します。
+        /// VoicePlayer plays 22050 Hz, 16-bit, mono.
         /// </summary>
         public Task Play(byte[] pcm, int sampleRate, int bitsPerSample)
         {

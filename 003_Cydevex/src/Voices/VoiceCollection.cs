@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 namespace Cydevex.Voices
 {
     /// <summary>
-    /// 音声の一覧。設定に保存される IDName で引けます。
+    /// Voices, looked up by the IDName the settings store.
     /// </summary>
     public class VoiceCollection<T> : KeyedCollection<string, T> where T : IVoice
     {

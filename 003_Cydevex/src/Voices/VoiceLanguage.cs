@@ -3,7 +3,8 @@ using System.Globalization;
 namespace Cydevex.Voices
 {
     /// <summary>
-    /// 音声の言語。同じカルチャなら等しいので、辞書のキーや Distinct に使えます。
+    /// A voice's language. Languages of the same culture are equal, so they serve as dictionary keys
+    /// and in Distinct.
     /// </summary>
     public class VoiceLanguage
     {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Cydevex.Voices.Dictionary
 {
     /// <summary>
-    /// 単語の並び順 (序数比較、null は先頭)。
+    /// The sort order of words: ordinal, null first.
     /// </summary>
     public class DictionaryEntryComparer : IComparer<string>
     {

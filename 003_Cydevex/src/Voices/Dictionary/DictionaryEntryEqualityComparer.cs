@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Cydevex.Voices.Dictionary
 {
     /// <summary>
-    /// 単語・読み・品詞・オプションで比べます。
+    /// Compares word, reading, kind and option.
     /// </summary>
     public class DictionaryEntryEqualityComparer : IEqualityComparer<VoiceDictionaryEntry>
     {

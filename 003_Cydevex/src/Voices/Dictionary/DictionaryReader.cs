@@ -6,7 +6,8 @@ using Cydevex.JukeDoX.Voices.FineSpeech.UserDictionary;
 namespace Cydevex.Voices.Dictionary
 {
     /// <summary>
-    /// DictionaryWriter の書いたエクスポートファイルを読みます。空行は飛ばし、足りない列は既定値です。
+    /// Reads the export file DictionaryWriter writes. Blank lines are skipped; missing columns get
+    /// their defaults.
     /// </summary>
     public class DictionaryReader : IDictionaryReader, IDisposable
     {

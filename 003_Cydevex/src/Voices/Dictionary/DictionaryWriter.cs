@@ -6,7 +6,8 @@ using Cydevex.JukeDoX.Voices.FineSpeech.UserDictionary;
 namespace Cydevex.Voices.Dictionary
 {
     /// <summary>
-    /// エクスポートファイルを書きます。1 行 1 項目で、単語・読み・品詞名・オプションをタブで区切ります。
+    /// Writes the export file: one entry a line, word, reading, kind name and option separated by
+    /// tabs.
     /// </summary>
     public class DictionaryWriter : IDictionaryWriter, IDisposable
     {

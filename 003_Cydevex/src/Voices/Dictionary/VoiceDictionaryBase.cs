@@ -6,7 +6,8 @@ using System.Linq;
 namespace Cydevex.Voices.Dictionary
 {
     /// <summary>
-    /// メモリ上で動く辞書。保存先は Load と Store で決まり、既定では Save 時点の複製を保持します。
+    /// A dictionary in memory. Load and Store decide where it is kept; by default it keeps a copy
+    /// of the entries at the last Save.
     /// </summary>
     public abstract class VoiceDictionaryBase : ObservableCollection<VoiceDictionaryEntry>, IVoiceDictionary
     {
@@ -42,7 +43,7 @@ namespace Cydevex.Voices.Dictionary
         }
 
         /// <summary>
-        /// 同じ単語の項目は置き換えます。
+        /// An entry of the same word is replaced.
         /// </summary>
         public VoiceDictionaryEntry Register(VoiceDictionaryEntry newEntry)
         {
@@ -82,7 +83,7 @@ namespace Cydevex.Voices.Dictionary
         }
 
         /// <summary>
-        /// 保存済みの項目と集合として比べます。
+        /// Compares with the saved entries as sets.
         /// </summary>
         public bool IsDirty()
         {
@@ -91,7 +92,7 @@ namespace Cydevex.Voices.Dictionary
         }
 
         /// <summary>
-        /// 保存済みの項目を新しいインスタンスで返します。
+        /// The saved entries, as new instances.
         /// </summary>
         protected virtual IEnumerable<VoiceDictionaryEntry> Load()
         {

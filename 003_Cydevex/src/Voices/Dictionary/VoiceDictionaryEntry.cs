@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 namespace Cydevex.Voices.Dictionary
 {
     /// <summary>
-    /// 辞書の項目。単語・読み・品詞・オプションがすべて同じなら等しい項目です。
+    /// A dictionary entry. Entries with the same word, reading, kind and option are equal.
     /// </summary>
     public class VoiceDictionaryEntry : INotifyPropertyChanged
     {
@@ -32,7 +32,7 @@ namespace Cydevex.Voices.Dictionary
 
         private VoiceDictionaryEntryOptions _Option;
         /// <summary>
-        /// 優先度などのオプション
+        /// Options such as the priority
         /// </summary>
         public VoiceDictionaryEntryOptions Option
         {

@@ -1,7 +1,7 @@
 namespace Cydevex.Voices.Dictionary
 {
     /// <summary>
-    /// 品詞。1～16 は KindParser の並び (普通名詞～一般記号) と同じ番号です。
+    /// Part of speech. 1 to 16 follow KindParser's order (普通名詞 to 一般記号).
     /// </summary>
     public enum VoiceDictionaryEntryKinds
     {

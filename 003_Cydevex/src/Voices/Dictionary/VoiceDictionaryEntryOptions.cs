@@ -1,7 +1,7 @@
 namespace Cydevex.Voices.Dictionary
 {
     /// <summary>
-    /// 項目のオプション (優先度)。
+    /// Options (priority) of an entry.
     /// </summary>
     public enum VoiceDictionaryEntryOptions
     {

@@ -1,7 +1,7 @@
 namespace Cydevex.Voices.Tags
 {
     /// <summary>
-    /// 無音を入れるタグ。値は秒数 (整数) です。
+    /// Inserts silence; the value is in whole seconds.
     /// </summary>
     public class SPause : VoiceTag
     {

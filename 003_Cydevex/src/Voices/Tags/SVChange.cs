@@ -1,7 +1,8 @@
 namespace Cydevex.Voices.Tags
 {
     /// <summary>
-    /// 音声エンジンを切り替えるタグ。日本語の値なら FineSpeech、それ以外は Microsoft の音声名です。
+    /// Switches the engine: the Japanese value means FineSpeech, any other value is a Microsoft voice
+    /// name.
     /// </summary>
     public class SVChange : VoiceTag
     {

@@ -4,8 +4,8 @@ using System.Text.RegularExpressions;
 namespace Cydevex.Voices.Tags
 {
     /// <summary>
-    /// ＜名前：：値＞ の形のタグ。TagRegex は捕捉グループを持たず、ValueRegex は値を
-    /// VoiceTags.ValueGroupName のグループに取ります。
+    /// A tag of the form ＜名前：：値＞. TagRegex has no capturing group; ValueRegex takes the value
+    /// in the group VoiceTags.ValueGroupName.
     /// </summary>
     public abstract class VoiceTag : IVoiceTag
     {
@@ -24,7 +24,7 @@ namespace Cydevex.Voices.Tags
         }
 
         /// <summary>
-        /// min から max までの整数の文字列
+        /// The integers from min to max, as strings
         /// </summary>
         protected static string[] Range(int min, int max, int step = 1)
         {

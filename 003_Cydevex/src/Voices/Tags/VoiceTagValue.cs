@@ -1,7 +1,7 @@
 namespace Cydevex.Voices.Tags
 {
     /// <summary>
-    /// タグに入れる値。Label は一覧に表示する文字列です。
+    /// A value to put in a tag; Label is the text the lists show.
     /// </summary>
     public class VoiceTagValue
     {

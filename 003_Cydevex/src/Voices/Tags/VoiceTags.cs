@@ -6,12 +6,12 @@ using Cydevex.Voices.SAPI.Tags;
 namespace Cydevex.Voices.Tags
 {
     /// <summary>
-    /// 使えるタグの一覧。
+    /// The tags there are.
     /// </summary>
     public class VoiceTags : IEnumerable<IVoiceTag>
     {
         /// <summary>
-        /// ValueRegex で値を取るグループ名
+        /// The group in which ValueRegex takes the value
         /// </summary>
         public const string ValueGroupName = "value";
 

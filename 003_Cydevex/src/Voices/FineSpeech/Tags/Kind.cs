@@ -4,7 +4,7 @@ using Cydevex.Voices.Tags;
 namespace Cydevex.Voices.FineSpeech.Tags
 {
     /// <summary>
-    /// FineSpeech の話者を切り替えるタグ。値は音声の IDName です。
+    /// Switches the FineSpeech voice; the value is the voice's IDName.
     /// </summary>
     public class Kind : VoiceTag
     {

@@ -1,7 +1,7 @@
 namespace Cydevex.Voices.SAPI.Tags
 {
     /// <summary>
-    /// TagSplitter が切り出した断片。テキストか、速さ・音量の指定のどちらかです。
+    /// A piece cut by TagSplitter: either text, or a rate or volume.
     /// </summary>
     public class SAPISplittedText
     {

@@ -3,7 +3,7 @@ using Cydevex.Voices.Tags;
 namespace Cydevex.Voices.SAPI.Tags
 {
     /// <summary>
-    /// Microsoft の音声の速さ (-10～10)。
+    /// Rate of the Microsoft voices (-10 to 10).
     /// </summary>
     public class SVS : VoiceTag
     {

@@ -3,7 +3,7 @@ using Cydevex.Voices.Tags;
 namespace Cydevex.Voices.SAPI.Tags
 {
     /// <summary>
-    /// Microsoft の音声の音量 (1～100)。
+    /// Volume of the Microsoft voices (1 to 100).
     /// </summary>
     public class SVV : VoiceTag
     {

@@ -47,7 +47,7 @@ namespace Cydevex.JukeDoX.Voices.FineSpeech.UserDictionary
         }
 
         /// <summary>
-        /// Parse の逆。0 や範囲外の番号は空文字列です。
+        /// The inverse of Parse; 0 or a number out of range gives an empty string.
         /// </summary>
         public static string GetName(int kind)
         {
