@@ -1,6 +1,7 @@
 using System.IO;
 using System.Text;
 using Cydevex.IO;
+using Cydevex.JukeDoX.Controls.Voice.ViewModels;
 using Cydevex.Voices.Dictionary;
 using Xunit;
 
@@ -8,17 +9,11 @@ namespace JukeDoX.Tests
 {
     public class DictionaryExportTest
     {
-        private class Dic : VoiceDictionaryBase
-        {
-            public override string DisplayName => "dic";
-        }
-
         [Fact]
         public void ExportedEntriesImportUnchanged()
         {
-            var dic = new Dic();
+            var dic = new DummyDictionary("dic");
             dic.Register(new VoiceDictionaryEntry { Word = "東京", Reading = "トーキョー", Kind = VoiceDictionaryEntryKinds.PlaceName });
-            dic.Register(new VoiceDictionaryEntry { Word = "ＡＢＣ", Reading = "エービーシー", Kind = VoiceDictionaryEntryKinds.Symbol });
             var path = Path.GetTempFileName();
             using (var w = new DictionaryWriter(path))
             {

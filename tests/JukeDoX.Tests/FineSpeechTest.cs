@@ -1,7 +1,7 @@
 using System;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using Cydevex.JukeDoX.Voices;
 using Cydevex.JukeDoX.Voices.Mute;
 using Cydevex.Voices.Dictionary;
 using Cydevex.Voices.FineSpeech;
@@ -25,30 +25,11 @@ namespace JukeDoX.Tests
             public string FSUserDictionaryFile => Path.Combine(FSUserDictionaryFolder, "word_usr.lad");
         }
 
-        private class Setting : IFSSetting
-        {
-            public event PropertyChangedEventHandler PropertyChanged;
-            public string FSKind { get; set; } = "ゆき";
-            public LangPrameterNumeric FSLangNumelic { get; set; } = DefaultParams.LangNumelic;
-            public LangPrameterSign FSLangSign { get; set; } = DefaultParams.LangSign;
-            public LangPrameterParse FSLangParse { get; set; }
-            public LangPrameterTextCommand FSLangTextCommand { get; set; } = DefaultParams.LangTextCommand;
-            public LangPrameterOutCharWidth FSLangCharWidth { get; set; } = DefaultParams.LangCharWiwdth;
-            public int FSSpeed { get; set; } = 5;
-            public int FSPitch { get; set; } = 3;
-            public int FSVolume { get; set; } = 7;
-            public int FSIntonation { get; set; } = 3;
-            public int FSTone { get; set; }
-            public int FSEmphasis { get; set; }
-            public int FSWaveMakeRatio { get; set; }
-            public int FSSpeedRate { get; set; }
-        }
-
         private static FineSpeechVoiceControl Create(Init init, MuteDictionary mute = null)
         {
             var path = Path.Combine(init.FSUserDictionaryFolder, "mute.xml");
             mute = mute ?? new MuteDictionary(new MuteDictionaryReader(path), new MuteDictionaryWriter(path));
-            return new FineSpeechVoiceControl(init, new Setting(), mute, new VoiceTags(), null);
+            return new FineSpeechVoiceControl(init, new VoiceSetting(), mute, new VoiceTags(), null);
         }
 
         [Fact]
