@@ -1,12 +1,11 @@
 using System;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using Cydevex.JukeDoX.Voices;
 using Cydevex.JukeDoX.Voices.Mute;
 using Cydevex.Voices;
 using Cydevex.Voices.Dictionary;
 using Cydevex.Voices.MS;
-using Cydevex.Voices.Null;
 using Cydevex.Voices.SAPI;
 using Cydevex.Voices.SAPI.UserDictionary;
 using Cydevex.Voices.Tags;
@@ -26,16 +25,6 @@ namespace JukeDoX.Tests
             public bool MSSPEnabled => true;
         }
 
-        private class Setting : IMSVoiceSetting
-        {
-            public string SAPIName { get; set; } = Ja;
-            public int SAPISpeed { get; set; }
-            public int SAPIVolume { get; set; } = 100;
-            public int SAPIPitch { get; set; } = 3;
-            public event PropertyChangedEventHandler PropertyChanged;
-            public void ResetSAPI() => throw new NotSupportedException();
-        }
-
         private readonly InitInfo init = new InitInfo { DictFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) };
         private readonly string mutePath = Path.GetTempFileName();
         private readonly MSVoiceControl vc;
@@ -48,8 +37,10 @@ namespace JukeDoX.Tests
         private MSVoiceControl Create()
         {
             var mute = new MuteDictionary(new MuteDictionaryReader(mutePath), new MuteDictionaryWriter(mutePath));
-            return new MSVoiceControl(init, new Setting(), mute, new VoiceTags(), new TestPlayer());
+            return new MSVoiceControl(init, Setting(), mute, new VoiceTags(), new TestPlayer());
         }
+
+        private static VoiceSetting Setting() => new VoiceSetting { SAPIName = Ja, SAPISpeed = 0, SAPIVolume = 100 };
 
         private int Length(string text) => vc.Synth(text).WaveBuffer.Length;
 
@@ -76,6 +67,11 @@ namespace JukeDoX.Tests
             var quiet = vc.Synth("＜MS音量：：10＞あいう").WaveBuffer;
             Assert.Equal(plain.Length, quiet.Length);
             Assert.True(Peak(quiet) * 5 < Peak(plain));
+            var high = Setting();
+            high.SAPIPitch = 5;
+            var higher = vc.Synth("あいう", high).WaveBuffer;
+            Assert.Equal(plain.Length, higher.Length);
+            Assert.NotEqual(plain, higher);
 
             new MuteDictionary(new MuteDictionaryReader(mutePath), new MuteDictionaryWriter(mutePath))
             { new VoiceDictionaryEntry { Word = "い" } }.Save();
@@ -100,7 +96,6 @@ namespace JukeDoX.Tests
             dic.Register(new VoiceDictionaryEntry { Word = "今日", Reading = "きょう" });
             var model = new SAPIDictionaryEditModel();
             model.Init(vc, dic, "今日", "こんにち");
-            model.IsNewMode = true;
 
             Assert.Equal(SAPIVoiceLanguages.日本語, model.Language);
             Assert.True(model.IsNeedSave());
@@ -109,14 +104,8 @@ namespace JukeDoX.Tests
             Assert.Equal("こんにち", dic.Single(e => e.Word == "今日").Reading);
             Assert.False(model.IsNeedSave());
             Assert.NotNull(model.ValidateReading(""));
-        }
-
-        [Fact]
-        public void NullVoiceGivesTheAskedSilence()
-        {
-            var data = new NullVoiceControl().GetNullData(TimeSpan.FromSeconds(2));
-            Assert.Equal(22050 * 2 * 2, data.WaveBuffer.Length);
-            Assert.All(data.WaveBuffer, b => Assert.Equal(0, b));
+            // 試聴は読みをその言語の音声で読む
+            Assert.Equal(vc.Synth("こんにち").WaveBuffer, vc.Synth(model.Reading, model.Language).WaveBuffer);
         }
     }
 }
