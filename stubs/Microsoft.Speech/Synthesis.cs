@@ -14,22 +14,21 @@ using Microsoft.Speech.AudioFormat;
 
 namespace Microsoft.Speech.AudioFormat
 {
-    public enum AudioBitsPerSample { Eight = 8, Sixteen = 16 }
+    public enum AudioBitsPerSample { Sixteen = 16 }
 
-    public enum AudioChannel { Mono = 1, Stereo = 2 }
+    public enum AudioChannel { Mono = 1 }
 
+    /// <summary>
+    /// The synth asks for 16-bit mono only, so only the sample rate varies.
+    /// </summary>
     public class SpeechAudioFormatInfo
     {
         public SpeechAudioFormatInfo(int samplesPerSecond, AudioBitsPerSample bitsPerSample, AudioChannel channel)
         {
             SamplesPerSecond = samplesPerSecond;
-            BitsPerSample = (int)bitsPerSample;
-            ChannelCount = (int)channel;
         }
 
         public int SamplesPerSecond { get; }
-        public int BitsPerSample { get; }
-        public int ChannelCount { get; }
     }
 }
 
@@ -128,19 +127,9 @@ namespace Microsoft.Speech.Synthesis
 
         private void WriteSample(double v)
         {
-            for (int ch = 0; ch < format.ChannelCount; ch++)
-            {
-                if (format.BitsPerSample == 8)
-                {
-                    output.WriteByte((byte)(128 + v * 127));
-                }
-                else
-                {
-                    short s = (short)(v * short.MaxValue);
-                    output.WriteByte((byte)s);
-                    output.WriteByte((byte)(s >> 8));
-                }
-            }
+            short s = (short)(v * short.MaxValue);
+            output.WriteByte((byte)s);
+            output.WriteByte((byte)(s >> 8));
         }
 
         public void Dispose()
