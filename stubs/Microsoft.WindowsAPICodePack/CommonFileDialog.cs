@@ -13,7 +13,6 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 {
     public enum CommonFileDialogResult
     {
-        None,
         Ok,
         Cancel
     }
@@ -44,7 +43,7 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
             Title = title;
         }
 
-        public string Title { get; set; }
+        public string Title { get; }
         public string InitialDirectory { get; set; }
         public string DefaultDirectory { get; set; }
         public Collection<CommonFileDialogFilter> Filters { get; } = new Collection<CommonFileDialogFilter>();
