@@ -26,6 +26,7 @@ namespace Cydevex.JukeDoX.Controls.Setting.ViewModels
             this.Pitch = vc.Setting.ToReactivePropertyAsSynchronized(s => s.FSPitch);
             this.Intonation = vc.Setting.ToReactivePropertyAsSynchronized(s => s.FSIntonation);
             this.Volume = vc.Setting.ToReactivePropertyAsSynchronized(s => s.FSVolume);
+            this.Tone = vc.Setting.ToReactivePropertyAsSynchronized(s => s.FSTone);
 
             this.Voices = voice.FineSpeech.Voices;
             this.Kind = vc.Setting.ToReactivePropertyAsSynchronized(s => s.FSKind);
@@ -61,6 +62,7 @@ namespace Cydevex.JukeDoX.Controls.Setting.ViewModels
         public ReactiveProperty<int> Pitch { get; private set; }
         public ReactiveProperty<int> Volume { get; private set; }
         public ReactiveProperty<int> Intonation { get; private set; }
+        public ReactiveProperty<int> Tone { get; private set; }
         public IList<FineSpeechVoice> Voices { get; private set; }
         public ReactiveProperty<string> Kind { get; private set; }
         public ReactiveProperty<bool> ReadSign { get; private set; }
