@@ -1,5 +1,6 @@
 namespace Cydevex.JukeDoX.Documents
 {
+	using Cydevex.JukeDoX.Documents.EPUB;
 	using Cydevex.JukeDoX.Documents.Reader;
 	using Cydevex.JukeDoX.Documents.Texts.Text;
 	using System;
@@ -23,6 +24,10 @@ namespace Cydevex.JukeDoX.Documents
 			this.readers = new[]
 			{
 				Tuple.Create<string, string, Func<IDocumentReader>>("テキスト文書", ".txt", () => new AozoraTextReader(this.setting.TextAozoraRubyMode)),
+				Tuple.Create<string, string, Func<IDocumentReader>>("Word 文書", ".docx", () => new DocxReader(this.setting.DocxReplaceRuby, this.cache)),
+				Tuple.Create<string, string, Func<IDocumentReader>>("Excel ブック", ".xlsx", () => new XlsxReader(this.setting.XlsxReplaceRuby, this.cache)),
+				Tuple.Create<string, string, Func<IDocumentReader>>("PDF 文書", ".pdf", () => new PdfReader(this.setting.PdfOutlineMode, this.cache)),
+				Tuple.Create<string, string, Func<IDocumentReader>>("EPUB 電子書籍", ".epub", () => new EpubReader(this.setting.EPUB3RubyMode, this.cache)),
 			};
 		}
 
@@ -42,6 +47,12 @@ namespace Cydevex.JukeDoX.Documents
 		/// </summary>
 		public IDocumentReader Select(string path)
 		{
+			// An unpacked EPUB is a folder holding META-INF/container.xml.
+			if (Directory.Exists(path))
+			{
+				return File.Exists(Path.Combine(path, "META-INF", "container.xml")) ? new EpubReader(this.setting.EPUB3RubyMode, this.cache) : null;
+			}
+
 			var ext = Path.GetExtension(path);
 			return this.readers
 				.FirstOrDefault(r => string.Equals(r.Item2, ext, StringComparison.OrdinalIgnoreCase))?

@@ -60,7 +60,7 @@ namespace Cydevex.JukeDoX.Documents.EPUB
 					var copy = this.cache.CopyFile(rel, path, copyFolder);
 					return copy == null ? null : new Uri(copy);
 				};
-				return this.Read(Path.GetFileName(path));
+				return this.ReadBook(Path.GetFileName(path));
 			}
 
 			using (var zip = new ZipArchive(File.OpenRead(this.cache.CopyFile(path))))
@@ -82,11 +82,11 @@ namespace Cydevex.JukeDoX.Documents.EPUB
 						return this.cache.WriteImageCache(m);
 					}
 				};
-				return this.Read(Path.GetFileNameWithoutExtension(path));
+				return this.ReadBook(Path.GetFileNameWithoutExtension(path));
 			}
 		}
 
-		private ReadResult Read(string name)
+		private ReadResult ReadBook(string name)
 		{
 			var result = new ReadResult();
 			this.builder = new ChapterBuilder(result, name);
@@ -112,7 +112,8 @@ namespace Cydevex.JukeDoX.Documents.EPUB
 			foreach (var idref in opf.Root.Element(opfNs + "spine").Elements(opfNs + "itemref").Select(i => (string)i.Attribute("idref")))
 			{
 				IDocument doc;
-				using (var s = hrefs.TryGetValue(idref, out var href) ? this.open(href) : null)
+				var href = hrefs.TryGetValue(idref, out var h) ? h : null;
+				using (var s = href == null ? null : this.open(href))
 				{
 					if (s == null)
 					{

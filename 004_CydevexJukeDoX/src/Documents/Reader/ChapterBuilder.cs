@@ -24,22 +24,56 @@ namespace Cydevex.JukeDoX.Documents.Reader
 			result.ChapterTree.Name = name;
 		}
 
+		/// <summary>
+		/// The section chapter that text goes to; null after a table.
+		/// </summary>
 		public JDXChapter Section { get; private set; }
 
-		public JDXChapter AddSection(string name, int level)
+		private JDXChapter last;
+		private string sectionName;
+
+		public void AddSection(string name, int level)
 		{
 			this.Section = this.Add(new JDXChapter { Name = name, Level = level, Section = new JDXSection() });
+			this.sectionName = name;
 			this.paragraph = null;
 			this.offset = 0;
-			return this.Section;
 		}
 
 		/// <summary>
-		/// A cell's ruby is given as (row, column, position in the cell's text, word, reading).
+		/// After a table, text goes on in a chapter at the table's level, named after the last
+		/// section chapter; before any chapter, in one of the given name.
 		/// </summary>
-		public JDXChapter AddTable(string name, int level, JDXTableData data, IEnumerable<Tuple<int, int, int, string, string>> rubies)
+		public void ContinueSection(string name)
 		{
-			var chapter = this.Add(new JDXChapter { Name = name, Level = level, Table = new JDXTable(data) });
+			if (this.Section == null)
+			{
+				this.AddSection(this.sectionName ?? name, this.last?.Level ?? 0);
+			}
+		}
+
+		/// <summary>
+		/// A section chapter that has got no paragraph yet becomes the table chapter; otherwise the
+		/// table is a chapter of the given name under the section chapter, or beside the table
+		/// before it. A cell's ruby is given as (row, column, position in the cell's text, word,
+		/// reading).
+		/// </summary>
+		public void AddTable(string name, JDXTableData data, IEnumerable<Tuple<int, int, int, string, string>> rubies)
+		{
+			JDXChapter chapter;
+			if (this.Section != null && this.Section.Section.Paragraphs.Count == 0)
+			{
+				chapter = this.Section;
+				chapter.Section = null;
+				chapter.Table = new JDXTable(data);
+			}
+			else
+			{
+				var level = this.last == null ? 0 : this.last.Level.Value + (this.last.IsTableChapter ? 0 : 1);
+				chapter = this.Add(new JDXChapter { Name = name, Level = level, Table = new JDXTable(data) });
+			}
+
+			this.Section = null;
 			// The table's text joins its non-empty cells row by row, as JDXChapter.ToString does.
 			var starts = new Dictionary<Tuple<int, int>, int>();
 			var pos = 0;
@@ -56,8 +90,6 @@ namespace Cydevex.JukeDoX.Documents.Reader
 					this.result.Rubies.Add(new RubyPair(r.Item4, r.Item5, chapter, start + r.Item3));
 				}
 			}
-
-			return chapter;
 		}
 
 		private JDXChapter Add(JDXChapter chapter)
@@ -69,6 +101,7 @@ namespace Cydevex.JukeDoX.Documents.Reader
 
 			(this.open.Count == 0 ? this.result.ChapterTree.Children : this.open.Peek().Children).Add(chapter);
 			this.open.Push(chapter);
+			this.last = chapter;
 			return chapter;
 		}
 

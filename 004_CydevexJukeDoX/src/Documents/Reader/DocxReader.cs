@@ -11,9 +11,9 @@ namespace Cydevex.JukeDoX.Documents.Reader
 	using A = DocumentFormat.OpenXml.Drawing;
 
 	/// <summary>
-	/// Reads a Word document. A heading paragraph starts a chapter at its outline level; text
-	/// before the first heading forms a chapter named after the file. Each table is a table
-	/// chapter under the chapter it stands in.
+	/// Reads a Word document. A heading paragraph starts a chapter named after it at its outline
+	/// level; text before the first heading forms a chapter named after the file. Each table is
+	/// a table chapter (see ChapterBuilder.AddTable).
 	/// </summary>
 	public class DocxReader : IDocumentReader
 	{
@@ -76,21 +76,20 @@ namespace Cydevex.JukeDoX.Documents.Reader
 			var level = this.GetOutlineLevel(p.ParagraphProperties?.OutlineLevel?.Val, p.ParagraphProperties?.ParagraphStyleId?.Val);
 			var pieces = this.ReadInline(p, true).ToList();
 			var text = string.Concat(pieces.Select(x => x.Text));
+			// A heading becomes the chapter's name, not one of its paragraphs.
 			if (level < 9 && text.Trim().Length > 0)
 			{
 				this.builder.AddSection(text, level);
+				return;
 			}
-			else if (this.builder.Section == null)
+
+			// Empty lines start no chapter.
+			if (this.builder.Section == null && pieces.Count == 0)
 			{
-				// Empty lines before the first heading start no chapter.
-				if (pieces.Count == 0)
-				{
-					return;
-				}
-
-				this.builder.AddSection(fileName, 0);
+				return;
 			}
 
+			this.builder.ContinueSection(fileName);
 			foreach (var x in pieces)
 			{
 				if (x.Word != null)
@@ -164,7 +163,7 @@ namespace Cydevex.JukeDoX.Documents.Reader
 			}
 
 			this.tableCount++;
-			this.builder.AddTable($"表{this.tableCount}", (this.builder.Section?.Level + 1) ?? 0, data, rubies);
+			this.builder.AddTable($"表{this.tableCount}", data, rubies);
 		}
 
 		/// <summary>

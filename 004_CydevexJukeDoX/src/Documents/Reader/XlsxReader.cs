@@ -42,7 +42,7 @@ namespace Cydevex.JukeDoX.Documents.Reader
 					{
 						var rubies = new List<Tuple<int, int, int, string, string>>();
 						var data = this.ReadSheet(part.Worksheet, strings, rubies);
-						builder.AddTable(sheet.Name, 0, data, rubies);
+						builder.AddTable(sheet.Name, data, rubies);
 					}
 				}
 			}
@@ -73,7 +73,7 @@ namespace Cydevex.JukeDoX.Documents.Reader
 						data[r].Add(string.Empty);
 					}
 
-					data[r][colIndex] = this.GetText(cell, strings, (pos, word, reading) => rubies.Add(Tuple.Create(r, colIndex, pos, word, reading)));
+					data[r][colIndex] = this.GetText(cell, strings, (pos, word, reading) => rubies.Add(System.Tuple.Create(r, colIndex, pos, word, reading)));
 				}
 			}
 
