@@ -22,9 +22,10 @@ namespace Cydevex.JukeDoX.FileList
         public string FileName { get; }
 
         /// <summary>
-        /// Checks the disk on every read, so the result can change without any notification.
+        /// Checks the disk on every read, so the result can change without any notification. A
+        /// folder document (an unpacked EPUB) exists while its folder does.
         /// </summary>
-        public bool IsExists => File.Exists(FilePath);
+        public bool IsExists => File.Exists(FilePath) || Directory.Exists(FilePath);
 
         private DocumentData _Document;
         public DocumentData Document

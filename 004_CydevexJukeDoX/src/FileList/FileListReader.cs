@@ -91,8 +91,8 @@ namespace Cydevex.JukeDoX.FileList
                 if ( spl.Length < 2 ) { return null; }
 
                 var fpath = GetPath( spl[ 1 ] );
-                // Entries whose file no longer exists are dropped on load.
-                if ( !File.Exists( fpath ) ) { return null; }
+                // Entries whose file or folder document no longer exists are dropped on load.
+                if ( !File.Exists( fpath ) && !Directory.Exists( fpath ) ) { return null; }
 
                 return new FileListEntry()
                 {
