@@ -178,8 +178,8 @@ namespace Cydevex.JukeDoX.Documents.Reader
 				case TabChar _:
 					return new[] { new Piece { Text = "\t" } };
 				case Ruby r:
-					var word = r.RubyBase?.InnerText ?? string.Empty;
-					var reading = r.RubyContent?.InnerText ?? string.Empty;
+					var word = r.GetFirstChild<RubyBase>()?.InnerText ?? string.Empty;
+					var reading = r.GetFirstChild<RubyContent>()?.InnerText ?? string.Empty;
 					return new[] { new Piece { Text = this.replaceRuby ? reading : word, Word = word, Reading = reading } };
 				case Drawing d:
 					return d.Descendants<A.Blip>()
