@@ -47,7 +47,8 @@ namespace Cydevex.JukeDoX.Documents
 		/// </summary>
 		public IDocumentReader Select(string path)
 		{
-			// An unpacked EPUB is a folder holding META-INF/container.xml.
+			// Extensions name files only; a folder is read only as an unpacked EPUB, one holding
+			// META-INF/container.xml.
 			if (Directory.Exists(path))
 			{
 				return File.Exists(Path.Combine(path, "META-INF", "container.xml")) ? new EpubReader(this.setting.EPUB3RubyMode, this.cache) : null;
