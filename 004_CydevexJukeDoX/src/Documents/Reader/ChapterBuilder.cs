@@ -14,6 +14,8 @@ namespace Cydevex.JukeDoX.Documents.Reader
 	{
 		private readonly ReadResult result;
 		private readonly Stack<JDXChapter> open = new Stack<JDXChapter>();
+		private JDXChapter last;
+		private string sectionName;
 		private Contents paragraph;
 		// The length of the section's text (JDXChapter.ToString) before the current paragraph.
 		private int offset;
@@ -28,9 +30,6 @@ namespace Cydevex.JukeDoX.Documents.Reader
 		/// The section chapter that text goes to; null after a table.
 		/// </summary>
 		public JDXChapter Section { get; private set; }
-
-		private JDXChapter last;
-		private string sectionName;
 
 		public void AddSection(string name, int level)
 		{
