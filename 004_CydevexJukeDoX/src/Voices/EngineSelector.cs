@@ -1,9 +1,7 @@
-using Cydevex.Generic;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Text.RegularExpressions;
 using System.Windows;
-using Cydevex.JukeDoX.Properties;
 using Cydevex.Voices.Tags;
 using Cydevex.JukeDoX.WindowManaging;
 
