@@ -196,7 +196,6 @@ namespace Cydevex.JukeDoX
             //保存クラスをシングルトンで利用する。
             this.Container.RegisterType<DocumentManager>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<FineSpeechEditEntryModel>(new ContainerControlledLifetimeManager());
-            this.Container.RegisterType<IActivationService, ActivationService>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<IAppDialogService, AppDialogService>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<IAppInfoService, AppInfoService>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<IAutoRubySaver, AutoRubySaver>(new ContainerControlledLifetimeManager());
@@ -217,7 +216,10 @@ namespace Cydevex.JukeDoX
             this.Container.RegisterType<IUpdateChekerService, UpdateCheckerService>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<IViewerService, ViewerService>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<IVoiceDictionaryService, DictionaryService>(new ContainerControlledLifetimeManager());
-            this.Container.RegisterType<IVoiceService, VoiceControl>(new ContainerControlledLifetimeManager());
+            // VoiceControl is also asked for by its class, so the class holds the one instance
+            // and IVoiceService maps to it.
+            this.Container.RegisterType<VoiceControl>(new ContainerControlledLifetimeManager());
+            this.Container.RegisterType<IVoiceService, VoiceControl>();
             this.Container.RegisterType<IWindowService, WindowService>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<NotificationManager>(new ContainerControlledLifetimeManager());
             this.Container.RegisterType<ReaderSelector>(new ContainerControlledLifetimeManager());
