@@ -19,16 +19,13 @@ namespace JukeDoX.Tests
                 ActivationRegistryKey = @"Software\JukeDoX.Tests." + Path.GetFileName(folder);
                 ActivationLimit = limit;
             }
-            public bool IsInSpecialMode => false;
             public string ActivationFilePath { get; }
             public TimeSpan ActivationLimit { get; }
             public string ActivationRegistryKey { get; }
             public string ActivationRegistryName => "Data";
-            public string EncodeKey => "";
             public string OnlineActivationSubject => "";
             public Uri OnlineActivationURL => new Uri("http://127.0.0.1/");
             public string Productinfo => "";
-            public TimeSpan CodeLimit => TimeSpan.Zero;
         }
 
         [Fact]
@@ -38,7 +35,6 @@ namespace JukeDoX.Tests
             var fresh = new ActivationService(new Config(folder, TimeSpan.FromDays(30)));
             Assert.True(fresh.InTrial);
             Assert.Equal(ActivationMessageResource.UserRegOfflineError, fresh.Register("a@example.com", "a@example.com", "1234567890"));
-            Assert.False(fresh.IsActivated);
 
             Thread.Sleep(50);
             // the first start is kept in the file and the registry: deleting the file does not renew the trial

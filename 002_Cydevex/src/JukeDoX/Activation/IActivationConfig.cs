@@ -7,8 +7,6 @@ namespace Cydevex.Activation
     /// </summary>
     public interface IActivationConfig
     {
-        /// <summary>特別モードか</summary>
-        bool IsInSpecialMode { get; }
         /// <summary>登録情報を記録するファイル</summary>
         string ActivationFilePath { get; }
         /// <summary>初回起動から未登録で使える期間</summary>
@@ -17,15 +15,11 @@ namespace Cydevex.Activation
         string ActivationRegistryKey { get; }
         /// <summary>登録情報を記録するレジストリ値の名前</summary>
         string ActivationRegistryName { get; }
-        /// <summary>登録情報の暗号化キー</summary>
-        string EncodeKey { get; }
         /// <summary>登録コード申し込みメールの件名</summary>
         string OnlineActivationSubject { get; }
         /// <summary>登録コード申し込みの送り先</summary>
         Uri OnlineActivationURL { get; }
         /// <summary>製品名とバージョン</summary>
         string Productinfo { get; }
-        /// <summary>発行した登録コードの有効期間</summary>
-        TimeSpan CodeLimit { get; }
     }
 }
