@@ -9,8 +9,8 @@ namespace Cydevex.JukeDoX.Controls.ChapterList.Views
     public partial class ChapterPanel : UserControl
     {
         /// <summary>
-        /// The view is built entirely from its XAML tree. The behaviour subscribed first, so it has
-        /// copied the selected chapter when the handler added here passes it to SelectChapter.
+        /// The tree's selection goes to SelectChapter from here: the behaviour subscribed first, so
+        /// it has copied the selected chapter when this handler passes it on.
         /// </summary>
         public ChapterPanel()
         {

@@ -51,7 +51,7 @@ namespace Cydevex.JukeDoX.Controls.FileList.ViewModels
 			IsShuffle = setting.ToReactivePropertyAsSynchronized(s => s.IsShufflePlay);
 
 			// The two-state toggle maps RepeatMode.On to true and everything else to false;
-			// writing back gives only One or None.
+			// writing back gives only On or Off.
 			Repeat = setting.ToReactivePropertyAsSynchronized(
 				s => s.RepeatMode,
 				r => Convert(r),
