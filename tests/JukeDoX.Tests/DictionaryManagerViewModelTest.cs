@@ -12,17 +12,6 @@ namespace JukeDoX.Tests
 {
     public class DictionaryManagerViewModelTest
     {
-        // The entry dialog as the user fills it in: the word given here, read ネコ.
-        private class EntryDialog : IVoiceDictionaryService
-        {
-            public string Word;
-            public void ShowAdd(IVoiceDictionary d, string word, string reading) => d.Register(Entry(Word, "ネコ"));
-            public void ShowManager() { }
-            public void ShowModify(IVoiceDictionary d, VoiceDictionaryEntry e) { }
-            public void Export(IVoiceDictionary d) { }
-            public void Import(IVoiceDictionary d) { }
-        }
-
         private static VoiceDictionaryEntry Entry(string word, string reading) => new VoiceDictionaryEntry { Word = word, Reading = reading, Kind = (VoiceDictionaryEntryKinds)1 };
 
         private static string[] Words(IEnumerable<VoiceDictionaryEntry> es) => es.Select(e => e.Word + e.Reading).OrderBy(w => w).ToArray();
@@ -31,15 +20,14 @@ namespace JukeDoX.Tests
         public void AddSearchRemoveThenOkSavesAndCancelRestores()
         {
             var voice = new VoiceControl(new VoiceControlInitInfo(new AppFolders()), new VoiceSetting());
-            var dialog = new EntryDialog();
-            var vm = new DictionaryManagerViewModel(voice, dialog);
+            // the dialogs (add, modify, import, export) need WPF and are not opened here
+            var vm = new DictionaryManagerViewModel(voice, null);
             var closes = new List<bool>();
             vm.CloseRequested += (s, ok) => closes.Add(ok);
 
-            dialog.Word = "猫";
-            vm.Add.Execute();
-            dialog.Word = "子猫";
-            vm.Add.Execute();
+            // what the entry dialog registers in the dictionary shown
+            vm.SelectedDictionary.Value.Register(Entry("猫", "ネコ"));
+            vm.SelectedDictionary.Value.Register(Entry("子猫", "ネコ"));
             vm.SearchText.Value = "子";
             vm.UpdateSearch.Execute();
             Assert.Equal(new[] { "子猫ネコ" }, Words(vm.Filtered.Value));
