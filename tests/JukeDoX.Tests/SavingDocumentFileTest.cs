@@ -10,13 +10,6 @@ namespace JukeDoX.Tests
 {
     public class SavingDocumentFileTest
     {
-        class Folders : IAppFolderService
-        {
-            public string ExeFolder { get; set; }
-            public string UserRomingFolder { get; set; }
-            public string TempFolder { get; set; }
-        }
-
         class SaveTo : ISaveDocumentDialogService
         {
             public string Path;
@@ -26,8 +19,8 @@ namespace JukeDoX.Tests
         [Fact]
         public async Task SaveWritesTheFileThroughTheManagerAndShowsItSaved()
         {
-            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            var folders = new Folders { ExeFolder = dir, UserRomingFolder = dir, TempFolder = Directory.CreateDirectory(Path.Combine(dir, "temp")).FullName };
+            var folders = new AppFolders();
+            var dir = folders.UserRomingFolder;
             var setting = new ReaderSetting();
             var saveTo = new SaveTo { Path = Path.Combine(dir, "b.docx") };
             var docman = new DocumentManager(new DocumentConfig(folders), new DocumentNotifier(), new AutoRubySaver(setting, null),
