@@ -14,17 +14,18 @@ using System.Windows;
 namespace Cydevex.JukeDoX.Activation
 {
     /// <summary>
-    /// ライセンス確認。未登録で使えるのは初回起動から ActivationLimit の間だけ。
+    /// The licence check: unregistered, the application runs only within ActivationLimit of its
+    /// first start.
     /// </summary>
     /// <remarks>
-    /// 登録コードの検証方式と EncodeKey は配布元のもので、ここにはない。
-    /// そのため入力された登録コードはすべて拒否し、登録済みになることはない。
+    /// The code verification scheme and its key are the vendor's and are not here, so every
+    /// entered code is refused and the application never becomes registered.
     /// </remarks>
     public class ActivationService : IActivationService
     {
         private readonly IActivationConfig config;
 
-        /// <summary>初回起動日時(UTC)</summary>
+        /// <summary>First start, in UTC.</summary>
         private readonly DateTime firstStart;
 
         public ActivationService(IActivationConfig config)
@@ -35,13 +36,13 @@ namespace Cydevex.JukeDoX.Activation
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        /// <summary>登録済みか。通る登録コードがないので、常に false。</summary>
+        /// <summary>No code passes, so always false.</summary>
         public bool IsActivated => false;
 
-        /// <summary>試用期間の残り</summary>
+        /// <summary>Time left in the trial.</summary>
         internal TimeSpan Remaining => firstStart + config.ActivationLimit - DateTime.UtcNow;
 
-        /// <summary>試用期間内か</summary>
+        /// <summary>True within the trial.</summary>
         internal bool InTrial => Remaining > TimeSpan.Zero;
 
         public bool CheckExecutable()
@@ -51,7 +52,8 @@ namespace Cydevex.JukeDoX.Activation
                 ? string.Format(ActivationMessageResource.UserRegReamainSource, Math.Ceiling(Remaining.TotalDays))
                 : ActivationMessageResource.UserRegNeedReg;
             var app = Application.Current;
-            // メインウィンドウより前に開いても、閉じたときにアプリが終わらないよう、表示中だけ明示終了にする。
+            // Shown before the main window, so while it is open only an explicit shutdown ends the
+            // application; closing it must not.
             var mode = app.ShutdownMode;
             app.ShutdownMode = ShutdownMode.OnExplicitShutdown;
             try
@@ -62,14 +64,14 @@ namespace Cydevex.JukeDoX.Activation
             {
                 app.ShutdownMode = mode;
             }
-            // 登録は通らないので、使えるかどうかは試用期間だけで決まる。
+            // No registration passes, so the trial alone decides.
             return inTrial;
         }
 
         /// <summary>
-        /// 登録コードの申し込みメールを、申し込み先を通して出す。
+        /// Sends the registration code request through the request address.
         /// </summary>
-        /// <returns>メールアドレスが正しくなければその理由、出せたら null</returns>
+        /// <returns>Why the mail address is wrong, or null once the request is sent.</returns>
         internal string RequestCode(string mail, string mailConfirm)
         {
             var error = CheckMail(mail, mailConfirm);
@@ -86,9 +88,10 @@ namespace Cydevex.JukeDoX.Activation
         }
 
         /// <summary>
-        /// 入力された登録情報の形式を確かめる。形式が正しくても、検証方式がないため拒否する。
+        /// Checks the form of the entered registration; a well-formed code is refused too, as
+        /// there is no scheme to verify it.
         /// </summary>
-        /// <returns>登録できなかった理由</returns>
+        /// <returns>Why registration failed.</returns>
         internal string Register(string mail, string mailConfirm, string code)
         {
             var error = CheckMail(mail, mailConfirm);
@@ -137,8 +140,9 @@ namespace Cydevex.JukeDoX.Activation
         }
 
         /// <summary>
-        /// 初回起動日時を ActivationFilePath のファイルとレジストリ値の両方から読み、早いほうを取る。
-        /// どちらにもなければ今を初回起動とし、欠けたほうへ書き戻す。片方を消しても試用期間は戻らない。
+        /// Reads the first start from both the file and the registry value and takes the earlier;
+        /// with neither, now is the first start. Whichever lacks it gets it written back, so
+        /// deleting one does not renew the trial.
         /// </summary>
         private DateTime ReadFirstStart()
         {

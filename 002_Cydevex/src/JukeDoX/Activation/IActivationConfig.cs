@@ -3,23 +3,23 @@ using System;
 namespace Cydevex.Activation
 {
     /// <summary>
-    /// ライセンス確認の設定
+    /// Settings of the licence check.
     /// </summary>
     public interface IActivationConfig
     {
-        /// <summary>登録情報を記録するファイル</summary>
+        /// <summary>File that keeps the activation data.</summary>
         string ActivationFilePath { get; }
-        /// <summary>初回起動から未登録で使える期間</summary>
+        /// <summary>How long the application runs unregistered from its first start.</summary>
         TimeSpan ActivationLimit { get; }
-        /// <summary>登録情報を記録するレジストリキー(HKEY_CURRENT_USER の下)</summary>
+        /// <summary>Registry key, under HKEY_CURRENT_USER, that keeps the activation data.</summary>
         string ActivationRegistryKey { get; }
-        /// <summary>登録情報を記録するレジストリ値の名前</summary>
+        /// <summary>Name of the registry value that keeps the activation data.</summary>
         string ActivationRegistryName { get; }
-        /// <summary>登録コード申し込みメールの件名</summary>
+        /// <summary>Subject of the registration code request.</summary>
         string OnlineActivationSubject { get; }
-        /// <summary>登録コード申し込みの送り先</summary>
+        /// <summary>Where the registration code request is sent.</summary>
         Uri OnlineActivationURL { get; }
-        /// <summary>製品名とバージョン</summary>
+        /// <summary>Product name and version.</summary>
         string Productinfo { get; }
     }
 }

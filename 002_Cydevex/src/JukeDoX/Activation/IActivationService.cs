@@ -3,15 +3,16 @@ using System.ComponentModel;
 namespace Cydevex.JukeDoX.Activation
 {
     /// <summary>
-    /// ライセンス確認とユーザー登録
+    /// Licence check and user registration.
     /// </summary>
     public interface IActivationService : INotifyPropertyChanged
     {
-        /// <summary>登録済みか</summary>
+        /// <summary>True once registered.</summary>
         bool IsActivated { get; }
 
         /// <summary>
-        /// 登録画面を出し、アプリを使ってよいかを返す。未登録でも試用期間内なら true。
+        /// Shows the registration window and tells whether the application may run: true within the
+        /// trial even when not registered.
         /// </summary>
         bool CheckExecutable();
     }

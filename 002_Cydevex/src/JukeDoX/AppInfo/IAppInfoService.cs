@@ -3,7 +3,7 @@ using System;
 namespace Cydevex.JukeDoX.AppInfo
 {
     /// <summary>
-    /// アプリの製品名、バージョン、著作権表示
+    /// The application's product name, version and copyright.
     /// </summary>
     public interface IAppInfoService
     {

@@ -1,7 +1,7 @@
 namespace Cydevex.JukeDoX.AppInfo
 {
     /// <summary>
-    /// 使用しているコンポーネントのライセンス文
+    /// Licence texts of the components the application uses.
     /// </summary>
     public interface ILicenseInfo
     {

@@ -1,7 +1,7 @@
 namespace Cydevex.JukeDoX.Dialog
 {
     /// <summary>
-    /// ヘルプ、Webサイト、バージョン情報、辞書と設定のフォルダを開く
+    /// Opens the help, the website, the about box, and the dictionary and settings folders.
     /// </summary>
     public interface IAppDialogService
     {

@@ -5,13 +5,14 @@ using System.Windows;
 namespace Cydevex.JukeDoX.Views
 {
     /// <summary>
-    /// ユーザー登録画面。試用期間の残りか登録が必要なことを示し、登録コードの申し込みと入力を受け付ける。
+    /// Shows the remaining trial or that registration is needed, and takes a code request or an
+    /// entered code.
     /// </summary>
     public partial class UserRegistrationDialog : Window
     {
         private readonly ActivationService activation;
 
-        /// <param name="canContinue">試用期間内で、閉じても使い続けられるか</param>
+        /// <param name="canContinue">True within the trial, when closing lets the application go on.</param>
         internal UserRegistrationDialog(ActivationService activation, string text, bool canContinue)
         {
             InitializeComponent();
