@@ -1,7 +1,7 @@
 namespace Cydevex.JukeDoX.Documents
 {
     /// <summary>
-    /// 文書とプレイリストのファイル選択ダイアログ。取り消されたときは null を返す。
+    /// Pickers for documents, folders and playlists; each returns null when cancelled.
     /// </summary>
     interface IDocumentDialogService
     {

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 namespace Cydevex.JukeDoX.ViewModels
 {
     /// <summary>
-    /// 終了時の保存確認ダイアログの一行。その行から文書を保存できる。
+    /// One row of the save prompt shown at exit; the row saves its own document.
     /// </summary>
     internal class SavingDocumentFile
     {
@@ -20,13 +20,13 @@ namespace Cydevex.JukeDoX.ViewModels
             this.docman = docman;
             this.FileName = d.FileName;
             this.IsSaved = new ReactiveProperty<bool>(false);
-            // 保存できた行はもう保存しない
+            // A saved row cannot be saved again.
             this.Save = this.IsSaved.Select(b => !b).ToAsyncReactiveCommand();
             this.Save.Subscribe(OnSave);
         }
 
         /// <summary>
-        /// デザイナ用
+        /// Designer sample row.
         /// </summary>
         [Obsolete]
         public SavingDocumentFile(string name, bool saved)
@@ -42,7 +42,7 @@ namespace Cydevex.JukeDoX.ViewModels
 
         private async Task OnSave()
         {
-            // 保存先の選択を取り消したときは false のまま
+            // Stays false when the user cancels the choice of where to save.
             this.IsSaved.Value = await docman.SaveDocument(file);
         }
     }

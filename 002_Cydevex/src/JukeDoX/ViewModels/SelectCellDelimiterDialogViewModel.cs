@@ -9,8 +9,8 @@ using System.Reactive.Linq;
 namespace Cydevex.JukeDoX.ViewModels
 {
     /// <summary>
-    /// 表のセル範囲と区切り文字を指定するダイアログの ViewModel。
-    /// 保存先・接頭辞・範囲はセル録音の、区切り文字は区切り録音の ViewModel をそのまま使う。
+    /// Dialog for recording table cells cut at delimiters: the folder, prefix and range come from
+    /// the cell dialog's view model, the delimiters from the delimiter dialog's.
     /// </summary>
     public class SelectCellDelimiterDialogViewModel
     {
@@ -22,7 +22,7 @@ namespace Cydevex.JukeDoX.ViewModels
             this.Cell.WindowTitle.Value = "セル区切り録音";
             this.Delimiter = new SelectDelimiterDialogViewModel(def, selectFolder);
 
-            // OK はセル側の条件がそろい、区切り文字が一つ以上有効なときだけ押せる
+            // OK needs the cell part to be complete and at least one delimiter enabled.
             var cellIsOK = this.Cell.Ok.CanExecuteChangedAsObservable()
                 .Select(_ => this.Cell.Ok.CanExecute())
                 .StartWith(this.Cell.Ok.CanExecute());
@@ -42,7 +42,7 @@ namespace Cydevex.JukeDoX.ViewModels
         public ReactiveCommand Cancel { get; }
 
         /// <summary>
-        /// セル録音の結果(0 始まりの範囲)に、有効な区切り文字を加えて返す。
+        /// The cell result (0-based range) with the enabled delimiters.
         /// </summary>
         public RecordingCellAndDelimiter GetResult()
         {
