@@ -15,7 +15,7 @@ namespace JukeDoX.Tests
     {
         private static readonly string dir = new AppFolders().TempFolder;
 
-        private static DocumentFile Doc(string name, params JDXChapter[] chapters)
+        internal static DocumentFile Doc(string name, params JDXChapter[] chapters)
         {
             var tree = new JDXChapterTree();
             foreach (var c in chapters) tree.Children.Add(c);

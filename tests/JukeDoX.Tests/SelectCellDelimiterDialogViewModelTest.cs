@@ -1,8 +1,6 @@
-using System.IO;
 using Cydevex.Audio;
 using Cydevex.JukeDoX.ChapterList;
 using Cydevex.JukeDoX.Documents;
-using Cydevex.JukeDoX.FileList;
 using Cydevex.JukeDoX.Playback;
 using Cydevex.JukeDoX.Recording;
 using Cydevex.JukeDoX.ViewModels;
@@ -17,9 +15,7 @@ namespace JukeDoX.Tests
         {
             var data = new JDXTableData { new System.Collections.Generic.List<string> { "a", "b" }, new System.Collections.Generic.List<string> { "c", "d" } };
             var chapter = new JDXChapter { Name = "表1", Table = new JDXTable(data) };
-            var tree = new JDXChapterTree { Name = "doc" };
-            tree.Children.Add(chapter);
-            var file = new DocumentFile(Path.Combine(Path.GetTempPath(), "doc.xlsx")) { Document = new DocumentData(tree, new DocumentProperty(), new PlaybackSetting()) };
+            var file = RecordingDialogViewModelTest.Doc("doc.xlsx", chapter);
             var def = new DefaultSavePath(file, chapter, new EncodeSetting());
             var vm = new SelectCellDelimiterDialogViewModel(def, f => f);
             vm.Cell.RowFrom.Value = 2;
