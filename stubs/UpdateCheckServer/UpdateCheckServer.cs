@@ -1,6 +1,9 @@
 // Stand-in for the vendor's update-check server: answers every GET on 127.0.0.1 with the
 // "version,url" text it was given, for UpdateCheker to be pointed at.
+// It speaks HTTP over a plain socket: Mono's HttpListener stops answering once an encoding
+// provider (AngleSharp registers the code pages) is registered in the process.
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -10,22 +13,21 @@ namespace UpdateCheckServer
 {
     public class UpdateServer : IDisposable
     {
-        private readonly HttpListener listener = new HttpListener();
+        private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         private readonly byte[] answer;
 
         public UpdateServer(string answer)
         {
-            this.answer = Encoding.UTF8.GetBytes(answer);
+            var body = Encoding.UTF8.GetBytes(answer);
+            var head = Encoding.ASCII.GetBytes(
+                "HTTP/1.1 200 OK\r\nContent-Type: text/plain; charset=utf-8\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+            this.answer = new byte[head.Length + body.Length];
+            head.CopyTo(this.answer, 0);
+            body.CopyTo(this.answer, head.Length);
 
             // Takes a free port from the system.
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-
-            Url = $"http://127.0.0.1:{port}/";
-            listener.Prefixes.Add(Url);
             listener.Start();
+            Url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
             Task.Run(Serve);
         }
 
@@ -33,27 +35,33 @@ namespace UpdateCheckServer
 
         private async Task Serve()
         {
-            while (listener.IsListening)
+            while (true)
             {
-                HttpListenerContext context;
+                TcpClient client;
                 try
                 {
-                    context = await listener.GetContextAsync();
+                    client = await listener.AcceptTcpClientAsync();
                 }
                 catch (Exception)
                 {
                     return;
                 }
-                context.Response.ContentType = "text/plain";
-                context.Response.ContentLength64 = answer.Length;
-                context.Response.OutputStream.Write(answer, 0, answer.Length);
-                context.Response.Close();
+                using (client)
+                {
+                    var stream = client.GetStream();
+                    var reader = new StreamReader(stream, Encoding.ASCII);
+                    // The request ends with an empty line.
+                    while (!string.IsNullOrEmpty(await reader.ReadLineAsync()))
+                    {
+                    }
+                    await stream.WriteAsync(answer, 0, answer.Length);
+                }
             }
         }
 
         public void Dispose()
         {
-            listener.Close();
+            listener.Stop();
         }
     }
 }
