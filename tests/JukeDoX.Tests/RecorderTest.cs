@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Cydevex.Audio;
+using Cydevex.JukeDoX.ChapterList;
+using Cydevex.JukeDoX.Documents;
+using Cydevex.JukeDoX.Documents.Chapter;
+using Cydevex.JukeDoX.FileList;
+using Cydevex.JukeDoX.Playback;
+using Cydevex.JukeDoX.Recording;
+using Cydevex.JukeDoX.Voices;
+using NAudio.Wave;
+using Xunit;
+
+namespace JukeDoX.Tests
+{
+    public class RecorderTest
+    {
+        readonly AppFolders folders = new AppFolders();
+        readonly VoiceControl voice;
+        readonly VoiceEncoder encoder = new VoiceEncoder(new EncodeSetting());
+        readonly IRecordingCacheService cache;
+        readonly PlaybackSetting play = new PlaybackSetting();
+        readonly DocumentFile file;
+        readonly JDXChapter[] chapters;
+        readonly string dir;
+
+        public RecorderTest()
+        {
+            voice = new VoiceControl(new VoiceControlInitInfo(folders), new VoiceSetting());
+            cache = new RecordingCacheService(folders, encoder);
+            dir = Path.Combine(folders.TempFolder, "out");
+            var tree = new JDXChapterTree();
+            tree.Children.Add(Section("一", "あい。うえお。"));
+            tree.Children.Add(Section("二", "かきく。"));
+            tree.Children.Add(new JDXChapter { Name = "表", Table = new JDXTable(new JDXTableData { new List<string> { "さ", "しし" }, new List<string> { "すすす", "せ。せせ" } }) });
+            chapters = tree.Children.ToArray();
+            file = new DocumentFile(Path.Combine(folders.TempFolder, "doc.txt")) { Document = new DocumentData(tree, new DocumentProperty(), play) };
+        }
+
+        static JDXChapter Section(string name, string text)
+        {
+            var s = new JDXSection();
+            s.Paragraphs.Add(new Contents(new[] { new Content(text) }));
+            return new JDXChapter { Name = name, Level = 0, Section = s };
+        }
+
+        static async Task Run(IRecorder r)
+        {
+            Exception error = null;
+            using (r)
+            using (r.Progress.Subscribe(_ => { }, e => error = e))
+                await r.Start();
+            Assert.Null(error?.ToString());
+        }
+
+        long Synth(string text)
+        {
+            var s = voice.Setting.CloneEx();
+            return voice.Synth(text, ref s).WaveBuffer.Length / 2;
+        }
+
+        // Each written file as "name: samples" in name order; the expected ones as "name: samples of its text".
+        string[] Written() => Directory.GetFiles(dir, "*.wav", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
+            .Select(f => { using (var w = new WaveFileReader(f)) return f.Substring(dir.Length + 1, f.Length - dir.Length - 5).Trim() + ": " + w.SampleCount; }).ToArray();
+
+        string[] Expected(params string[] nameThenText) =>
+            Enumerable.Range(0, nameThenText.Length / 2).Select(i => nameThenText[2 * i] + ": " + Synth(nameThenText[2 * i + 1])).ToArray();
+
+        string Text(int i) => chapters[i].ToString();
+
+        [Fact]
+        public async Task WholeFileGoesToOneWav()
+        {
+            await Run(new FileSingleRecorder(new RecordingFile { File = file, OutFile = Path.Combine(dir, "all.wav") }, voice, encoder, cache, play));
+
+            Assert.Equal(new[] { "all: " + chapters.Sum(c => Synth(c.ToString())) }, Written());
+        }
+
+        [Fact]
+        public async Task FilePerChapterWritesNumberedChapterFiles()
+        {
+            await Run(new FileAllChapterRecorder(new RecordingFile { File = file, IsPerChapter = true, OutFolder = dir }, voice, encoder, cache, play));
+
+            Assert.Equal(Expected("1_一", Text(0), "2_二", Text(1), "3_表", Text(2)), Written());
+        }
+
+        [Fact]
+        public async Task CheckedChaptersGoToAFolderAndOneChapterToOneFile()
+        {
+            await Run(new ChapterRecorder(new RecordingChapters { File = file, Chapters = new[] { chapters[0], chapters[2] }, OutFolder = dir }, voice, encoder, cache, play));
+            await Run(new ChapterRecorder(new RecordingChapters { File = file, Chapters = new[] { chapters[1] }, OutFile = Path.Combine(dir, "one.wav") }, voice, encoder, cache, play));
+
+            Assert.Equal(Expected("1_一", Text(0), "3_表", Text(2), "one", Text(1)), Written());
+        }
+
+        [Fact]
+        public async Task DelimitersCutTheFileIntoNumberedPieces()
+        {
+            var n = Environment.NewLine;
+            var delims = new[] { "。", n };
+            await Run(new FileSingleDelimiterRecorder(new RecordingDelimiter { File = file, Delimiters = delims, OutFolder = dir }, voice, encoder, cache, play));
+
+            Assert.Equal(Expected("1_あい。", "あい。", "2_うえお。", "うえお。", "3_かきく。", "かきく。",
+                "4_さ", "さ" + n, "5_しし", "しし" + n, "6_すすす", "すすす" + n, "7_せ。", "せ。", "8_せせ", "せせ"), Written());
+        }
+
+        [Fact]
+        public async Task DelimitersPerChapterGoToAFolderPerChapter()
+        {
+            var n = Environment.NewLine;
+            var delims = new[] { "。", n };
+            await Run(new FileAllChapterDelimiterRecorder(new RecordingDelimiter { File = file, Delimiters = delims, OutFolder = dir }, voice, encoder, cache, play));
+
+            Assert.Equal(Expected("1一/1_あい。", "あい。", "1一/2_うえお。", "うえお。", "2二/1_かきく。", "かきく。",
+                "3表/1_さ", "さ" + n, "3表/2_しし", "しし" + n, "3表/3_すすす", "すすす" + n, "3表/4_せ。", "せ。", "3表/5_せせ", "せせ"), Written());
+        }
+
+        [Fact]
+        public async Task DelimitersCutOneChapter()
+        {
+            await Run(new ChapterDelimiterRecorder(new RecordingDelimiter { File = file, Chapter = chapters[0], Delimiters = new[] { "。" }, OutFolder = dir }, voice, encoder, cache, play));
+
+            Assert.Equal(Expected("1_あい。", "あい。", "2_うえお。", "うえお。"), Written());
+        }
+
+        [Theory]
+        [InlineData(TableReadMode.Horizontal, "c01_A1", "さ", "c02_B1", "しし", "c03_A2", "すすす", "c04_B2", "せ。せせ")]
+        [InlineData(TableReadMode.Vertical, "c01_A1", "さ", "c02_A2", "すすす", "c03_B1", "しし", "c04_B2", "せ。せせ")]
+        public async Task CellsGoToOneFileEachInReadingOrder(TableReadMode mode, params string[] expected)
+        {
+            await Run(new TableRecorder(new RecordingCell { File = file, Chapter = chapters[2], Prefix = "c", TableReadMode = mode, OutFolder = dir }, voice, encoder, cache, play));
+
+            Assert.Equal(Expected(expected), Written());
+        }
+
+        [Fact]
+        public async Task DelimitersCutEachCell()
+        {
+            await Run(new TableWithDelimiterRecorder(new RecordingCellAndDelimiter { File = file, Chapter = chapters[2], Prefix = "c", Delimiters = new[] { "。" }, OutFolder = dir }, voice, encoder, cache, play));
+
+            Assert.Equal(Expected("c01_A1-1", "さ", "c02_B1-1", "しし", "c03_A2-1", "すすす", "c04_B2-1", "せ。", "c04_B2-2", "せせ"), Written());
+        }
+    }
+}
