@@ -17,25 +17,21 @@ namespace JukeDoX.Tests
         {
             var folders = new AppFolders();
             var m = DocumentManagerTest.Manager(folders);
-            await m.OpenFile(DocumentManagerTest.Write(folders.TempFolder, "本.txt", "一行目です。\r\n\r\n三行目です。"));
+            await m.OpenFile(RecorderTest.WriteDocx(folders.TempFolder));
             var voice = new VoiceControl(new VoiceControlInitInfo(folders), new VoiceSetting());
             var dir = Path.Combine(folders.TempFolder, "daisy");
 
             await new DaisyWriter(voice, new VoiceEncoder(new EncodeSetting())).Save(dir, m.CurrentFile, new DaisyInfo { Title = "本", Identifier = "id" });
 
             XDocument Load(string name) => XDocument.Load(XmlReader.Create(Path.Combine(dir, name), new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore }));
-            XElement Target(string href)
-            {
-                var p = href.Split('#');
-                return Load(p[0]).Descendants().Single(e => (string)e.Attribute("id") == p[1]);
-            }
-            Assert.True(File.Exists(Path.Combine(dir, "text1.html")));
-            var heading = Target((string)Load("ncc.html").Descendants().Single(e => e.Name.LocalName == "a").Attribute("href"));
-            Assert.Equal("text", heading.Name.LocalName);
-            var pars = Load("smil1.smil").Descendants("par").ToArray();
-            Assert.Equal((string)pars[0].Element("text").Attribute("id"), (string)heading.Attribute("id"));
-            var spans = pars.Select(p => Target((string)p.Element("text").Attribute("src")).Value);
-            Assert.Equal("一行目です。三行目です。", string.Concat(spans));
+            var links = Load("ncc.html").Descendants().Where(e => e.Name.LocalName == "a").ToArray();
+            Assert.Equal(new[] { "doc", "二", "表1" }, links.Select(a => a.Value));
+            var smils = Enumerable.Range(1, 3).Select(i => "smil" + i + ".smil").ToArray();
+            Assert.Equal(smils.Select(f => f + "#" + Load(f).Descendants("text").First().Attribute("id").Value), links.Select(a => (string)a.Attribute("href")));
+            var pars = smils.SelectMany(f => Load(f).Descendants("par")).ToArray();
+            var spans = pars.Select(p => ((string)p.Element("text").Attribute("src")).Split('#'))
+                .Select(h => Load(h[0]).Descendants().Single(e => (string)e.Attribute("id") == h[1]).Value);
+            Assert.Equal("あい。うえお。かきく。さししすすすせ。せせ", string.Concat(spans));
             Assert.All(pars, p => Assert.True(File.Exists(Path.Combine(dir, (string)p.Element("audio").Attribute("src")))));
             Assert.Equal(pars.Length, Directory.GetFiles(dir, "*.wav").Length);
         }

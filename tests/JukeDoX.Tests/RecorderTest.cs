@@ -1,30 +1,30 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Cydevex.Audio;
 using Cydevex.JukeDoX.ChapterList;
-using Cydevex.JukeDoX.Documents;
-using Cydevex.JukeDoX.Documents.Chapter;
 using Cydevex.JukeDoX.FileList;
 using Cydevex.JukeDoX.Playback;
 using Cydevex.JukeDoX.Recording;
 using Cydevex.JukeDoX.Voices;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
 using NAudio.Wave;
 using Xunit;
+using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace JukeDoX.Tests
 {
-    public class RecorderTest
+    public class RecorderTest : IAsyncLifetime
     {
         readonly AppFolders folders = new AppFolders();
         readonly VoiceControl voice;
         readonly VoiceEncoder encoder = new VoiceEncoder(new EncodeSetting());
         readonly IRecordingCacheService cache;
         readonly PlaybackSetting play = new PlaybackSetting();
-        readonly DocumentFile file;
-        readonly JDXChapter[] chapters;
+        DocumentFile file;
+        JDXChapter[] chapters;
         readonly string dir;
 
         public RecorderTest()
@@ -32,20 +32,29 @@ namespace JukeDoX.Tests
             voice = new VoiceControl(new VoiceControlInitInfo(folders), new VoiceSetting());
             cache = new RecordingCacheService(folders, encoder);
             dir = Path.Combine(folders.TempFolder, "out");
-            var tree = new JDXChapterTree();
-            tree.Children.Add(Section("一", "あい。うえお。"));
-            tree.Children.Add(Section("二", "かきく。"));
-            tree.Children.Add(new JDXChapter { Name = "表", Table = new JDXTable(new JDXTableData { new List<string> { "さ", "しし" }, new List<string> { "すすす", "せ。せせ" } }) });
-            chapters = tree.Children.ToArray();
-            file = new DocumentFile(Path.Combine(folders.TempFolder, "doc.txt")) { Document = new DocumentData(tree, new DocumentProperty(), play) };
         }
 
-        static JDXChapter Section(string name, string text)
+        // A Word document: text before the first heading, a heading with its text, then a table.
+        internal static string WriteDocx(string folder)
         {
-            var s = new JDXSection();
-            s.Paragraphs.Add(new Contents(new[] { new Content(text) }));
-            return new JDXChapter { Name = name, Level = 0, Section = s };
+            W.Paragraph P(string t, int? heading = null) => new W.Paragraph(new W.ParagraphProperties(new W.OutlineLevel { Val = heading ?? 9 }), new W.Run(new W.Text(t)));
+            W.TableCell C(string t) => new W.TableCell(P(t));
+            var path = Path.Combine(folder, "doc.docx");
+            using (var d = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))
+                d.AddMainDocumentPart().Document = new W.Document(new W.Body(P("あい。うえお。"), P("二", 0), P("かきく。"),
+                    new W.Table(new W.TableRow(C("さ"), C("しし")), new W.TableRow(C("すすす"), C("せ。せせ")))));
+            return path;
         }
+
+        public async Task InitializeAsync()
+        {
+            var m = DocumentManagerTest.Manager(folders);
+            await m.OpenFile(WriteDocx(folders.TempFolder));
+            file = m.CurrentFile;
+            chapters = file.Document.ChapterTree.GetAllChapters().ToArray();
+        }
+
+        public Task DisposeAsync() => Task.CompletedTask;
 
         static async Task Run(IRecorder r)
         {
@@ -84,7 +93,7 @@ namespace JukeDoX.Tests
         {
             await Run(new FileAllChapterRecorder(new RecordingFile { File = file, IsPerChapter = true, OutFolder = dir }, voice, encoder, cache, play));
 
-            Assert.Equal(Expected("1_一", Text(0), "2_二", Text(1), "3_表", Text(2)), Written());
+            Assert.Equal(Expected("1_doc", Text(0), "2_二", Text(1), "3_表1", Text(2)), Written());
         }
 
         [Fact]
@@ -93,7 +102,7 @@ namespace JukeDoX.Tests
             await Run(new ChapterRecorder(new RecordingChapters { File = file, Chapters = new[] { chapters[0], chapters[2] }, OutFolder = dir }, voice, encoder, cache, play));
             await Run(new ChapterRecorder(new RecordingChapters { File = file, Chapters = new[] { chapters[1] }, OutFile = Path.Combine(dir, "one.wav") }, voice, encoder, cache, play));
 
-            Assert.Equal(Expected("1_一", Text(0), "3_表", Text(2), "one", Text(1)), Written());
+            Assert.Equal(Expected("1_doc", Text(0), "3_表1", Text(2), "one", Text(1)), Written());
         }
 
         [Fact]
@@ -114,8 +123,8 @@ namespace JukeDoX.Tests
             var delims = new[] { "。", n };
             await Run(new FileAllChapterDelimiterRecorder(new RecordingDelimiter { File = file, Delimiters = delims, OutFolder = dir }, voice, encoder, cache, play));
 
-            Assert.Equal(Expected("1一/1_あい。", "あい。", "1一/2_うえお。", "うえお。", "2二/1_かきく。", "かきく。",
-                "3表/1_さ", "さ" + n, "3表/2_しし", "しし" + n, "3表/3_すすす", "すすす" + n, "3表/4_せ。", "せ。", "3表/5_せせ", "せせ"), Written());
+            Assert.Equal(Expected("1doc/1_あい。", "あい。", "1doc/2_うえお。", "うえお。", "2二/1_かきく。", "かきく。",
+                "3表1/1_さ", "さ" + n, "3表1/2_しし", "しし" + n, "3表1/3_すすす", "すすす" + n, "3表1/4_せ。", "せ。", "3表1/5_せせ", "せせ"), Written());
         }
 
         [Fact]
