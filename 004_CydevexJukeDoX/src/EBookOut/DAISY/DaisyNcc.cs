@@ -15,7 +15,7 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
         /// <summary>
         /// An XHTML 1.0 Transitional declaration and doctype wrapped around an empty html root.
         /// </summary>
-        private XDocument CreateXHhtmlTemplate()
+        internal static XDocument CreateXHhtmlTemplate()
         {
             var declare = new XDeclaration("1.0", "UTF-8", null);
             var doctype = new XDocumentType("html", "-//W3C//DTD XHTML 1.0 Transitional//EN", "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd", null);
@@ -23,7 +23,7 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
             return new XDocument(declare, doctype, html);
         }
 
-        private XElement CreateHead()
+        internal static XElement CreateHead()
         {
             var meta = new XElement(ns.GetName("meta"));
             meta.SetAttributeValue(XNamespace.None.GetName("http-equiv"), "Content-Type");
@@ -102,7 +102,7 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
             Head.Add(CreateMeta("ncc:totalTime", totalTime));
         }
 
-        private XElement CreateMeta(string name, string value)
+        internal static XElement CreateMeta(string name, string value)
         {
             var meta = new XElement(ns.GetName("meta"));
             meta.SetAttributeValue("name", name);

@@ -21,15 +21,10 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
             this.FileName = fileName;
             this.idgen = idgen;
 
-            var meta = new XElement(ns.GetName("meta"));
-            meta.SetAttributeValue("http-equiv", "Content-Type");
-            meta.SetAttributeValue("content", "text/html; charset=UTF-8");
-            this.head = new XElement(ns.GetName("head"), meta);
+            this.head = DaisyNcc.CreateHead();
             this.body = new XElement(ns.GetName("body"));
-
-            var declare = new XDeclaration("1.0", "UTF-8", null);
-            var doctype = new XDocumentType("html", "-//W3C//DTD XHTML 1.0 Transitional//EN", "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd", null);
-            this.Document = new XDocument(declare, doctype, new XElement(ns.GetName("html"), head, body));
+            this.Document = DaisyNcc.CreateXHhtmlTemplate();
+            this.Document.Root.Add(head, body);
         }
 
         public string FileName { get; }
@@ -42,10 +37,7 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
 
         public void SetIdentifier(string identifier)
         {
-            var meta = new XElement(ns.GetName("meta"));
-            meta.SetAttributeValue("name", "dc:identifier");
-            meta.SetAttributeValue("content", identifier);
-            head.Add(meta);
+            head.Add(DaisyNcc.CreateMeta("dc:identifier", identifier));
         }
 
         public string AddDiv()
