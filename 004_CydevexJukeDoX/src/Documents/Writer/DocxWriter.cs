@@ -71,7 +71,7 @@ namespace Cydevex.JukeDoX.Documents.Writer
 		/// </summary>
 		private static int HeadingLevel(JDXChapter c)
 		{
-			return Math.Min(Math.Max(c.Level ?? 0, 0), 8) + 1;
+			return Math.Min(c.Level ?? 0, 8) + 1;
 		}
 
 		private static void AddHeadingStyles(MainDocumentPart main, IEnumerable<int> levels)
@@ -105,11 +105,7 @@ namespace Cydevex.JukeDoX.Documents.Writer
 		private static Table CreateTable(JDXTable table)
 		{
 			var columns = table.GetColumnCount();
-			var border = new Func<BorderType, BorderType>(b => { b.Val = BorderValues.Single; b.Size = 4; return b; });
-			var t = new Table(new TableProperties(new TableBorders(
-				border(new TopBorder()), border(new LeftBorder()), border(new BottomBorder()),
-				border(new RightBorder()), border(new InsideHorizontalBorder()), border(new InsideVerticalBorder()))));
-			t.Append(new TableGrid(Enumerable.Range(0, columns).Select(_ => new GridColumn())));
+			var t = new Table(new TableGrid(Enumerable.Range(0, columns).Select(_ => new GridColumn())));
 			foreach (var row in table.Cells)
 			{
 				t.Append(new TableRow(Enumerable.Range(0, columns).Select(i =>
