@@ -1,7 +1,5 @@
-using System;
 using System.IO;
 using System.Threading.Tasks;
-using Cydevex.JukeDoX;
 using Cydevex.JukeDoX.Documents;
 using Cydevex.JukeDoX.Documents.Texts.Text;
 using Cydevex.JukeDoX.FileList;
@@ -15,17 +13,10 @@ namespace JukeDoX.Tests
     {
         private const string Ja = "Stand-in Speech Platform Voice (ja-JP)";
 
-        private class Folders : IAppFolderService
-        {
-            public string ExeFolder => AppDomain.CurrentDomain.BaseDirectory;
-            public string UserRomingFolder { get; } = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            public string TempFolder => UserRomingFolder;
-        }
-
         [Fact]
         public async Task LoadRegistersRubyForTheVoiceThatReadsIt()
         {
-            var folders = new Folders();
+            var folders = new AppFolders();
             var vc = new VoiceControl(new VoiceControlInitInfo(folders), new VoiceSetting());
             var path = Path.Combine(folders.TempFolder, "a.txt");
             File.WriteAllText(path, "｜青空《あおぞら》\r\n＜音声：：" + Ja + "＞漢字《かんじ》");

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using Cydevex.JukeDoX;
 using Cydevex.JukeDoX.Voices;
 using Cydevex.JukeDoX3Personal.Voice.Utility;
 using Xunit;
@@ -11,18 +8,10 @@ namespace JukeDoX.Tests
     {
         private const string Ja = "Stand-in Speech Platform Voice (ja-JP)";
 
-        // エンジンの代役はテストの出力フォルダー、利用者のデータは一時フォルダー
-        private class Folders : IAppFolderService
-        {
-            public string ExeFolder => AppDomain.CurrentDomain.BaseDirectory;
-            public string UserRomingFolder { get; } = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            public string TempFolder => UserRomingFolder;
-        }
-
         [Fact]
         public void SynthSilencesPausesAndSwitchesEngineByTag()
         {
-            var vc = new VoiceControl(new VoiceControlInitInfo(new Folders()), new VoiceSetting { SAPIName = Ja });
+            var vc = new VoiceControl(new VoiceControlInitInfo(new AppFolders()), new VoiceSetting { SAPIName = Ja });
             var s = vc.Setting.CloneEx();
 
             Assert.Equal(new byte[22050 * 2 * 2], vc.Synth("＜ポーズ：：2＞", ref s).WaveBuffer);
