@@ -47,11 +47,10 @@ namespace Cydevex.JukeDoX.Documents
 		/// </summary>
 		public IDocumentReader Select(string path)
 		{
-			// Extensions name files only; a folder is read only as an unpacked EPUB, one holding
-			// META-INF/container.xml.
+			// Extensions name files only; a folder is read only as an unpacked EPUB.
 			if (Directory.Exists(path))
 			{
-				return File.Exists(Path.Combine(path, "META-INF", "container.xml")) ? new EpubReader(this.setting.EPUB3RubyMode, this.cache) : null;
+				return this.IsSpecialFolder(path) ? new EpubReader(this.setting.EPUB3RubyMode, this.cache) : null;
 			}
 
 			var ext = Path.GetExtension(path);
@@ -61,11 +60,11 @@ namespace Cydevex.JukeDoX.Documents
 		}
 
 		/// <summary>
-		/// A folder that a reader opens as one document.
+		/// A folder holding an unpacked EPUB (META-INF/container.xml), which opens as one document.
 		/// </summary>
 		public bool IsSpecialFolder(string folder)
 		{
-			return Directory.Exists(folder) && this.Select(folder) != null;
+			return File.Exists(Path.Combine(folder, "META-INF", "container.xml"));
 		}
 	}
 }
