@@ -41,13 +41,13 @@ namespace Cydevex.JukeDoX.Documents.Reader
 
 		/// <summary>
 		/// After a table, text goes on in a chapter at the table's level, named after the last
-		/// section chapter; before any chapter, in one of the given name.
+		/// section chapter; before any chapter, in one named after the document.
 		/// </summary>
-		public void ContinueSection(string name)
+		public void ContinueSection()
 		{
 			if (this.Section == null)
 			{
-				this.AddSection(this.sectionName ?? name, this.last?.Level ?? 0);
+				this.AddSection(this.sectionName ?? this.result.ChapterTree.Name, this.last?.Level ?? 0);
 			}
 		}
 

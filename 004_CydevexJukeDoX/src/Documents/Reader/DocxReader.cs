@@ -33,8 +33,7 @@ namespace Cydevex.JukeDoX.Documents.Reader
 		public ReadResult Read(string path)
 		{
 			var result = new ReadResult();
-			var name = Path.GetFileNameWithoutExtension(path);
-			this.builder = new ChapterBuilder(result, name);
+			this.builder = new ChapterBuilder(result, Path.GetFileNameWithoutExtension(path));
 			using (var doc = WordprocessingDocument.Open(this.cache.CopyFile(path), false))
 			{
 				this.main = doc.MainDocumentPart;
@@ -43,7 +42,7 @@ namespace Cydevex.JukeDoX.Documents.Reader
 					.GroupBy(s => s.StyleId.Value)
 					.ToDictionary(g => g.Key, g => g.First()) ?? new Dictionary<string, Style>();
 				PropertyReader.FromOpenXml(doc, doc.ExtendedFilePropertiesPart, result.Properties);
-				this.ReadBlocks(this.main.Document.Body, name);
+				this.ReadBlocks(this.main.Document.Body);
 			}
 
 			return result;
@@ -52,13 +51,13 @@ namespace Cydevex.JukeDoX.Documents.Reader
 		/// <summary>
 		/// Paragraphs and tables in order; content controls and the like are read through.
 		/// </summary>
-		private void ReadBlocks(OpenXmlElement parent, string fileName)
+		private void ReadBlocks(OpenXmlElement parent)
 		{
 			foreach (var e in parent.ChildElements)
 			{
 				if (e is Paragraph p)
 				{
-					this.ReadParagraph(p, fileName);
+					this.ReadParagraph(p);
 				}
 				else if (e is Table t)
 				{
@@ -66,12 +65,12 @@ namespace Cydevex.JukeDoX.Documents.Reader
 				}
 				else
 				{
-					this.ReadBlocks(e, fileName);
+					this.ReadBlocks(e);
 				}
 			}
 		}
 
-		private void ReadParagraph(Paragraph p, string fileName)
+		private void ReadParagraph(Paragraph p)
 		{
 			var level = this.GetOutlineLevel(p.ParagraphProperties?.OutlineLevel?.Val, p.ParagraphProperties?.ParagraphStyleId?.Val);
 			var pieces = this.ReadInline(p, true).ToList();
@@ -89,7 +88,7 @@ namespace Cydevex.JukeDoX.Documents.Reader
 				return;
 			}
 
-			this.builder.ContinueSection(fileName);
+			this.builder.ContinueSection();
 			foreach (var x in pieces)
 			{
 				if (x.Word != null)
@@ -181,9 +180,8 @@ namespace Cydevex.JukeDoX.Documents.Reader
 					var word = r.GetFirstChild<RubyBase>()?.InnerText ?? string.Empty;
 					var reading = r.GetFirstChild<RubyContent>()?.InnerText ?? string.Empty;
 					return new[] { new Piece { Text = this.replaceRuby ? reading : word, Word = word, Reading = reading } };
-				case Drawing d:
+				case Drawing d when images:
 					return d.Descendants<A.Blip>()
-						.Where(b => images)
 						.Select(b => this.ReadImage(b.Embed?.Value))
 						.Where(u => u != null)
 						.Select(u => new Piece { Image = u, Text = string.Empty })
@@ -191,6 +189,7 @@ namespace Cydevex.JukeDoX.Documents.Reader
 				case AlternateContent a:
 					// The choice and its fallback hold the same content.
 					return this.ReadInline(a.GetFirstChild<AlternateContentChoice>(), images);
+				case Drawing _:
 				case null:
 					return Enumerable.Empty<Piece>();
 				default:
