@@ -21,6 +21,7 @@ namespace Cydevex.JukeDoX.Documents.EPUB
 		private static readonly XNamespace containerNs = "urn:oasis:names:tc:opendocument:xmlns:container";
 		private static readonly XNamespace opfNs = "http://www.idpf.org/2007/opf";
 		private static readonly XNamespace dcNs = "http://purl.org/dc/elements/1.1/";
+		private static readonly Uri bookRoot = new Uri("http://book/");
 		private static readonly Regex spaceRegex = new Regex("[ \t\r\n\f]+");
 		private static readonly HashSet<string> blocks = new HashSet<string>
 		{
@@ -277,20 +278,7 @@ namespace Cydevex.JukeDoX.Documents.EPUB
 		/// </summary>
 		private static string Resolve(string folder, string href)
 		{
-			var parts = new List<string>();
-			foreach (var s in (folder + Uri.UnescapeDataString(href.Split('#')[0])).Split('/'))
-			{
-				if (s == ".." && parts.Count > 0)
-				{
-					parts.RemoveAt(parts.Count - 1);
-				}
-				else if (s != ".." && s != "." && s != string.Empty)
-				{
-					parts.Add(s);
-				}
-			}
-
-			return string.Join("/", parts);
+			return Uri.UnescapeDataString(new Uri(new Uri(bookRoot, folder), href).AbsolutePath.Substring(1));
 		}
 	}
 }
