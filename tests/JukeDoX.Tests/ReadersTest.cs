@@ -98,9 +98,10 @@ namespace JukeDoX.Tests
                 var book = s.AddWorkbookPart();
                 book.AddNewPart<SharedStringTablePart>().SharedStringTable = new S.SharedStringTable(
                     new S.SharedStringItem(new S.Text("東京都"), new S.PhoneticRun(new S.Text("トウキョウ")) { BaseTextStartIndex = 0, EndingBaseIndex = 2 }));
+                book.AddNewPart<WorkbookStylesPart>().Stylesheet = new S.Stylesheet(new S.CellFormats(new S.CellFormat(), new S.CellFormat { NumberFormatId = 14 }));
                 var sheet = book.AddNewPart<WorksheetPart>();
                 sheet.Worksheet = new S.Worksheet(new S.SheetData(
-                    new S.Row(new S.Cell { CellReference = "A1", CellValue = new S.CellValue("12") }) { RowIndex = 1 },
+                    new S.Row(new S.Cell { CellReference = "A1", StyleIndex = 1, CellValue = new S.CellValue("45000") }) { RowIndex = 1 },
                     new S.Row(new S.Cell { CellReference = "B2", DataType = S.CellValues.SharedString, CellValue = new S.CellValue("0") }) { RowIndex = 2 }));
                 book.Workbook = new S.Workbook(new S.Sheets(new S.Sheet { Name = "名簿", SheetId = 1, Id = book.GetIdOfPart(sheet) }));
             }
@@ -108,7 +109,7 @@ namespace JukeDoX.Tests
             setting.XlsxReplaceRuby = replaceRuby;
             var table = (await Open(path)).ChapterTree.GetAllChapters().Single(c => c.Name == "名簿").Table;
 
-            Assert.Equal(new[] { "12", "", b2 }, table.GetAllHorizontal().Select(c => c.Text));
+            Assert.Equal(new[] { "2023/3/15", "", b2 }, table.GetAllHorizontal().Select(c => c.Text));
             Assert.Equal(1, table.Cells[1][1].ColmnIndex);
         }
 

@@ -2,8 +2,10 @@ namespace Cydevex.JukeDoX.Documents.Reader
 {
 	using DocumentFormat.OpenXml.Packaging;
 	using DocumentFormat.OpenXml.Spreadsheet;
+	using ExcelNumberFormat;
 	using System;
 	using System.Collections.Generic;
+	using System.Globalization;
 	using System.IO;
 	using System.Linq;
 	using System.Text;
@@ -11,14 +13,30 @@ namespace Cydevex.JukeDoX.Documents.Reader
 
 	/// <summary>
 	/// Reads an Excel workbook: one table chapter per worksheet, named after the sheet, with each
-	/// cell at its place from A1.
+	/// cell's shown text at its place from A1.
 	/// </summary>
 	public class XlsxReader : IDocumentReader
 	{
 		private static readonly Regex referenceRegex = new Regex(@"^(?<col>[A-Z]+)(?<row>\d+)$");
 
+		/// <summary>
+		/// The built-in number formats as a Japanese Excel shows them; other ids show as General.
+		/// </summary>
+		private static readonly Dictionary<uint, string> builtInFormats = new Dictionary<uint, string>
+		{
+			{ 1, "0" }, { 2, "0.00" }, { 3, "#,##0" }, { 4, "#,##0.00" }, { 9, "0%" }, { 10, "0.00%" },
+			{ 11, "0.00E+00" }, { 12, "# ?/?" }, { 13, "# ??/??" }, { 14, "yyyy/m/d" }, { 18, "h:mm AM/PM" },
+			{ 19, "h:mm:ss AM/PM" }, { 20, "h:mm" }, { 21, "h:mm:ss" }, { 22, "yyyy/m/d h:mm" },
+			{ 31, "yyyy\"年\"m\"月\"d\"日\"" }, { 32, "h\"時\"mm\"分\"" }, { 33, "h\"時\"mm\"分\"ss\"秒\"" },
+			{ 45, "mm:ss" }, { 46, "[h]:mm:ss" }, { 48, "##0.0E+0" }, { 49, "@" },
+		};
+
 		private readonly bool replaceRuby;
 		private readonly IDocumentReadCacheService cache;
+		private IList<SharedStringItem> strings;
+		// The number format of each cell style, by the style's index.
+		private IList<NumberFormat> formats;
+		private bool date1904;
 
 		public XlsxReader(bool replaceRuby, IDocumentReadCacheService cache)
 		{
@@ -34,14 +52,21 @@ namespace Cydevex.JukeDoX.Documents.Reader
 			{
 				var book = doc.WorkbookPart;
 				PropertyReader.FromOpenXml(doc, doc.ExtendedFilePropertiesPart, result.Properties);
-				var strings = book.SharedStringTablePart?.SharedStringTable?.Elements<SharedStringItem>().ToList() ?? new List<SharedStringItem>();
+				this.strings = book.SharedStringTablePart?.SharedStringTable?.Elements<SharedStringItem>().ToList() ?? new List<SharedStringItem>();
+				var styles = book.WorkbookStylesPart?.Stylesheet;
+				var custom = styles?.NumberingFormats?.Elements<NumberingFormat>().ToDictionary(f => f.NumberFormatId.Value, f => f.FormatCode.Value) ?? new Dictionary<uint, string>();
+				this.formats = styles?.CellFormats?.Elements<CellFormat>()
+					.Select(f => f.NumberFormatId?.Value ?? 0)
+					.Select(id => new NumberFormat(custom.TryGetValue(id, out var code) || builtInFormats.TryGetValue(id, out code) ? code : "General"))
+					.ToList() ?? new List<NumberFormat>();
+				this.date1904 = book.Workbook.WorkbookProperties?.Date1904?.Value == true;
 				foreach (var sheet in book.Workbook.Sheets.Elements<Sheet>())
 				{
 					// Chart sheets hold no cells.
 					if (book.GetPartById(sheet.Id) is WorksheetPart part)
 					{
 						var rubies = new List<Tuple<int, int, int, string, string>>();
-						var data = this.ReadSheet(part.Worksheet, strings, rubies);
+						var data = this.ReadSheet(part.Worksheet, rubies);
 						builder.AddTable(sheet.Name, data, rubies);
 					}
 				}
@@ -50,7 +75,7 @@ namespace Cydevex.JukeDoX.Documents.Reader
 			return result;
 		}
 
-		private JDXTableData ReadSheet(Worksheet sheet, IList<SharedStringItem> strings, IList<Tuple<int, int, int, string, string>> rubies)
+		private JDXTableData ReadSheet(Worksheet sheet, IList<Tuple<int, int, int, string, string>> rubies)
 		{
 			var data = new JDXTableData();
 			var rowIndex = -1;
@@ -73,7 +98,7 @@ namespace Cydevex.JukeDoX.Documents.Reader
 						data[r].Add(string.Empty);
 					}
 
-					data[r][colIndex] = this.GetText(cell, strings, (pos, word, reading) => rubies.Add(System.Tuple.Create(r, colIndex, pos, word, reading)));
+					data[r][colIndex] = this.GetText(cell, (pos, word, reading) => rubies.Add(System.Tuple.Create(r, colIndex, pos, word, reading)));
 				}
 			}
 
@@ -89,16 +114,16 @@ namespace Cydevex.JukeDoX.Documents.Reader
 		}
 
 		/// <summary>
-		/// The cell's text as stored: strings with their phonetic runs, the cached result of a
-		/// formula, or the value. Numbers stay unformatted.
+		/// The cell's text as shown: strings with their phonetic runs, numbers (also the cached
+		/// result of a formula) through the number format of the cell's style, or the value.
 		/// </summary>
-		private string GetText(Cell cell, IList<SharedStringItem> strings, Action<int, string, string> addRuby)
+		private string GetText(Cell cell, Action<int, string, string> addRuby)
 		{
 			var value = cell.CellValue?.Text ?? string.Empty;
 			var type = cell.DataType?.Value;
-			if (type == CellValues.SharedString && int.TryParse(value, out var i) && i < strings.Count)
+			if (type == CellValues.SharedString && int.TryParse(value, out var i) && i < this.strings.Count)
 			{
-				return this.GetText(strings[i], addRuby);
+				return this.GetText(this.strings[i], addRuby);
 			}
 
 			if (type == CellValues.InlineString && cell.InlineString != null)
@@ -109,6 +134,12 @@ namespace Cydevex.JukeDoX.Documents.Reader
 			if (type == CellValues.Boolean)
 			{
 				return value == "1" ? "TRUE" : "FALSE";
+			}
+
+			var style = (int)(cell.StyleIndex?.Value ?? 0);
+			if ((type == null || type == CellValues.Number) && style < this.formats.Count && double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var number))
+			{
+				return this.formats[style].Format(number, CultureInfo.CurrentCulture, this.date1904);
 			}
 
 			return value;
