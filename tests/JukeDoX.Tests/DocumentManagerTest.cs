@@ -14,11 +14,11 @@ namespace JukeDoX.Tests
         readonly AppFolders folders = new AppFolders();
 
         // The program's own services over the given folders, as App registers them.
-        internal static DocumentManager Manager(AppFolders folders)
+        internal static DocumentManager Manager(AppFolders folders, ReaderSetting rs = null, ISaveDocumentDialogService dialog = null)
         {
-            var rs = new ReaderSetting();
+            rs = rs ?? new ReaderSetting();
             return new DocumentManager(new DocumentConfig(folders), new DocumentNotifier(), new AutoRubySaver(rs, null),
-                new ReaderSelector(rs, new DocumentReadCacheService(folders)), new WriterSelector(), null, new PlaybackSetting());
+                new ReaderSelector(rs, new DocumentReadCacheService(folders)), new WriterSelector(), dialog, new PlaybackSetting());
         }
 
         internal static string Write(string dir, string name, string text)

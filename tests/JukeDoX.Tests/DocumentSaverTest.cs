@@ -10,14 +10,15 @@ using Xunit;
 
 namespace JukeDoX.Tests
 {
+    // The save dialog's answer: the given path
+    internal class SaveTo : ISaveDocumentDialogService
+    {
+        public string Proposed, Path;
+        public string ShowSaveDocument(string name) { Proposed = name; return Path; }
+    }
+
     public class DocumentSaverTest
     {
-        class SaveTo : ISaveDocumentDialogService
-        {
-            public string Proposed, Path;
-            public string ShowSaveDocument(string name) { Proposed = name; return Path; }
-        }
-
         [Fact]
         public async Task SaveAsWritesDocxWhoseParagraphsAreTheText()
         {

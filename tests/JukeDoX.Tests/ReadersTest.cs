@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using Cydevex.JukeDoX;
 using Cydevex.JukeDoX.Documents;
 using Cydevex.JukeDoX.Documents.EPUB;
-using Cydevex.JukeDoX.Playback;
+using Cydevex.JukeDoX.Documents.MetaData;
 using DocumentFormat.OpenXml.Packaging;
 using UglyToad.PdfPig.Content;
 using UglyToad.PdfPig.Core;
@@ -23,28 +23,12 @@ namespace JukeDoX.Tests
 {
     public class ReadersTest
     {
-        class Folders : IAppFolderService
-        {
-            public string ExeFolder { get; set; }
-            public string UserRomingFolder { get; set; }
-            public string TempFolder { get; set; }
-        }
-
-        class SaveTo : ISaveDocumentDialogService
-        {
-            public string Path;
-            public string ShowSaveDocument(string name) => Path;
-        }
-
-        readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        readonly AppFolders folders = new AppFolders();
         readonly ReaderSetting setting = new ReaderSetting();
 
-        DocumentManager Manager(string savePath = null)
-        {
-            var folders = new Folders { ExeFolder = dir, UserRomingFolder = dir, TempFolder = Directory.CreateDirectory(Path.Combine(dir, "temp")).FullName };
-            return new DocumentManager(new DocumentConfig(folders), new DocumentNotifier(), new AutoRubySaver(setting, null),
-                new ReaderSelector(setting, new DocumentReadCacheService(folders)), new WriterSelector(), new SaveTo { Path = savePath }, new PlaybackSetting());
-        }
+        string dir => folders.UserRomingFolder;
+
+        DocumentManager Manager(string savePath = null) => DocumentManagerTest.Manager(folders, setting, new SaveTo { Path = savePath });
 
         async Task<DocumentData> Open(string path)
         {
@@ -68,6 +52,7 @@ namespace JukeDoX.Tests
             var path = Path.Combine(dir, "doc.docx");
             using (var d = WordprocessingDocument.Create(path, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
             {
+                d.PackageProperties.Title = "題";
                 var main = d.AddMainDocumentPart();
                 main.AddNewPart<StyleDefinitionsPart>().Styles = new W.Styles(
                     new W.Style(new W.StyleParagraphProperties(new W.OutlineLevel { Val = 0 })) { StyleId = "H", Type = W.StyleValues.Paragraph });
@@ -85,6 +70,22 @@ namespace JukeDoX.Tests
 
             Assert.Equal(expected, Text(doc));
             Assert.Equal("A2", doc.ChapterTree.Children[1].Children.Single().Table.Cells[1][0].Text);
+            Assert.Contains(doc.Properties, p => p.Type == PropertyType.Title && p.Value == "題");
+        }
+
+        [Fact]
+        public async Task DocxSavedByTheProgramOpensWithTheSameText()
+        {
+            var txt = Path.Combine(dir, "a.txt");
+            File.WriteAllText(txt, "一行目\r\n\r\n三行目");
+            var docx = Path.Combine(dir, "b.docx");
+            var m = Manager(docx);
+            await m.OpenFile(txt);
+
+            Assert.True(await m.SaveDocument(m.CurrentFile));
+
+            Assert.Equal(m.CurrentDocument.ChapterTree.GetAllChapters().Single().ToString(),
+                m.FileList.Single(f => f.FilePath == docx).Document.ChapterTree.GetAllChapters().Single().ToString());
         }
 
         [Theory]
@@ -170,6 +171,7 @@ namespace JukeDoX.Tests
 
             Assert.Equal(expected, Text(doc));
             Assert.Equal("一節", doc.ChapterTree.Children.Single().Children.Single().Name);
+            Assert.Contains(doc.Properties, p => p.Type == PropertyType.Title && p.Value == "題");
             Assert.True(File.Exists(doc.ChapterTree.Children[0].Section.Paragraphs[1].Single().Image.LocalPath));
         }
 
@@ -189,21 +191,6 @@ namespace JukeDoX.Tests
             Assert.Equal(folder, m.FileList.Single().FilePath);
             Assert.Equal("一章:前漢字後/|一節:二", Text(again.FileList.Single().Document));
             Assert.True(File.Exists(again.FileList.Single().Document.ChapterTree.Children[0].Section.Paragraphs[1].Single().Image.LocalPath));
-        }
-
-        [Fact]
-        public async Task DocxSavedByTheProgramOpensWithTheSameText()
-        {
-            var txt = Path.Combine(dir, "a.txt");
-            File.WriteAllText(txt, "一行目\r\n\r\n三行目");
-            var docx = Path.Combine(dir, "b.docx");
-            var m = Manager(docx);
-            await m.OpenFile(txt);
-
-            Assert.True(await m.SaveDocument(m.CurrentFile));
-
-            Assert.Equal(m.CurrentDocument.ChapterTree.GetAllChapters().Single().ToString(),
-                m.FileList.Single(f => f.FilePath == docx).Document.ChapterTree.GetAllChapters().Single().ToString());
         }
     }
 }

@@ -1,8 +1,5 @@
 using System.IO;
 using System.Threading.Tasks;
-using Cydevex.JukeDoX;
-using Cydevex.JukeDoX.Documents;
-using Cydevex.JukeDoX.Playback;
 using Cydevex.JukeDoX.ViewModels;
 using Xunit;
 
@@ -10,21 +7,13 @@ namespace JukeDoX.Tests
 {
     public class SavingDocumentFileTest
     {
-        class SaveTo : ISaveDocumentDialogService
-        {
-            public string Path;
-            public string ShowSaveDocument(string name) => Path;
-        }
-
         [Fact]
         public async Task SaveWritesTheFileThroughTheManagerAndShowsItSaved()
         {
             var folders = new AppFolders();
             var dir = folders.UserRomingFolder;
-            var setting = new ReaderSetting();
             var saveTo = new SaveTo { Path = Path.Combine(dir, "b.docx") };
-            var docman = new DocumentManager(new DocumentConfig(folders), new DocumentNotifier(), new AutoRubySaver(setting, null),
-                new ReaderSelector(setting, new DocumentReadCacheService(folders)), new WriterSelector(), saveTo, new PlaybackSetting());
+            var docman = DocumentManagerTest.Manager(folders, dialog: saveTo);
             var txt = Path.Combine(dir, "a.txt");
             File.WriteAllText(txt, "本文");
             await docman.OpenFile(txt);
