@@ -55,7 +55,7 @@ namespace Cydevex.JukeDoX.Voices
 
         /// <summary>
         /// Field initializers run before this body with the same values. _FSLangParse has no
-        /// initializer and gets ParseAlways only here. These values must match Reset,
+        /// initializer and gets ATTS_D_SPL_AUTO only here. These values must match Reset,
         /// ResetFineSpeech and ResetSAPI.
         /// </summary>
         public VoiceSetting()
