@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Cydevex.JukeDoX;
 using Cydevex.JukeDoX.Documents;
+using Cydevex.JukeDoX.Documents.Texts.Text;
 using Cydevex.JukeDoX.Playback;
 using Xunit;
 
@@ -30,18 +31,21 @@ namespace JukeDoX.Tests
 
         string[] Files(DocumentManager m) => m.FileList.Select(f => f.FilePath).ToArray();
 
-        [Fact]
-        public async Task OpenTextFileShowsItsChapterAndText()
+        [Theory]
+        [InlineData(TextAozoraRubyMode.Nothing, "｜青空《あおぞら》文庫", "漢字《かんじ》です")]
+        [InlineData(TextAozoraRubyMode.KanjiFirst, "青空文庫", "漢字です")]
+        [InlineData(TextAozoraRubyMode.ReadingFirst, "あおぞら文庫", "かんじです")]
+        public async Task OpenTextFileShowsItsChapterAndTextWithRubyPerMode(TextAozoraRubyMode mode, string line1, string line2)
         {
-            var m = Manager(folders);
-            var path = Write(folders.TempFolder, "a.txt", "一行目\r\n二行目");
+            var m = Manager(folders, new ReaderSetting { TextAozoraRubyMode = mode });
+            var path = Write(folders.TempFolder, "a.txt", "｜青空《あおぞら》文庫\r\n漢字《かんじ》です");
 
             await m.OpenFile(path);
 
             Assert.Equal(path, m.CurrentFile.FilePath);
             var chapter = m.CurrentDocument.ChapterTree.GetAllChapters().Single();
             Assert.Equal("a", chapter.Name);
-            Assert.Equal("一行目" + Environment.NewLine + "二行目", chapter.ToString());
+            Assert.Equal(line1 + Environment.NewLine + line2, chapter.ToString());
             Assert.Same(m.CurrentDocument.DummyRootChapter, m.CurrentChapter);
         }
 
