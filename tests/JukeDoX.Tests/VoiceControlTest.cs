@@ -26,5 +26,16 @@ namespace JukeDoX.Tests
             Assert.Equal(VoiceEngine.SAPI, s.DefaultEngine);
             Assert.Equal(ms, vc.Synth("あいう", ref s).WaveBuffer);
         }
+
+        [Fact]
+        public void TaggedPieceIsReadByTheVoiceItsTagNames()
+        {
+            const string En = "Stand-in Speech Platform Voice (en-US)";
+            var vc = new VoiceControl(new VoiceControlInitInfo(new AppFolders()), new VoiceSetting { SAPIName = Ja, DefaultEngine = VoiceEngine.SAPI });
+            var s = vc.Setting.CloneEx();
+            var en = new VoiceSetting { SAPIName = En, DefaultEngine = VoiceEngine.SAPI };
+
+            Assert.Equal(vc.Synth("Hello", ref en).WaveBuffer, vc.Synth("＜音声：：" + En + "＞Hello", ref s).WaveBuffer);
+        }
     }
 }

@@ -62,13 +62,15 @@ namespace Cydevex.Voices.MS
         }
 
         /// <summary>
-        /// Reads with the voice setting.SAPIName names (an unknown name throws). The voice switch
-        /// tags are dropped, then the muted words, and that language's dictionary words become
-        /// their readings; the SVS/SVV tags go on to the engine.
+        /// Reads with the voice the text's voice switch tag names, or without one the voice
+        /// setting.SAPIName names (an unknown name throws). The voice switch tags are dropped, then
+        /// the muted words, and that language's dictionary words become their readings; the SVS/SVV
+        /// tags go on to the engine.
         /// </summary>
         public SynthesizedData Synth(string taggedText, IMSVoiceSetting setting)
         {
-            var voice = Voices[setting.SAPIName];
+            var svchange = Regex.Match(taggedText, tags.SVChange.ValueRegex);
+            var voice = Voices[svchange.Success ? svchange.Groups[VoiceTags.ValueGroupName].Value : setting.SAPIName];
             var text = ReplaceWords(Regex.Replace(taggedText, tags.SVChange.TagRegex, ""), voice.Language);
             var data = synths.First(s => s.Voices.Contains(voice)).Synth(text, voice, setting);
             data.OriginalString = taggedText;
