@@ -31,7 +31,8 @@ namespace JukeDoX.Tests
             var pars = smils.SelectMany(f => Load(f).Descendants("par")).ToArray();
             var spans = pars.Select(p => ((string)p.Element("text").Attribute("src")).Split('#'))
                 .Select(h => Load(h[0]).Descendants().Single(e => (string)e.Attribute("id") == h[1]).Value);
-            Assert.Equal("あい。うえお。かきく。さししすすすせ。せせ", string.Concat(spans));
+            Assert.Equal("あい。うえお。二かきく。さししすすすせ。せせ", string.Concat(spans));
+            Assert.Equal("二", Load("text2.html").Descendants().First(e => e.Name.LocalName == "h1").Value.Trim());
             Assert.All(pars, p => Assert.True(File.Exists(Path.Combine(dir, (string)p.Element("audio").Attribute("src")))));
             Assert.Equal(pars.Length, Directory.GetFiles(dir, "*.wav").Length);
         }

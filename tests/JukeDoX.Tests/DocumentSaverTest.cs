@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Threading.Tasks;
 using System.Linq;
@@ -38,6 +39,18 @@ namespace JukeDoX.Tests
                 var paragraphs = doc.MainDocumentPart.Document.Body.Elements<DocumentFormat.OpenXml.Wordprocessing.Paragraph>();
                 Assert.Equal(new[] { "一行目", "", "三行目" }, paragraphs.Select(p => p.InnerText));
             }
+        }
+
+        [Fact]
+        public async Task SaveAsOfNewTextProposesDocumentsNotTheTempFolder()
+        {
+            var dialog = new SaveTo();
+            var m = DocumentManagerTest.Manager(new AppFolders(), dialog: dialog);
+            await m.NewFile();
+
+            Assert.False(await m.SaveDocument(m.CurrentFile));
+
+            Assert.Equal(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), Path.GetFileNameWithoutExtension(m.CurrentFile.FilePath) + ".docx"), dialog.Proposed);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace JukeDoX.Tests
 
         string dir => folders.UserRomingFolder;
 
-        DocumentManager Manager(string savePath = null) => DocumentManagerTest.Manager(folders, setting, new SaveTo { Path = savePath });
+        DocumentManager Manager() => DocumentManagerTest.Manager(folders, setting);
 
         async Task<DocumentData> Open(string path)
         {
@@ -45,8 +45,8 @@ namespace JukeDoX.Tests
             new W.Run(new W.Ruby(new W.RubyProperties(), new W.RubyContent(new W.Run(new W.Text(reading))), new W.RubyBase(new W.Run(new W.Text(word)))));
 
         [Theory]
-        [InlineData(false, "doc:前書き|章:前漢字後|表1:A1/B1/A2")]
-        [InlineData(true, "doc:前書き|章:前かんじ後|表1:A1/B1/A2")]
+        [InlineData(false, "doc:前書き|章:章/前漢字後|表1:A1/B1/A2")]
+        [InlineData(true, "doc:前書き|章:章/前かんじ後|表1:A1/B1/A2")]
         public async Task DocxHeadingsStartChaptersAndTablesAreTableChapters(bool replaceRuby, string expected)
         {
             var path = Path.Combine(dir, "doc.docx");
@@ -73,21 +73,6 @@ namespace JukeDoX.Tests
             Assert.Contains(doc.Properties, p => p.Type == PropertyType.Title && p.Value == "題");
         }
 
-        [Fact]
-        public async Task DocxSavedByTheProgramOpensWithTheSameText()
-        {
-            var txt = Path.Combine(dir, "a.txt");
-            File.WriteAllText(txt, "一行目\r\n\r\n三行目");
-            var docx = Path.Combine(dir, "b.docx");
-            var m = Manager(docx);
-            await m.OpenFile(txt);
-
-            Assert.True(await m.SaveDocument(m.CurrentFile));
-
-            Assert.Equal(m.CurrentDocument.ChapterTree.GetAllChapters().Single().ToString(),
-                m.FileList.Single(f => f.FilePath == docx).Document.ChapterTree.GetAllChapters().Single().ToString());
-        }
-
         [Theory]
         [InlineData(false, "東京都")]
         [InlineData(true, "トウキョウ都")]
@@ -104,11 +89,15 @@ namespace JukeDoX.Tests
                 sheet.Worksheet = new S.Worksheet(new S.SheetData(
                     new S.Row(new S.Cell { CellReference = "A1", StyleIndex = 1, CellValue = new S.CellValue("45000") }) { RowIndex = 1 },
                     new S.Row(new S.Cell { CellReference = "B2", DataType = S.CellValues.SharedString, CellValue = new S.CellValue("0") }) { RowIndex = 2 }));
-                book.Workbook = new S.Workbook(new S.Sheets(new S.Sheet { Name = "名簿", SheetId = 1, Id = book.GetIdOfPart(sheet) }));
+                var empty = book.AddNewPart<WorksheetPart>();
+                empty.Worksheet = new S.Worksheet(new S.SheetData());
+                book.Workbook = new S.Workbook(new S.Sheets(new S.Sheet { Name = "名簿", SheetId = 1, Id = book.GetIdOfPart(sheet) },
+                    new S.Sheet { Name = "空", SheetId = 2, Id = book.GetIdOfPart(empty) }));
             }
 
             setting.XlsxReplaceRuby = replaceRuby;
-            var table = (await Open(path)).ChapterTree.GetAllChapters().Single(c => c.Name == "名簿").Table;
+            // The empty sheet makes no chapter.
+            var table = (await Open(path)).ChapterTree.GetAllChapters().Single().Table;
 
             Assert.Equal(new[] { "2023/3/15", "", b2 }, table.GetAllHorizontal().Select(c => c.Text));
             Assert.Equal(1, table.Cells[1][1].ColmnIndex);

@@ -112,8 +112,8 @@ namespace JukeDoX.Tests
             var delims = new[] { "。", n };
             await Run(new FileSingleDelimiterRecorder(new RecordingDelimiter { File = file, Delimiters = delims, OutFolder = dir }, voice, encoder, cache, play));
 
-            Assert.Equal(Expected("1_あい。", "あい。", "2_うえお。", "うえお。", "3_かきく。", "かきく。",
-                "4_さ", "さ" + n, "5_しし", "しし" + n, "6_すすす", "すすす" + n, "7_せ。", "せ。", "8_せせ", "せせ"), Written());
+            Assert.Equal(Expected("1_あい。", "あい。", "2_うえお。", "うえお。", "3_二", "二" + n, "4_かきく。", "かきく。",
+                "5_さ", "さ" + n, "6_しし", "しし" + n, "7_すすす", "すすす" + n, "8_せ。", "せ。", "9_せせ", "せせ"), Written());
         }
 
         [Fact]
@@ -123,7 +123,7 @@ namespace JukeDoX.Tests
             var delims = new[] { "。", n };
             await Run(new FileAllChapterDelimiterRecorder(new RecordingDelimiter { File = file, Delimiters = delims, OutFolder = dir }, voice, encoder, cache, play));
 
-            Assert.Equal(Expected("1doc/1_あい。", "あい。", "1doc/2_うえお。", "うえお。", "2二/1_かきく。", "かきく。",
+            Assert.Equal(Expected("1doc/1_あい。", "あい。", "1doc/2_うえお。", "うえお。", "2二/1_二", "二" + n, "2二/2_かきく。", "かきく。",
                 "3表1/1_さ", "さ" + n, "3表1/2_しし", "しし" + n, "3表1/3_すすす", "すすす" + n, "3表1/4_せ。", "せ。", "3表1/5_せせ", "せせ"), Written());
         }
 

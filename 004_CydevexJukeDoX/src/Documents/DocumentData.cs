@@ -86,6 +86,8 @@ namespace Cydevex.JukeDoX.Documents
 				return;
 			}
 
+			// The edits of the chapter shown go back before the editor shows another.
+			this.WriteBack();
 			this.CurrentChapter = c;
 			// Without a sync yet, the sync selects the chapter when it is built.
 			this.selectChapter?.Invoke(c);

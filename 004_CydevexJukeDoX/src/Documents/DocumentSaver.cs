@@ -1,6 +1,7 @@
 namespace Cydevex.JukeDoX.Documents
 {
 	using Cydevex.JukeDoX.FileList;
+	using System;
 	using System.IO;
 	using System.Threading.Tasks;
 
@@ -33,12 +34,19 @@ namespace Cydevex.JukeDoX.Documents
 		}
 
 		/// <summary>
-		/// Asks for a new path, proposing a .docx beside the file; null when cancelled or when no
-		/// writer supports the chosen format.
+		/// Asks for a new path, proposing a .docx beside the file, or in Documents for a temporary
+		/// file, whose folder is deleted at exit; null when cancelled or when no writer supports
+		/// the chosen format.
 		/// </summary>
 		public async Task<string> CreateNew(DocumentFile file)
 		{
-			var path = this.dialog.ShowSaveDocument(Path.ChangeExtension(file.FilePath, ".docx"));
+			var proposed = Path.ChangeExtension(file.FilePath, ".docx");
+			if (file.IsTemp)
+			{
+				proposed = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), Path.GetFileName(proposed));
+			}
+
+			var path = this.dialog.ShowSaveDocument(proposed);
 			if (path == null)
 			{
 				return null;

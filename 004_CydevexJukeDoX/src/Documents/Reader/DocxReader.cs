@@ -75,11 +75,10 @@ namespace Cydevex.JukeDoX.Documents.Reader
 			var level = this.GetOutlineLevel(p.ParagraphProperties?.OutlineLevel?.Val, p.ParagraphProperties?.ParagraphStyleId?.Val);
 			var pieces = this.ReadInline(p, true).ToList();
 			var text = string.Concat(pieces.Select(x => x.Text));
-			// A heading becomes the chapter's name, not one of its paragraphs.
+			// A heading starts a chapter named after it and is its first paragraph.
 			if (level < 9 && text.Trim().Length > 0)
 			{
 				this.builder.AddSection(text, level);
-				return;
 			}
 
 			// Empty lines start no chapter.

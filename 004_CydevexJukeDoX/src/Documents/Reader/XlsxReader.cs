@@ -12,8 +12,8 @@ namespace Cydevex.JukeDoX.Documents.Reader
 	using System.Text.RegularExpressions;
 
 	/// <summary>
-	/// Reads an Excel workbook: one table chapter per worksheet, named after the sheet, with each
-	/// cell's shown text at its place from A1.
+	/// Reads an Excel workbook: one table chapter per worksheet that holds cells, named after the
+	/// sheet, with each cell's shown text at its place from A1.
 	/// </summary>
 	public class XlsxReader : IDocumentReader
 	{
@@ -62,12 +62,15 @@ namespace Cydevex.JukeDoX.Documents.Reader
 				this.date1904 = book.Workbook.WorkbookProperties?.Date1904?.Value == true;
 				foreach (var sheet in book.Workbook.Sheets.Elements<Sheet>())
 				{
-					// Chart sheets hold no cells.
+					// Chart sheets hold no cells; a sheet without cells makes no chapter.
 					if (book.GetPartById(sheet.Id) is WorksheetPart part)
 					{
 						var rubies = new List<Tuple<int, int, int, string, string>>();
 						var data = this.ReadSheet(part.Worksheet, rubies);
-						builder.AddTable(sheet.Name, data, rubies);
+						if (data.Count > 0)
+						{
+							builder.AddTable(sheet.Name, data, rubies);
+						}
 					}
 				}
 			}
