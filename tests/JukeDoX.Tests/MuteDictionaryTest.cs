@@ -1,7 +1,10 @@
 using System.IO;
 using System.Linq;
+using System.Reactive.Concurrency;
+using Cydevex.JukeDoX.ViewModels;
 using Cydevex.JukeDoX.Voices.Mute;
 using Cydevex.Voices.Dictionary;
+using Reactive.Bindings;
 using Xunit;
 
 namespace JukeDoX.Tests
@@ -28,6 +31,22 @@ namespace JukeDoX.Tests
             Assert.True(loaded.IsDirty());
             loaded.Restore();
             Assert.False(loaded.IsDirty());
+        }
+
+        [Fact]
+        public void EntryDialogOkRunsOnlyOnANewWord()
+        {
+            // no UI thread here: a command's state follows its source at once
+            ReactivePropertyScheduler.SetDefault(ImmediateScheduler.Instance);
+            var path = Path.GetTempFileName();
+            var vm = new MuteDictionaryEntryViewModel();
+            // as the manager's Add opens it: the mute dictionary, no word
+            vm.Dic.Value = new MuteDictionary(new MuteDictionaryReader(path), new MuteDictionaryWriter(path));
+            vm.Text.Value = null;
+            Assert.False(vm.OK.CanExecute());
+
+            vm.Text.Value = "あ";
+            Assert.True(vm.OK.CanExecute());
         }
     }
 }

@@ -27,7 +27,8 @@ namespace Cydevex.JukeDoX.ViewModels
 
             this.Dic = new ReactiveProperty<IVoiceDictionary>();
 
-            // OK is enabled only while a dictionary is set and does not already contain the text.
+            // OK is enabled only while the text is not empty, a dictionary is set and it does not
+            // already contain the text.
             // This is re-evaluated each time Text changes.
             this.OK = Text
               .Select(t => CanOK(t))
@@ -60,6 +61,11 @@ namespace Cydevex.JukeDoX.ViewModels
    
         private bool CanOK(string t)
         {
+            if (string.IsNullOrEmpty(t))
+            {
+                return false;
+            }
+
             var dic = Dic.Value;
 
             if (dic == null)
