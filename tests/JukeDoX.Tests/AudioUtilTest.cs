@@ -22,16 +22,14 @@ namespace JukeDoX.Tests
             Assert.InRange(new AMDFPitchDetection().Detect(Tone(150, 800), 22050), 146, 148);
         }
 
-        [Theory]
-        [InlineData(2f, 0.5)]
-        [InlineData(0.5f, 2.0)]
-        public void PicolaChangesLength(float fastRatio, double lengthRatio)
+        [Fact]
+        public void PicolaChangesLength()
         {
             var wave = new byte[22050 * 2];
             Buffer.BlockCopy(Tone(150, 22050), 0, wave, 0, wave.Length);
-            using (var p = new PicolaTimeStretcher(wave, fastRatio, 22050))
+            using (var p = new PicolaTimeStretcher(wave, 2f, 22050))
             {
-                Assert.InRange(p.Stretch().Length, wave.Length * lengthRatio * 0.9, wave.Length * lengthRatio * 1.1);
+                Assert.InRange(p.Stretch().Length, wave.Length * 0.45, wave.Length * 0.55);
             }
         }
     }

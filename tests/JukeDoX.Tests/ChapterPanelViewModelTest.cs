@@ -12,7 +12,7 @@ using Xunit;
 
 namespace JukeDoX.Tests
 {
-    // エンジンの代役はテストの出力フォルダー、利用者のデータは一時フォルダー
+    // The engines' stand-ins are in the test's output folder, the user's data in a temporary folder
     internal class AppFolders : IAppFolderService
     {
         public string ExeFolder => AppDomain.CurrentDomain.BaseDirectory;
@@ -27,9 +27,7 @@ namespace JukeDoX.Tests
         {
             var folders = new AppFolders();
             var voice = new VoiceControl(new VoiceControlInitInfo(folders), new VoiceSetting());
-            var rs = new ReaderSetting();
-            var docman = new DocumentManager(new DocumentConfig(folders), new DocumentNotifier(), new AutoRubySaver(rs, voice),
-                new ReaderSelector(rs, new DocumentReadCacheService(folders)), new WriterSelector(), null, new PlaybackSetting());
+            var docman = DocumentManagerTest.Manager(folders);
             var tree = new JDXChapterTree();
             var a = new JDXChapter { Name = "A" };
             a.Children.Add(new JDXChapter { Name = "A1" });

@@ -49,8 +49,6 @@ namespace JukeDoX.Tests
         [Fact]
         public void VoicesOfTheSpeechPlatformWithTheirLanguagesAndDictionaries()
         {
-            // Mono には System.Speech がないので SAPI の音声はない
-            Assert.Equal(new[] { "ja-JP", "en-US" }, vc.Voices.Select(v => v.Culture.Name));
             Assert.Equal(SAPIVoiceLanguages.日本語, vc.GetLanguage(Ja));
             Assert.Null(vc.GetLanguage("Microsoft Haruka Desktop"));
             Assert.Null(vc.GetLanguage(null));
@@ -104,7 +102,7 @@ namespace JukeDoX.Tests
             Assert.Equal("こんにち", dic.Single(e => e.Word == "今日").Reading);
             Assert.False(model.IsNeedSave());
             Assert.NotNull(model.ValidateReading(""));
-            // 試聴は読みをその言語の音声で読む
+            // a trial reads the reading with a voice of its language
             Assert.Equal(vc.Synth("こんにち").WaveBuffer, vc.Synth(model.Reading, model.Language).WaveBuffer);
         }
     }

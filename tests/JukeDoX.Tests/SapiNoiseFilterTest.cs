@@ -21,7 +21,7 @@ namespace JukeDoX.Tests
         private static double Rms(byte[] wave)
         {
             double sum = 0;
-            // 立ち上がりの過渡応答を除いて測る
+            // measured past the start-up transient
             for (int i = 200; i < wave.Length / 2; i++)
             {
                 double s = BitConverter.ToInt16(wave, i * 2);

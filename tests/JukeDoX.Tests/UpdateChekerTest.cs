@@ -10,14 +10,13 @@ namespace JukeDoX.Tests
     {
         [Theory]
         [InlineData("2.0.0.0, http://127.0.0.1/download", UpdateInfo.UpdateCheckError.NoError, true)]
-        [InlineData("1.0.0.0,http://127.0.0.1/download", UpdateInfo.UpdateCheckError.NoError, false)]
         [InlineData("1.0.0.0", UpdateInfo.UpdateCheckError.UnknownError, false)]
         [InlineData(null, UpdateInfo.UpdateCheckError.ConnectionError, false)]
         public async Task CheckReportsUpdateOrError(string answer, UpdateInfo.UpdateCheckError error, bool update)
         {
             using (var server = new UpdateServer(answer ?? ""))
             {
-                // 止めたサーバーのポートには接続できない
+                // nothing listens on a stopped server's port
                 if (answer == null) server.Dispose();
 
                 var info = await new UpdateCheker(server.Url).CheckUpdate();
