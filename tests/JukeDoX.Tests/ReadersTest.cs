@@ -8,6 +8,7 @@ using Cydevex.JukeDoX;
 using Cydevex.JukeDoX.Documents;
 using Cydevex.JukeDoX.Documents.EPUB;
 using Cydevex.JukeDoX.Documents.MetaData;
+using Cydevex.JukeDoX.FileList;
 using DocumentFormat.OpenXml.Packaging;
 using UglyToad.PdfPig.Content;
 using UglyToad.PdfPig.Core;
@@ -71,6 +72,11 @@ namespace JukeDoX.Tests
             Assert.Equal(expected, Text(doc));
             Assert.Equal("A2", doc.ChapterTree.Children[1].Children.Single().Table.Cells[1][0].Text);
             Assert.Contains(doc.Properties, p => p.Type == PropertyType.Title && p.Value == "題");
+
+            // saved by the program, the heading is still written once
+            var saved = Path.Combine(dir, "saved.docx");
+            await new DocumentSaver(new WriterSelector(), new SaveTo { Path = saved }).CreateNew(new DocumentFile(path) { Document = doc });
+            Assert.Equal(doc.ChapterTree.Children[1].ToString(), (await Open(saved)).ChapterTree.GetAllChapters().Single(c => c.Name == "章").ToString());
         }
 
         [Theory]

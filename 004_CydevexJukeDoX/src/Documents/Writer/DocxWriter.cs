@@ -16,7 +16,7 @@ namespace Cydevex.JukeDoX.Documents.Writer
 
 	/// <summary>
 	/// Writes a Word document: each chapter's name as a heading of its level, then its
-	/// paragraphs, or its cells as a table. A document of one chapter gets no heading, so its
+	/// paragraphs (but a first one that is the name), or its cells as a table. A document of one chapter gets no heading, so its
 	/// paragraphs are exactly its text.
 	/// </summary>
 	public class DocxWriter : IDocumentWriter
@@ -43,7 +43,9 @@ namespace Cydevex.JukeDoX.Documents.Writer
 
 					if (c.IsSectionChapter)
 					{
-						body.Append(c.Section.GetParagraphs().Select(p => CreateParagraph(main, p)));
+						// A chapter read from a heading starts with it; the heading above stands for it.
+						var paragraphs = c.Section.GetParagraphs();
+						body.Append(paragraphs.Skip(headings && paragraphs.FirstOrDefault()?.Text == c.Name ? 1 : 0).Select(p => CreateParagraph(main, p)));
 					}
 					else if (c.IsTableChapter)
 					{
