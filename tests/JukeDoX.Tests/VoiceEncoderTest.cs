@@ -25,5 +25,18 @@ namespace JukeDoX.Tests
                 Assert.Equal(1024, r.SampleCount);
             }
         }
+
+        [Fact]
+        public void MergeClosesOpenedWavesWhenALaterOneIsMissing()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var encoder = new VoiceEncoder(new EncodeSetting());
+            var a = encoder.SaveWave(new byte[200], Path.Combine(dir, "a"));
+
+            Assert.Throws<FileNotFoundException>(() => encoder.MergeAndSave(new[] { a, Path.Combine(dir, "b.wav") }, Path.Combine(dir, "m")));
+
+            // No reader is left holding the first file.
+            using (new FileStream(a, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+        }
     }
 }

@@ -52,8 +52,10 @@ namespace Cydevex.Audio
 
 		public void Open(string file)
 		{
-			// The output is stopped before Init attaches the new looping stream.
+			// The output is stopped, and the previous file released, before Init attaches the new
+			// looping stream.
 			Stop();
+			stream?.Dispose();
 
 			MediaFoundationReader mf = new MediaFoundationReader(file);
 			stream = new LoopStream(mf);

@@ -85,24 +85,29 @@ namespace Cydevex.Audio
             {
                 IEncoder encoder = SelectEngine();
                 var outpath = GetOutPath(path, encoder.Extension);
-                var streams = wavedata
-                    .Select(i => new WaveFileReader(i))
-                    .ToArray();
+                var streams = new List<WaveFileReader>();
+                try
+                {
+                    foreach (var i in wavedata)
+                        streams.Add(new WaveFileReader(i));
 
-                // Adds silent padding after the readers when their total is under the minimum.
-                var streams2 = GetStreams(streams).ToArray();
+                    // Adds silent padding after the readers when their total is under the minimum.
+                    var streams2 = GetStreams(streams.ToArray()).ToArray();
 
-                // Converting to samples and back to 16-bit lets files of any PCM bit depth be
-                // joined.
-                var concatenated = new ConcatenatingSampleProvider(streams2.Select(ws => ws.ToSampleProvider()))
-                    .ToWaveProvider16();
+                    // Converting to samples and back to 16-bit lets files of any PCM bit depth be
+                    // joined.
+                    var concatenated = new ConcatenatingSampleProvider(streams2.Select(ws => ws.ToSampleProvider()))
+                        .ToWaveProvider16();
 
-                encoder.Save(concatenated, outpath, Setting);
-
-                // Disposed only after Save has read every stream; if Save throws, the readers stay
-                // open.
-                foreach (var s in streams2)
-                    s.Dispose();
+                    encoder.Save(concatenated, outpath, Setting);
+                }
+                finally
+                {
+                    // Disposed after Save has read every stream, and also when a file fails to
+                    // open or Save throws.
+                    foreach (var s in streams)
+                        s.Dispose();
+                }
             }
             else
             {

@@ -69,6 +69,8 @@ namespace Cydevex.Audio
 					player.Stop();
 					player.Dispose();
 					player = null;
+					resampler?.Dispose();
+					resampler = null;
 				}
 			}
 		}
@@ -81,6 +83,8 @@ namespace Cydevex.Audio
 
 		private IWavePlayer player = null;
 
+		private MediaFoundationResampler resampler = null;
+
 		private IWavePlayer CreatePlayer()
 		{
 			var r = new WasapiOut();
@@ -88,12 +92,13 @@ namespace Cydevex.Audio
 			return r;
 		}
 
-		private static IWaveProvider CreateSource(byte[] wave)
+		private IWaveProvider CreateSource(byte[] wave)
 		{
 			var source = new RawSourceWaveStream(wave, 0, wave.Length, wf);
-			// Converted to the NAudio default format, 44.1 kHz 16-bit stereo.
-			var source2 = new MediaFoundationResampler(source, new WaveFormat());
-			return new VolumeWaveProvider16(source2) { Volume = 0.9f };
+			// Converted to the NAudio default format, 44.1 kHz 16-bit stereo. Stop disposes the
+			// resampler, which holds a Media Foundation transform.
+			resampler = new MediaFoundationResampler(source, new WaveFormat());
+			return new VolumeWaveProvider16(resampler) { Volume = 0.9f };
 		}
 
 		private void player_PlaybackStopped(object sender, StoppedEventArgs e)
