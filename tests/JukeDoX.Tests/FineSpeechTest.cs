@@ -85,6 +85,19 @@ namespace JukeDoX.Tests
         }
 
         [Fact]
+        public void SpeedIsReadBackApartFromSpeedRate()
+        {
+            var init = new Init();
+            using (var dll = new AFS3AT1(init.FSDllPath))
+            using (var instances = new FineSpeechInstanceCollection(init) { new FineSpeechWrapper(dll, new FSVoiceFactory(init).Create().First()) })
+            {
+                instances.SetSpeedWavePrameter(2);
+                instances.SetSpeedRateWavePrameter(0);
+                Assert.Equal(2, instances.GetSpeedWavePrameter().Value);
+            }
+        }
+
+        [Fact]
         public void ValidatorsTakeOnlyWhatTheEngineAccepts()
         {
             Assert.NotNull(new WordValidator("abc").Validate());

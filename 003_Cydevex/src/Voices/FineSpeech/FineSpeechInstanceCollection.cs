@@ -157,7 +157,7 @@ namespace Cydevex.Voices.FineSpeech
 
         public WaveParameterValue GetSpeedWavePrameter()
         {
-            return this[0].GetSpeedRateWavePrameter();
+            return this[0].GetSpeedWavePrameter();
         }
 
         public IEnumerable<VoiceDictionaryEntry> EnumEntries()

@@ -48,7 +48,7 @@ namespace Cydevex.Voices.Phonetic
 		/// Central vowels are grouped separately from the front and back set above.
 		/// </summary>
 		private static IPAVowel ə = new IPAVowel() { VowelFB = VowelFB.Central, VowelCO = VowelCO.Mid, VowelRounded = VowelRounded.NoRounded, UNICODE = 'ə', LandHplus = "$" };
-		private static IPAVowel ɜ = new IPAVowel() { VowelFB = VowelFB.Central, VowelCO = VowelCO.OpenMid, VowelRounded = VowelRounded.NoRounded, UNICODE = 'i', LandHplus = "E0" };
+		private static IPAVowel ɜ = new IPAVowel() { VowelFB = VowelFB.Central, VowelCO = VowelCO.OpenMid, VowelRounded = VowelRounded.NoRounded, UNICODE = 'ɜ', LandHplus = "E0" };
 
 		#endregion
 	}

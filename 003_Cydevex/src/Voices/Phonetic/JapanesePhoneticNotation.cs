@@ -263,10 +263,10 @@ namespace Cydevex.Voices.Phonetic
             クェ = new JapanesePhoneticNotation { Hitachi = "ｸｪ", Display = "クェ", JEITA = "クェ", IPA = "kʷe", LandHplus = "k%we" },
             クォ = new JapanesePhoneticNotation { Hitachi = "ｸｫ", Display = "クォ", JEITA = "クォ", IPA = "kʷo", LandHplus = "k%wo" },
 
-            スァ = new JapanesePhoneticNotation { Hitachi = "ｽｧ", Display = "スァ", JEITA = "スァ", IPA = "sʷa", LandHplus = "S%wa" },
-            スゥィ = new JapanesePhoneticNotation { Hitachi = "ｽｩｨ", Display = "スゥィ", JEITA = "スゥィ", IPA = "sʷi", LandHplus = "S%wi" },
-            スェ = new JapanesePhoneticNotation { Hitachi = "ｽｪ", Display = "スェ", JEITA = "スェ", IPA = "sʷe", LandHplus = "S%we" },
-            スォ = new JapanesePhoneticNotation { Hitachi = "ｽｫ", Display = "スォ", JEITA = "スォ", IPA = "sʷo", LandHplus = "S%wo" },
+            スァ = new JapanesePhoneticNotation { Hitachi = "ｽｧ", Display = "スァ", JEITA = "スァ", IPA = "sʷa", LandHplus = "s%wa" },
+            スゥィ = new JapanesePhoneticNotation { Hitachi = "ｽｩｨ", Display = "スゥィ", JEITA = "スゥィ", IPA = "sʷi", LandHplus = "s%wi" },
+            スェ = new JapanesePhoneticNotation { Hitachi = "ｽｪ", Display = "スェ", JEITA = "スェ", IPA = "sʷe", LandHplus = "s%we" },
+            スォ = new JapanesePhoneticNotation { Hitachi = "ｽｫ", Display = "スォ", JEITA = "スォ", IPA = "sʷo", LandHplus = "s%wo" },
 
             ツァ = new JapanesePhoneticNotation { Hitachi = "ﾂｧ", Display = "ツァ", JEITA = "ツァ", IPA = "tsa", LandHplus = "tsa" },
             ツィ = new JapanesePhoneticNotation { Hitachi = "ﾂｨ", Display = "ツィ", JEITA = "ツィ", IPA = "tsi", LandHplus = "tsi" },
@@ -321,7 +321,7 @@ namespace Cydevex.Voices.Phonetic
             ブァ = new JapanesePhoneticNotation { Hitachi = "ﾌﾞｧ", Display = "ブァ", JEITA = "ブァ", IPA = "bʷa", LandHplus = "b%wa" },
             ブィ = new JapanesePhoneticNotation { Hitachi = "ﾌﾞｨ", Display = "ブィ", JEITA = "ブィ", IPA = "bʷi", LandHplus = "b%wi" },
             ブェ = new JapanesePhoneticNotation { Hitachi = "ﾌﾞｪ", Display = "ブェ", JEITA = "ブェ", IPA = "bʷe", LandHplus = "b%we" },
-            ブオ = new JapanesePhoneticNotation { Hitachi = "ﾌﾞｵ", Display = "ブオ", JEITA = "ブオ", IPA = "bʷo", LandHplus = "b%wo" },
+            ブォ = new JapanesePhoneticNotation { Hitachi = "ﾌﾞｫ", Display = "ブォ", JEITA = "ブォ", IPA = "bʷo", LandHplus = "b%wo" },
 
             ヴゥァ = new JapanesePhoneticNotation { Hitachi = "ｳﾞｩｧ", Display = "ヴゥァ", JEITA = "ヴゥァ", IPA = "vʷa", LandHplus = "v%wa" },
             ヴゥィ = new JapanesePhoneticNotation { Hitachi = "ｳﾞｩｨ", Display = "ヴゥィ", JEITA = "ヴゥィ", IPA = "vʷi", LandHplus = "v%wi" },
@@ -347,7 +347,7 @@ namespace Cydevex.Voices.Phonetic
             }, PlaneB1 = new[]{new JapanesePhoneticNotation[5], new[] { キャ, null, キュ, キェ, キョ }, new[] { null, null, キュ_, null, null }, new[] { シャ, null, シュ, シェ, ショ }, new[] { null, null, シュ_, null, null }, new JapanesePhoneticNotation[5], new[] { チャ, null, チュ, チェ, チョ }, new[] { null, null, チュ_, null, null }, new[] { テャ, null, テュ, ティェ, テョ }, new[] { ニャ, null, ニュ, ニェ, ニョ }, new[] { ヒャ, null, ヒュ, ヒェ, ヒョ }, new[] { null, null, ヒュ_, null, null }, new[] { フャ, null, フュ, フィェ, フョ }, new[] { ミャ, null, ミュ, ミェ, ミョ }, new[] { リャ, null, リュ, リェ, リョ }
             }, PlaneB2 = new[]{new JapanesePhoneticNotation[5], new[] { ギャ, null, ギュ, ギェ, ギョ }, new[] { キ゚ャ, null, キ゚ュ, キ゚ェ, キ゚ョ }, new[] { ジャ, null, ジュ, ジェ, ジョ }, new JapanesePhoneticNotation[5], new JapanesePhoneticNotation[5], new[] { デャ, null, デュ, ディェ, デョ }, new JapanesePhoneticNotation[5], new JapanesePhoneticNotation[5], new JapanesePhoneticNotation[5], new[] { ビャ, null, ビュ, ビェ, ビョ }, new[] { ヴャ, null, ヴュ, ヴィェ, ヴョ }, new[] { ピャ, null, ピュ, ピェ, ピョ }, new[] { null, null, ピュ_, null, null }
             }, PlaneC1 = new[]{new JapanesePhoneticNotation[5], new[] { クァ, クィ, null, クェ, クォ }, new JapanesePhoneticNotation[5], new[] { スァ, スゥィ, null, スェ, スォ }, new JapanesePhoneticNotation[5], new JapanesePhoneticNotation[5], new[] { ツァ, ツィ, null, ツェ, ツォ }, new[] { トゥァ, トゥィ, null, トゥェ, トゥォ }, new JapanesePhoneticNotation[5], new[] { ヌァ, ヌィ, null, ヌェ, ヌォ }, new[] { ファ, フィ, null, フェ, フォ }, new JapanesePhoneticNotation[5], new[] { ムァ, ムィ, null, ムェ, ムォ }, new[] { ルァ, ルィ, null, ルェ, ルォ }
-            }, PlaneC2 = new[]{new JapanesePhoneticNotation[5], new[] { グァ, グィ, null, グェ, グォ }, new[] { ク゚ァ, ク゚ィ, null, ク゚ェ, ク゚ォ }, new[] { ズァ, ズゥィ, null, ズェ, ズォ }, new JapanesePhoneticNotation[5], new JapanesePhoneticNotation[5], new[] { ドゥァ, ドゥィ, null, ドゥェ, ドゥォ }, new JapanesePhoneticNotation[5], new JapanesePhoneticNotation[5], new[] { ブァ, ブィ, null, ブェ, ブオ }, new[] { ヴゥァ, ヴゥィ, null, ヴゥェ, ヴゥォ }, new[] { プァ, プィ, null, プェ, プォ }
+            }, PlaneC2 = new[]{new JapanesePhoneticNotation[5], new[] { グァ, グィ, null, グェ, グォ }, new[] { ク゚ァ, ク゚ィ, null, ク゚ェ, ク゚ォ }, new[] { ズァ, ズゥィ, null, ズェ, ズォ }, new JapanesePhoneticNotation[5], new JapanesePhoneticNotation[5], new[] { ドゥァ, ドゥィ, null, ドゥェ, ドゥォ }, new JapanesePhoneticNotation[5], new JapanesePhoneticNotation[5], new JapanesePhoneticNotation[5], new[] { ブァ, ブィ, null, ブェ, ブォ }, new[] { ヴゥァ, ヴゥィ, null, ヴゥェ, ヴゥォ }, new[] { プァ, プィ, null, プェ, プォ }
             };
     }
 }

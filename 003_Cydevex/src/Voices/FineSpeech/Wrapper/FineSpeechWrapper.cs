@@ -100,6 +100,7 @@ namespace Cydevex.Voices.FineSpeech.Wrapper
             Check(dll.ATTS_getWaveParameter(instance, kind, ref min, ref max, ref value));
             return new WaveParameterValue(min, max, value);
         }
+        public WaveParameterValue GetSpeedWavePrameter() => GetWave(WavePrameterKind.ATTS_D_PARAM_SPEED);
         public WaveParameterValue GetPitchWavePrameter() => GetWave(WavePrameterKind.ATTS_D_PARAM_PITCH);
         public WaveParameterValue GetVolumeWavePrameter() => GetWave(WavePrameterKind.ATTS_D_PARAM_VOLUME);
         public WaveParameterValue GetIntonationWavePrameter() => GetWave(WavePrameterKind.ATTS_D_PARAM_INTONATION);
