@@ -52,21 +52,23 @@ namespace JukeDoX.Tests
             var voice = new VoiceControl(new VoiceControlInitInfo(new AppFolders()), new VoiceSetting());
             var fs = voice.FineSpeech.Dictionary;
             var path = Path.Combine(new AppFolders().TempFolder, "export.txt");
-            foreach (var e in new[] { Entry("猫", "ネコ"), Entry("犬", "イヌ"), Entry("馬", "ウマ") }) fs.Register(e);
+            // 鳥 is exported with a reading FineSpeech cannot take
+            foreach (var e in new[] { Entry("猫", "ネコ"), Entry("犬", "イヌ"), Entry("馬", "ウマ"), Entry("鳥", "とり") }) fs.Register(e);
             using (var w = new DictionaryWriter(path)) w.Write(fs);
             fs.UnRegister("猫");
             fs.Register(Entry("犬", "ワンコ"));
             fs.Register(Entry("馬", "ウマウマ"));
+            fs.Register(Entry("鳥", "トリ"));
 
             var model = new ImportSelectionModel(new DictionaryReader(File.OpenText(path)).GetEntries(), fs);
             model.ImportingList.Single(i => i.Word == "犬").ImportTask = ImportTask.Keep;
             model.ImportingList.Single(i => i.Word == "馬").ImportTask = ImportTask.Overwrite;
             DictionaryService.Register(fs, model.GetResut());
-            Assert.Equal(new[] { "犬ワンコ", "猫ネコ", "馬ウマ" }, Words(fs));
+            Assert.Equal(new[] { "犬ワンコ", "猫ネコ", "馬ウマ", "鳥トリ" }, Words(fs));
 
             var mute = new ImportSelectionModel(new DictionaryReader(File.OpenText(path)).GetEntries(), voice.Mute);
             DictionaryService.Register(voice.Mute, mute.GetResut());
-            Assert.Equal(new[] { "犬", "猫", "馬" }, Words(voice.Mute));
+            Assert.Equal(new[] { "犬", "猫", "馬", "鳥" }, Words(voice.Mute));
         }
 
         [Fact]
@@ -85,6 +87,17 @@ namespace JukeDoX.Tests
             Assert.True(model.IsOverwriting());
             model.Overwrite();
             Assert.Equal("ネ’コ", fs.Get("猫").Reading);
+        }
+
+        [Fact]
+        public void EntryModelKeepsOneAccentPerBlockAndSetsPitchOfATypedReading()
+        {
+            var model = new FineSpeechEditEntryModel(new VoiceControl(new VoiceControlInitInfo(new AppFolders()), new VoiceSetting()));
+            model.Reading = "ア’イ’ウ＿エオ";
+
+            Assert.Equal("ア’イウ＿エオ", model.Reading);
+            // accent on the first: only it is high; no accent: all but the first are high
+            Assert.Equal(new[] { true, false, false, false, true }, model.Elements.Where(e => e.IsAccnentSettable).Select(e => e.IsHighPosition));
         }
     }
 }

@@ -36,11 +36,12 @@ namespace Cydevex.JukeDoX.ViewModels
         {
             Model.Value = new ImportSelectionModel(es, d);
             Items.Value = Model.Value.ImportingList;
+            IsContinue = false;
         }
 
         /// <summary>
         /// Returns null after Cancel, or if the view closes without Continue, because IsContinue
-        /// starts false.
+        /// starts false and Reset clears it.
         /// </summary>
         public IEnumerable<VoiceDictionaryEntry> GetResult()
         {

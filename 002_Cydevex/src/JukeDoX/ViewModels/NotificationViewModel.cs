@@ -48,6 +48,7 @@ namespace Cydevex.JukeDoX.ViewModels
 
             Observable
                 .Interval(TimeSpan.FromMinutes(5))
+                .ObserveOnUIDispatcher()
                 .Subscribe(l => DeleteOldNotification());
         }
 
@@ -72,6 +73,7 @@ namespace Cydevex.JukeDoX.ViewModels
 
             Observable
                 .Interval(TimeSpan.FromMinutes(5))
+                .ObserveOnUIDispatcher()
                 .Subscribe(l => DeleteOldNotification());
         }
 
@@ -81,8 +83,8 @@ namespace Cydevex.JukeDoX.ViewModels
 
 
             // ToArray takes a snapshot so removing does not change the collection being
-            // enumerated. Interval fires on a pool thread, so removal goes through the
-            // collection's scheduler.
+            // enumerated. Interval fires on a pool thread, so this runs on the UI dispatcher,
+            // where the collection is changed.
             foreach (var oldNote in Notifications
                 .Where(n => (DateTime.Now - n.DateTime) > TimeSpan.FromMinutes(5))
                 .ToArray())

@@ -25,6 +25,8 @@ namespace Cydevex.JukeDoX.Views
             dispatcherTimer.Interval = TimeSpan.FromSeconds(5);
             dispatcherTimer.Tick += dispatcherTimer_Tick;
             dispatcherTimer.Start();
+            // A running timer is held by the dispatcher, and this window with it.
+            Closed += (s, e) => dispatcherTimer.Stop();
         }
 
         private void dispatcherTimer_Tick(object sender, EventArgs e)

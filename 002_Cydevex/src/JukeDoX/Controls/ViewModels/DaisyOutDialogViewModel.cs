@@ -202,7 +202,8 @@ namespace Cydevex.JukeDoX.Controls.ViewModels
         private string GetDefaultFolder()
         {
             var outfolder = dialog.DefaultOutFolder;
-            var foldername = GetFolderName();
+            // With neither a title nor a file name to go by, the folder is named "DAISY".
+            var foldername = GetFolderName() ?? "DAISY";
             var path = Path.Combine(outfolder, foldername);
             return this.FixFolderPath(path);
         }
@@ -431,9 +432,11 @@ namespace Cydevex.JukeDoX.Controls.ViewModels
         {
             // Lowercase hex SHA-1 of the UTF-8 publisher text: 20 bytes become 40 characters once
             // "-" is removed. Books with the same publisher therefore get the same identifier.
-            var sha1 = new SHA1CryptoServiceProvider();
-            var bytes = Encoding.UTF8.GetBytes(value);
-            return BitConverter.ToString(sha1.ComputeHash(bytes)).ToLower().Replace("-", "");
+            using (var sha1 = new SHA1CryptoServiceProvider())
+            {
+                var bytes = Encoding.UTF8.GetBytes(value);
+                return BitConverter.ToString(sha1.ComputeHash(bytes)).ToLower().Replace("-", "");
+            }
         }
 
         /// <summary>

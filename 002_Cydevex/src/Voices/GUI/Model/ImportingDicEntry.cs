@@ -59,7 +59,6 @@ namespace Cydevex.Voices.GUI.Model
         /// <param name="collision">衝突している辞書のエントリ。</param>
         public ImportingDicEntry(VoiceDictionaryEntry importing, VoiceDictionaryEntry collision, IDictionaryEntryValidator validator)
         {
-            // The validator is not consulted for a clashing entry, so it never becomes Invalid.
             this.Importing = importing;
             this.Collision = collision;
 
@@ -87,6 +86,12 @@ namespace Cydevex.Voices.GUI.Model
                 // Any difference defaults to keeping the existing entry and adding the imported
                 // one under a new word.
                 this.ImportTask = ImportTask.SaveOtherName;
+            }
+
+            // An entry the dictionary cannot take is marked Invalid, whatever it clashes with.
+            if (!validator.IsValid(importing))
+            {
+                this.ImportTask = ImportTask.Invalid;
             }
 
             this.ImportTasks = GetDataSource(this.ImportTask);

@@ -126,11 +126,21 @@ namespace Cydevex.JukeDoX.Controls.Documents.Behaviors
                     OnParagraphsChanged(_);
                 })
                 .AddTo(trash);
+
+            // The change callbacks do not run for a default VoiceTags, nor load a source set
+            // before the text box was attached, so both are taken up here.
+            OnVoiceTagChanged();
+            AttachDocument(FlowDocumentSync);
         }
 
         protected override void OnDetaching()
         {
             base.OnDetaching();
+            AssociatedObject.SelectionChanged -= AssociatedObject_SelectionChanged;
+            if (FlowDocumentSync != null)
+            {
+                FlowDocumentSync.ChapterSelected -= FlowDocumentSyncOnChapterSelected;
+            }
             trash.Dispose();
         }
 

@@ -35,6 +35,8 @@ namespace Cydevex.JukeDoX.Controls.Documents.Views
                 return;
             }
 
+            // Wired once: a later load (switching tabs) would subscribe again.
+            uc.Loaded -= UserControl_Loaded;
             vm.GridVisiblityUpdated += Vm_GridVisiblityUpdated;
             vm.SetRichTextBox( this.textBox );
             // The grid follows the chapter shown at load time, and DataGrid.Columns, which cannot

@@ -79,9 +79,11 @@ namespace Cydevex.JukeDoX.Controls.FileList.ViewModels
 
 
 
-			// True while any file in the list is checked, looked up again on each check change.
+			// True while any file in the list is checked, looked up again on each check change and
+			// on each change of the list, as removing a checked file changes no check.
 			var selected = FileList.ObserveElementProperty(e => e.IsSelected)
-							.Select(_ => FileList.Any(f => f.IsSelected));
+							.Select(_ => FileList.Any(f => f.IsSelected))
+							.Merge(FileList.CollectionChangedAsObservable().Select(_ => FileList.Any(f => f.IsSelected)));
 
 			var currentFileSelected = docman.ObserveProperty(d => d.CurrentFile)
 										.Select(f => f != null);

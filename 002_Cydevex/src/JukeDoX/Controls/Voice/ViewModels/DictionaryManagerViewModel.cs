@@ -268,6 +268,8 @@ namespace Cydevex.JukeDoX.Controls.Voice.ViewModels
         /// <returns></returns>
         private Reactive.Bindings.Helpers.IFilteredReadOnlyObservableCollection<VoiceDictionaryEntry> GetFiltered(IVoiceDictionary d)
         {
+            // The list of the dictionary shown before stops following it.
+            this.Filtered?.Value?.Dispose();
             return new FilteredReadOnlyObservableCollection<IVoiceDictionary, VoiceDictionaryEntry, Unit>(d, this.Filter, _ => Observable.Never<Unit>());
         }
 

@@ -116,6 +116,7 @@ namespace Cydevex.Voices.FineSpeech.WPF.Model {
 			foreach (var item in this) {
 				item.PropertyChanged += Item_PropertyChanged;
 			}
+			FixAll();
 		}
 
 		private void Item_PropertyChanged(object sender, PropertyChangedEventArgs e) {
