@@ -35,13 +35,13 @@ namespace JukeDoX.Tests
         }
 
         // A Word document: text before the first heading, a heading with its text, then a table.
-        internal static string WriteDocx(string folder)
+        internal static string WriteDocx(string folder, string first = "あい。うえお。")
         {
             W.Paragraph P(string t, int? heading = null) => new W.Paragraph(new W.ParagraphProperties(new W.OutlineLevel { Val = heading ?? 9 }), new W.Run(new W.Text(t)));
             W.TableCell C(string t) => new W.TableCell(P(t));
             var path = Path.Combine(folder, "doc.docx");
             using (var d = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))
-                d.AddMainDocumentPart().Document = new W.Document(new W.Body(P("あい。うえお。"), P("二", 0), P("かきく。"),
+                d.AddMainDocumentPart().Document = new W.Document(new W.Body(P(first), P("二", 0), P("かきく。"),
                     new W.Table(new W.TableRow(C("さ"), C("しし")), new W.TableRow(C("すすす"), C("せ。せせ")))));
             return path;
         }
@@ -106,6 +106,20 @@ namespace JukeDoX.Tests
         }
 
         [Fact]
+        public async Task AChapterRecordedAloneReadsTheSettingsOfTheUncheckedChaptersBeforeIt()
+        {
+            // The first chapter slows the reading; settings are read from the file's start.
+            var m = DocumentManagerTest.Manager(folders);
+            await m.OpenFile(WriteDocx(Directory.CreateDirectory(Path.Combine(folders.TempFolder, "slow")).FullName, "＜速さ：：1＞あい。"));
+            var f = m.CurrentFile;
+            await Run(new FileAllChapterRecorder(new RecordingFile { File = f, IsPerChapter = true, OutFolder = dir }, voice, encoder, cache, play));
+            await Run(new ChapterRecorder(new RecordingChapters { File = f, Chapters = new[] { f.Document.ChapterTree.GetAllChapters().ElementAt(1) }, OutFile = Path.Combine(dir, "one.wav") }, voice, encoder, cache, play));
+
+            var w = Written();
+            Assert.Equal(w[1].Replace("2_二", "one"), w[3]);
+        }
+
+        [Fact]
         public async Task DelimitersCutTheFileIntoNumberedPieces()
         {
             var n = Environment.NewLine;
@@ -151,6 +165,24 @@ namespace JukeDoX.Tests
             await Run(new TableWithDelimiterRecorder(new RecordingCellAndDelimiter { File = file, Chapter = chapters[2], Prefix = "c", Delimiters = new[] { "。" }, OutFolder = dir }, voice, encoder, cache, play));
 
             Assert.Equal(Expected("c01_A1-1", "さ", "c02_B1-1", "しし", "c03_A2-1", "すすす", "c04_B2-1", "せ。", "c04_B2-2", "せせ"), Written());
+        }
+
+        [Fact]
+        public async Task CellNumbersOfAHundredCellsTakeThreeDigitsSoNamesSortInReadingOrder()
+        {
+            var path = Path.Combine(folders.TempFolder, "100.docx");
+            using (var d = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))
+                d.AddMainDocumentPart().Document = new W.Document(new W.Body(new W.Table(Enumerable.Range(0, 10).Select(r =>
+                    new W.TableRow(Enumerable.Range(0, 10).Select(c => new W.TableCell(new W.Paragraph(new W.Run(new W.Text("あ"))))))))));
+            var m = DocumentManagerTest.Manager(folders);
+            await m.OpenFile(path);
+            var table = m.CurrentFile.Document.ChapterTree.GetAllChapters().Single();
+
+            await Run(new TableRecorder(new RecordingCell { File = m.CurrentFile, Chapter = table, Prefix = "c", OutFolder = dir }, voice, encoder, cache, play));
+            await Run(new TableWithDelimiterRecorder(new RecordingCellAndDelimiter { File = m.CurrentFile, Chapter = table, Prefix = "d", Delimiters = new[] { "。" }, OutFolder = dir }, voice, encoder, cache, play));
+
+            var cells = Enumerable.Range(0, 100).Select(i => (i + 1).ToString("D3") + "_" + (char)('A' + i % 10) + (i / 10 + 1)).ToArray();
+            Assert.Equal(cells.Select(c => "c" + c).Concat(cells.Select(c => "d" + c + "-1")), Written().Select(w => w.Split(':')[0]));
         }
     }
 }

@@ -118,8 +118,9 @@ namespace Cydevex.JukeDoX.Documents
 				var p = new Paragraph();
 				foreach (var c in paragraph)
 				{
-					// Content that cannot be built, such as an image that fails to load, is
-					// skipped, and the rest of the paragraph is still shown.
+					// Content that cannot be built, such as an image that fails to load, shows as
+					// an empty container that keeps it for Save, and the rest of the paragraph is
+					// still shown.
 					try
 					{
 						var i = CreateContent(c);
@@ -127,6 +128,7 @@ namespace Cydevex.JukeDoX.Documents
 					}
 					catch (Exception)
 					{
+						p.Inlines.Add(new InlineUIContainer { Tag = c });
 					}
 				}
 
@@ -205,15 +207,15 @@ namespace Cydevex.JukeDoX.Documents
 			}
 
 			/// <summary>
-			/// Only images shown through a BitmapImage with a source URI can be saved. Any other
-			/// inline becomes null and is filtered out.
+			/// Only images shown through a BitmapImage with a source URI, and content kept by an
+			/// empty container, can be saved. Any other inline becomes null and is filtered out.
 			/// </summary>
 			private static Content CreateImageContent(InlineUIContainer ilc)
 			{
 				var img = ilc.Child as Image;
 				if (img == null)
 				{
-					return null;
+					return ilc.Tag as Content;
 				}
 
 				var bmp = img.Source as BitmapImage;

@@ -64,9 +64,9 @@ namespace Cydevex.JukeDoX.Documents
 		}
 
 		/// <summary>
-		/// With all chapters shown, the way edits are written back depends on whether the block
-		/// count still matches the chapter count. If the editor merged everything into loose
-		/// paragraphs and there is a single chapter, those paragraphs are moved into that chapter.
+		/// With all chapters shown, the way edits are written back depends on whether the editor
+		/// still holds one section per chapter. If the editor merged everything into loose
+		/// paragraphs, those paragraphs are moved into the first chapter and the others are emptied.
 		/// </summary>
 		public void Save()
 		{
@@ -74,7 +74,7 @@ namespace Cydevex.JukeDoX.Documents
 			{
 				var chapters = this.ChapterTree.GetAllChapters().ToArray();
 
-				if (chapters.Length == this.Blocks.Count)
+				if (chapters.Length == this.Blocks.OfType<Section>().Count())
 				{
 					foreach (var c in chapters)
 					{
@@ -97,7 +97,7 @@ namespace Cydevex.JukeDoX.Documents
 					c.ChapterSync.Save();
 					return;
 				}
-				else if (this.Blocks.Count < 1)
+				else if (!this.Blocks.OfType<Section>().Any())
 				{
 					foreach (var c in chapters)
 					{

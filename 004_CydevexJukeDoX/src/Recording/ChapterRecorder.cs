@@ -110,8 +110,8 @@ namespace Cydevex.JukeDoX.Recording
 
         private void RecordChapter(JDXChapter c, int i)
         {
-            // Unselected chapters are not synthesized. With Always, their text is appended so
-            // later chapters see it; in any other mode the context is emptied.
+            // Unselected chapters are not synthesized. With FromFileStart, their text is appended
+            // so later chapters see it; in any other mode the context is emptied.
             if (this.chapter.Chapters.Contains(c))
             {
                 // i is the position among all chapters, so messages show the document chapter
