@@ -137,8 +137,8 @@ namespace JukeDoX.Tests
             var delims = new[] { "。", n };
             await Run(new FileAllChapterDelimiterRecorder(new RecordingDelimiter { File = file, Delimiters = delims, OutFolder = dir }, voice, encoder, cache, play));
 
-            Assert.Equal(Expected("1doc/1_あい。", "あい。", "1doc/2_うえお。", "うえお。", "2二/1_二", "二" + n, "2二/2_かきく。", "かきく。",
-                "3表1/1_さ", "さ" + n, "3表1/2_しし", "しし" + n, "3表1/3_すすす", "すすす" + n, "3表1/4_せ。", "せ。", "3表1/5_せせ", "せせ"), Written());
+            Assert.Equal(Expected("1_doc/1_あい。", "あい。", "1_doc/2_うえお。", "うえお。", "2_二/1_二", "二" + n, "2_二/2_かきく。", "かきく。",
+                "3_表1/1_さ", "さ" + n, "3_表1/2_しし", "しし" + n, "3_表1/3_すすす", "すすす" + n, "3_表1/4_せ。", "せ。", "3_表1/5_せせ", "せせ"), Written());
         }
 
         [Fact]

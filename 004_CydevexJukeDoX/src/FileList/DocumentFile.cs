@@ -44,7 +44,7 @@ namespace Cydevex.JukeDoX.FileList
         public bool IsTemp
         {
             get { return _IsTemp; }
-            set { SetField(ref _IsTemp, value); }
+            set { if (SetField(ref _IsTemp, value)) RaisePropertyChanged(nameof(Info)); }
         }
         private bool _Editting;
         public bool IsEditting

@@ -26,14 +26,14 @@ namespace Cydevex.JukeDoX.Recording
         }
 
         /// <summary>
-        /// Each chapter gets its own subfolder under OutFolder, named from its one-based number
-        /// followed by its name.
+        /// Each chapter gets its own subfolder under OutFolder, named from its one-based number,
+        /// "_" and its name, as the chapter files of RecordingFile are.
         /// </summary>
         public string GetPath(string text, JDXChapter chapter, int chapterIndex, int index, Codec c)
         {
             int chapterno = chapterIndex + 1;
-            // When chapter is null, the folder name is just the number.
-            string chapterfolder = $"{chapterno}{chapter?.Name}";
+            // When chapter is null, the folder name is just the number and "_".
+            string chapterfolder = $"{chapterno}_{chapter?.Name}";
             chapterfolder = FilePathUtil.FixName(chapterfolder);
             int no = index + 1;
             string outfile = $"{no}_{text}";

@@ -542,6 +542,9 @@ namespace Cydevex.JukeDoX.Recording
                     {
                         this.disposer.Dispose();
                     }
+
+                    this.docman.PropertyChanged -= this.Docman_PropertyChanged;
+                    this.Dettach(this.WatchingDoc);
                 }
 
                 this.disposedValue = true;

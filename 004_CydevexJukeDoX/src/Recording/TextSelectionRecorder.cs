@@ -83,7 +83,7 @@ namespace Cydevex.JukeDoX.Recording
 
         private void Record()
         {
-            this.subject.OnNext(new RecordingProgress("録音開始", 0, 0));
+            this.subject.OnNext(new RecordingProgress("録音開始", 0, 3));
             // ToArray runs the lazy synthesis query to the end before encoding begins. This is
             // also why every "synthesis done" message arrives before "encoding started".
             var cacheList = this.SynthTexts().ToArray();
