@@ -250,13 +250,14 @@ namespace Cydevex.JukeDoX.Playback
 
         private IParagraphData Get()
         {
-            // Null when the chapter has no paragraphs or the index ran past the end.
+            // Null when the chapter has no paragraphs or the index is outside them: past the end,
+            // or -1 after seeking a paragraph the chapter lacks.
             if (Paragraphs.Length < 1)
             {
                 return null;
             }
 
-            if (Index >= Paragraphs.Length)
+            if (Index < 0 || Index >= Paragraphs.Length)
             {
                 return null;
             }

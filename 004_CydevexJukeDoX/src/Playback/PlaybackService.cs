@@ -67,10 +67,10 @@ namespace Cydevex.JukeDoX.Playback
 			this.factory = new PlaybackContextFactory(docman, voice.Splitter, setting);
 			this.player = new Cydevex.Audio.VoicePlayer();
 			this.player.AudioEnded += this.Player_AudioEnded;
-			docman.FileList.ObserveRemoveChanged().Subscribe(r => this.OnFileRemoved(r));
+			docman.FileList.ObserveRemoveChanged().Subscribe(r => this.OnFileRemoved(r)).AddTo(this.trash);
 			// ObserveProperty also pushes the current value on subscribe, so CanStartPlayback is
 			// right from construction.
-			docman.ObserveProperty(dm => dm.CurrentDocument).Subscribe(d => this.CanStartPlayback = d != null);
+			docman.ObserveProperty(dm => dm.CurrentDocument).Subscribe(d => this.CanStartPlayback = d != null).AddTo(this.trash);
 		}
 
 		private void OnFileRemoved(DocumentFile r)
@@ -582,7 +582,8 @@ namespace Cydevex.JukeDoX.Playback
 		#region IDisposable Support
 
 		/// <summary>
-		/// Only the player is stopped and disposed, and only on the explicit Dispose path.
+		/// The player is stopped and disposed and the document subscriptions ended, only on the
+		/// explicit Dispose path.
 		/// </summary>
 		protected virtual void Dispose(bool disposing)
 		{
@@ -593,6 +594,7 @@ namespace Cydevex.JukeDoX.Playback
 					this.player.Stop();
 					this.player.Dispose();
 				}
+					this.trash.Dispose();
 
 				this.disposedValue = true;
 			}
