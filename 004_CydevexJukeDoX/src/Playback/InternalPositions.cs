@@ -195,8 +195,9 @@ namespace Cydevex.JukeDoX.Playback
             if (chapter == null || chapter == file.Document.DummyRootChapter)
             {
                 chapters = file.Document.ChapterTree.GetAllChapters().ToList();
-                // Starts in the chapter holding the caret paragraph; -1 if no chapter contains it.
-                index = chapters.FindIndex(c => c.ChapterSync.Paragraphs.Contains(po.Paragraph));
+                // Starts in the chapter holding the caret paragraph, or in the first chapter if no
+                // chapter contains it.
+                index = Math.Max(0, chapters.FindIndex(c => c.ChapterSync.Paragraphs.Contains(po.Paragraph)));
                 return;
             }
 

@@ -215,7 +215,7 @@ namespace Cydevex.JukeDoX.Playback
         }
         public void Seek(ParagraphOffset po)
         {
-            Texts.Seek(po.OffsetText.Length);
+            Texts.Seek(po.OffsetText.Length - SelectionOffset);
         }
 
     }

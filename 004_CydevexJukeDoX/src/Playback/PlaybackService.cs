@@ -315,6 +315,7 @@ namespace Cydevex.JukeDoX.Playback
 				}
 				if (this.PlaybackContext.MoveNextChapter())
 				{
+					this.PlaybackContext.MoveStartPosition();
 					this.RestoreState();
 					return;
 				}
@@ -593,8 +594,8 @@ namespace Cydevex.JukeDoX.Playback
 				{
 					this.player.Stop();
 					this.player.Dispose();
-				}
 					this.trash.Dispose();
+				}
 
 				this.disposedValue = true;
 			}

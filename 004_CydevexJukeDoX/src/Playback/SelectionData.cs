@@ -53,9 +53,9 @@ namespace Cydevex.JukeDoX.Playback
             if (this.Paragraphs.Length < 1)
                 return null;
 
-            // MoveNext parks Index at Length past the last item, so Current reads null there
-            // instead of throwing.
-            if (this.Index >= this.Paragraphs.Length)
+            // MoveNext parks Index at Length past the last item, and Seek gives -1 for a paragraph
+            // outside the selection, so Current reads null there instead of throwing.
+            if (this.Index < 0 || this.Index >= this.Paragraphs.Length)
                 return null;
 
             var t = this.Paragraphs[this.Index];

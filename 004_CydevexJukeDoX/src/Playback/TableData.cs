@@ -48,10 +48,10 @@ namespace Cydevex.JukeDoX.Playback
 
 		IParagraphData Get()
 		{
-			// Index equal to Paragraphs.Length means "past the end" (set by MoveNext), so Current
-			// is null there rather than throwing.
+			// Index equal to Paragraphs.Length means "past the end" (set by MoveNext), and -1 a
+			// paragraph outside the table (set by Seek), so Current is null there rather than throwing.
 			if ( Paragraphs.Length < 1 ) { return null; }
-			if ( Index >= Paragraphs.Length ) { return null; }
+			if ( Index < 0 || Index >= Paragraphs.Length ) { return null; }
 
 			var p = Paragraphs[ Index ];
 			// Data is built only on first visit, so stepping back to a cell reuses the same
@@ -95,7 +95,7 @@ namespace Cydevex.JukeDoX.Playback
 
 		public bool MoveEnd()
 		{
-			// On an empty table this sets Index to -1; Get then hits Paragraphs[-1] and throws.
+			// On an empty table this sets Index to -1, which Get reads as no cell.
 			Index = Paragraphs.Length - 1;
 			return true;
 		}
@@ -108,7 +108,7 @@ namespace Cydevex.JukeDoX.Playback
 
 		public void Seek( Paragraph p )
 		{
-			// If p is not in the table, IndexOf returns -1, which Get does not guard against.
+			// If p is not in the table, IndexOf returns -1 and Current is null.
 			var item = Paragraphs.FirstOrDefault( t => t == p );
 			Index = Array.IndexOf( Paragraphs, item );
 		}

@@ -84,9 +84,9 @@ namespace Cydevex.JukeDoX.Playback
         {
             if ( !CanGetPrev() ) { return false; }
 
-            // Backward segments end at Current.StartIndex - 1, one character before the current
-            // segment; the splitter decides where they start.
-            if ( !PrevAvailable() ) { AddBefore( Current.StartIndex - 1 ); }
+            // Backward segments end where the current segment starts; the splitter decides where
+            // they start.
+            if ( !PrevAvailable() ) { AddBefore( Current.StartIndex ); }
 
             CurrentNode = CurrentNode.Previous;
             return true;
@@ -228,11 +228,12 @@ namespace Cydevex.JukeDoX.Playback
 
         StringWithPosition CreateBackword( int endIndex )
         {
-            // The lower bound is the start of the last cached segment lying wholly before
-            // endIndex, or 0 when there is none.
-            var prevstart = List.LastOrDefault( e => e.NextStartIndex < endIndex )?.StartIndex ?? 0;
+            // The lower bound is the end of the last cached segment lying wholly before
+            // endIndex, or 0 when there is none. The last character is left out of the search, so
+            // a mark that closes this segment does not start it.
+            var prevend = List.LastOrDefault( e => e.NextStartIndex < endIndex )?.NextStartIndex ?? 0;
 
-            int start = splitter.GetPrevIndex( OriginalText, endIndex, endIndex - prevstart );
+            int start = splitter.GetPrevIndex( OriginalText, endIndex - 1, endIndex - 1 - prevend );
             int count = endIndex - start;
 
             return new StringWithPosition( OriginalText.Substring( start, count ), start );

@@ -137,8 +137,8 @@ namespace Cydevex.JukeDoX.Voices
       {
         var d = FineSpeech.Synth(text, currentSetting);
 
-        // Synthesize first, then apply the chunk's tags: this text is read with the settings in
-        // force before it, and the new settings carry over to the next chunk.
+        // Synthesize first, then apply the chunk's tags: the engine reads this text's own tags,
+        // and the new settings carry over to the next chunk.
         currentSetting = ParseSetting(
           text,
           currentSetting);
