@@ -64,7 +64,8 @@ namespace JukeDoX.Tests
         [Fact]
         public void FilesDialogGivesEnabledFilesWithTheirPaths()
         {
-            var other = Doc("other.txt");
+            // A file with no name before its extension still gets a default folder per chapter.
+            var other = Doc(".txt");
             var vm = new SelectFilesDialogViewModel(new[] { new DefaultSavePath(Doc("doc.txt"), new EncodeSetting()), new DefaultSavePath(other, new EncodeSetting()) },
                 f => null, f => Path.Combine(dir, "out"), new RecordingSetting());
             vm.Items[0].IsEnabled = false;

@@ -120,12 +120,13 @@ namespace Cydevex.JukeDoX.Recording
         #region Folder
 
         /// <summary>
-        /// Same naming rules as GetFile, but with no codec extension added.
+        /// Same naming rules as GetFile, but with no codec extension added; with none of the
+        /// names to go by, the folder is named "録音".
         /// </summary>
         public string GetFolder(string baseFolder = null)
         {
             var folder = GetBaseFolder(baseFolder);
-            var name = GetFolderName();
+            var name = GetFolderName() ?? "録音";
             var pre = Path.Combine(folder, name);
 
             return FixFolderPath(pre);
