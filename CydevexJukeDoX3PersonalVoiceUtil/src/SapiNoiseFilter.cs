@@ -20,21 +20,17 @@ namespace Cydevex.JukeDoX3Personal.Voice.Utility
             // A null array gives an empty span, so nothing happens; an odd trailing byte is left
             // untouched by the cast.
             Span<byte> byteSpan = wave;
-            var s16ReadOnlySpan = MemoryMarshal.Cast<byte, short>(byteSpan);
-            // Both spans view the same bytes, which is safe because each sample is read before its
-            // own slot is written.
-            var s16Span = MemoryMarshal.Cast<byte, short>(byteSpan);
+            var samples = MemoryMarshal.Cast<byte, short>(byteSpan);
 
             // サンプリングレート22.05kHz、カットオフ周波数6kHz、Q値0.3のローパスフィルターを作成。
             var biQuadFilter = BiQuadFilter.LowPassFilter(22050, 6000, 0.3f);
 
-            for (var i = 0; i < s16ReadOnlySpan.Length; i++)
+            for (var i = 0; i < samples.Length; i++)
             {
                 // 2バイトの値を-1.0～1.0の値にして、filterに渡す
-                float fDbl = ToSingle(s16ReadOnlySpan[i]);
+                float sample = ToSingle(samples[i]);
                 // BiQuadFilterで抑制した値を再び16bitに変換して格納。
-                short f = ToShort(biQuadFilter.Transform(fDbl));
-                s16Span[i] = f;
+                samples[i] = ToShort(biQuadFilter.Transform(sample));
             }
         }
 
