@@ -52,12 +52,12 @@ namespace Cydevex.JukeDoX3Personal.Voice.Utility
             if (d > 0f)
             {
                 // Convert.ToInt16 rounds to the nearest even integer, so 0.5 becomes 0.
-                return Convert.ToInt16((float) short.MaxValue * d);
+                return Convert.ToInt16(short.MaxValue * d);
             }
 
             if (d < 0f)
             {
-                return Convert.ToInt16(-((float) short.MinValue * d));
+                return Convert.ToInt16(-(short.MinValue * d));
             }
 
             return 0;
@@ -77,12 +77,12 @@ namespace Cydevex.JukeDoX3Personal.Voice.Utility
 
             if (d > 0d)
             {
-                return Convert.ToInt16((double) short.MaxValue * d);
+                return Convert.ToInt16(short.MaxValue * d);
             }
 
             if (d < 0d)
             {
-                return Convert.ToInt16(-((double) short.MinValue * d));
+                return Convert.ToInt16(-(short.MinValue * d));
             }
 
             return 0;
@@ -94,12 +94,12 @@ namespace Cydevex.JukeDoX3Personal.Voice.Utility
             
             if (val > 0f)
             {
-                return val / (float) short.MaxValue;
+                return val / short.MaxValue;
             }
 
             if (val < 0f)
             {
-                return -(val / (float) short.MinValue);
+                return -(val / short.MinValue);
             }
 
             return 0;
@@ -111,12 +111,12 @@ namespace Cydevex.JukeDoX3Personal.Voice.Utility
 
             if (val > 0d)
             {
-                return val / (double) short.MaxValue;
+                return val / short.MaxValue;
             }
 
             if (val < 0d)
             {
-                return -(val / (double) short.MinValue);
+                return -(val / short.MinValue);
             }
 
             return 0;
