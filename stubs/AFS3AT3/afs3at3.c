@@ -1,6 +1,6 @@
 /*
  * Stand-in for AFS3AT3.DLL, the native Japanese speech engine (with its dictionaries in dic\) that
- * FineSpeechWrapper drives through AFS3AT1. Written from the callers only: it exports the ATTS_*
+ * FineSpeechWrapper drives through AFS3AT3. Written from the callers only: it exports the ATTS_*
  * calls the wrapper makes, with the signatures of Cydevex/src/Voices/FineSpeech/Wrapper/
  * DefaultDelegates.cs. A language dictionary holds the line "AFS3LNG"; a voice dictionary holds
  * "AFS3WAV <base frequency in Hz>". Each spoken character becomes a tone (22050 Hz, 16-bit, mono)

@@ -88,7 +88,7 @@ namespace JukeDoX.Tests
         public void SpeedIsReadBackApartFromSpeedRate()
         {
             var init = new Init();
-            using (var dll = new AFS3AT1(init.FSDllPath))
+            using (var dll = new AFS3AT3(init.FSDllPath))
             using (var instances = new FineSpeechInstanceCollection(init) { new FineSpeechWrapper(dll, new FSVoiceFactory(init).Create().First()) })
             {
                 instances.SetSpeedWavePrameter(2);

@@ -17,7 +17,7 @@ namespace Cydevex.Voices.FineSpeech
     /// </summary>
     public class FineSpeechVoiceControl : IVoiceControl<IFSSetting, FineSpeechVoice>, IDisposable
     {
-        private readonly AFS3AT1 dll;
+        private readonly AFS3AT3 dll;
         private readonly IFSInitInfo init;
         private readonly VoiceTags tags;
         private readonly FineSpeechInstanceCollection instances;
@@ -30,7 +30,7 @@ namespace Cydevex.Voices.FineSpeech
             this.init = init;
             this.tags = tags;
 
-            dll = new AFS3AT1(init.FSDllPath);
+            dll = new AFS3AT3(init.FSDllPath);
             // Voices must exist before tags.Kind.Init, the wrappers and the splitter, since all of
             // them take this collection.
             Voices = new FSVoiceFactory(init).Create();

@@ -18,10 +18,10 @@ namespace Cydevex.Voices.FineSpeech.Wrapper
     public class FineSpeechWrapper : IDisposable
     {
         private const int BufferSize = 0x10000;
-        private readonly AFS3AT1 dll;
+        private readonly AFS3AT3 dll;
         private IntPtr instance;
 
-        public FineSpeechWrapper(AFS3AT1 dll, FineSpeechVoice voice)
+        public FineSpeechWrapper(AFS3AT3 dll, FineSpeechVoice voice)
         {
             this.dll = dll;
             Voice = voice;

@@ -8,12 +8,12 @@ namespace Cydevex.Voices.FineSpeech.Wrapper
     /// delegate of the same name in DefaultDelegates.cs. LoadLibrary on Windows, dlopen on Unix
     /// (Mono). Dispose frees the library, so it must come after the wrappers' Dispose.
     /// </summary>
-    public class AFS3AT1 : IDisposable
+    public class AFS3AT3 : IDisposable
     {
         private static readonly bool unix = Environment.OSVersion.Platform == PlatformID.Unix;
         private IntPtr module;
 
-        public AFS3AT1(string dllPath)
+        public AFS3AT3(string dllPath)
         {
             module = unix ? dlopen(dllPath, 2) : LoadLibrary(dllPath);
             if (module == IntPtr.Zero)
