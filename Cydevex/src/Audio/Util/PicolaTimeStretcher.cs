@@ -178,16 +178,16 @@ namespace Cydevex.Audio.Util
 
 			while(wlcp >= total)
 			{
-				var store2 = WriteData(output, outOffset, temp, total);
-				outOffset += store2;
-				processedCount += store2;
-				var source = ReadData(this.source, srcOffset, temp, total);
-				srcOffset += source;
-				read += source;
-				written += store2;
-				if(source != total)
+				var stored = WriteData(output, outOffset, temp, total);
+				outOffset += stored;
+				processedCount += stored;
+				var loaded = ReadData(source, srcOffset, temp, total);
+				srcOffset += loaded;
+				read += loaded;
+				written += stored;
+				if(loaded != total)
 				{
-					rest = source - total;
+					rest = loaded - total;
 					return true;
 				}
 				wlcp -= total;
@@ -203,11 +203,11 @@ namespace Cydevex.Audio.Util
 				{
 					temp[i] = temp[i + wlcp];
 				}
-				var source = ReadData(this.source, srcOffset, temp, shiftLength, wlcp);
-				srcOffset += source;
-				if(source != wlcp)
+				var loaded = ReadData(source, srcOffset, temp, shiftLength, wlcp);
+				srcOffset += loaded;
+				if(loaded != wlcp)
 				{
-					rest = source - wlcp;
+					rest = loaded - wlcp;
 					return true;
 				}
 			}
