@@ -227,22 +227,22 @@ namespace Cydevex.Audio.Util
 
 		private static int ReadData(short[] source, int offset, short[] dest, int length)
 		{
-			var len1 = source.Length - offset;
-			var len2 = dest.Length;
+			var remaining = source.Length - offset;
+			var destLength = dest.Length;
 
-			var store = Math.Min(length, len1);
-			store = Math.Min(store, len2);
+			var store = Math.Min(length, remaining);
+			store = Math.Min(store, destLength);
 			Array.Copy(source, offset, dest, 0, store);
 			return store;
 		}
 
 		private static int ReadData(short[] source, int srcOffset, short[] dest, int destOffset, int length)
 		{
-			var len1 = source.Length - srcOffset;
-			var len2 = dest.Length;
+			var remaining = source.Length - srcOffset;
+			var destLength = dest.Length;
 
-			var store = Math.Min(length, len1);
-			store = Math.Min(store, len2);
+			var store = Math.Min(length, remaining);
+			store = Math.Min(store, destLength);
 			Array.Copy(source, srcOffset, dest, destOffset, store);
 			return store;
 		}
