@@ -16,11 +16,10 @@ namespace Cydevex.Audio.Util
             int minLength = samplingRate / DetectMinHz;
 
             int retLength = maxLength;
-            int minLen = minLength;
             int minDiffSum = int.MaxValue;
             // buf must hold at least two of the longest period, 367 + 367 samples here, or
             // indexing goes out of range.
-            for (int len = maxLength; len < minLen; len++)
+            for (int len = maxLength; len < minLength; len++)
             {
                 var diffSum = GetDiffSum(buf, len, minLength);
                 // Strict less-than keeps the shortest period on ties.
@@ -38,8 +37,7 @@ namespace Cydevex.Audio.Util
             int ret = 0;
             for (int i = 0; i < length; i++)
             {
-                int diff = buf[offset + i] - buf[i];
-                ret += Math.Abs(diff);
+                ret += Math.Abs(buf[offset + i] - buf[i]);
             }
             return ret;
         }
