@@ -57,8 +57,7 @@ namespace Cydevex.Audio
 			Stop();
 			stream?.Dispose();
 
-			MediaFoundationReader mf = new MediaFoundationReader(file);
-			stream = new LoopStream(mf);
+			stream = new LoopStream(new MediaFoundationReader(file));
 			dout.Init(stream);
 		}
 
@@ -88,8 +87,7 @@ namespace Cydevex.Audio
 		{
 			if(PropertyChanged != null)
 			{
-				PropertyChangedEventArgs args = new PropertyChangedEventArgs(name);
-				PropertyChanged?.Invoke(this, args);
+				PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
 			}
 		}
 
