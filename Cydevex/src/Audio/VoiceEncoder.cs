@@ -92,11 +92,11 @@ namespace Cydevex.Audio
                         streams.Add(new WaveFileReader(i));
 
                     // Adds silent padding after the readers when their total is under the minimum.
-                    var streams2 = GetStreams(streams.ToArray()).ToArray();
+                    var paddedStreams = GetStreams(streams.ToArray()).ToArray();
 
                     // Converting to samples and back to 16-bit lets files of any PCM bit depth be
                     // joined.
-                    var concatenated = new ConcatenatingSampleProvider(streams2.Select(ws => ws.ToSampleProvider()))
+                    var concatenated = new ConcatenatingSampleProvider(paddedStreams.Select(ws => ws.ToSampleProvider()))
                         .ToWaveProvider16();
 
                     encoder.Save(concatenated, outpath, Setting);
