@@ -160,9 +160,7 @@ namespace Cydevex.Audio
         public string SaveWave(byte[] wavedata, string path)
         {
             var encoder = Wave;
-            var ex = encoder.Extension;
-
-            var outpath = GetOutPath(path, ex);
+            var outpath = GetOutPath(path, encoder.Extension);
 
             using (var stream = new RawSourceWaveStream(wavedata, 0, wavedata.Length, wf))
             {
