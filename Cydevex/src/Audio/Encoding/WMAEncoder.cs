@@ -26,10 +26,10 @@ namespace Cydevex.Audio.Encoding
             this.supportedBitRates = MediaFoundationEncoder.GetEncodeBitrates(wma, waveFormat.SampleRate, waveFormat.Channels);
             // The encoder reports exact rates. Each is cut down to whole hundreds, so 128040
             // becomes 128000, and then duplicates are dropped.
-            var s = supportedBitRates.Select(i => (i / 100) * 100).Distinct().ToArray();
+            var rounded = supportedBitRates.Select(i => (i / 100) * 100).Distinct().ToArray();
             // Keeps only rounded rates that match a value in the bit rate list, then casts them
             // back to the enum. This can be empty when nothing matches.
-            SupportedBitRates = s.Where(b => bitrates.Contains(b)).Cast<BitRate>().ToArray();
+            SupportedBitRates = rounded.Where(b => bitrates.Contains(b)).Cast<BitRate>().ToArray();
         }
         public string Extension { get; } = ".wma";
         public BitRate[] SupportedBitRates { get; private set; }
@@ -39,9 +39,9 @@ namespace Cydevex.Audio.Encoding
             var bps = setting.WMABitRate.GetValue();
             // Finds the smallest distance from the requested rate to any exact rate the encoder
             // supports. Min throws when the encoder reported no rates.
-            var m = supportedBitRates.Min(c => Math.Abs(c - bps));
+            var min = supportedBitRates.Min(c => Math.Abs(c - bps));
             // When two rates are equally close, the one earlier in the encoder's list wins.
-            bps = supportedBitRates.First(c => Math.Abs(c - bps) == m);
+            bps = supportedBitRates.First(c => Math.Abs(c - bps) == min);
             using (var encoder = new MediaFoundationEncoder(MediaFoundationEncoder.SelectMediaType(wma, waveFormat, bps)))
             using (var rsmp = new MediaFoundationResampler(wave, waveFormat) { ResamplerQuality = 60 })
                 encoder.Encode(path, rsmp);
