@@ -35,8 +35,7 @@ namespace Cydevex.JukeDoX.Voices.FineSpeech.UserDictionary
 
         private bool IsWordNoNeedToConvert(string word)
         {
-            var vld = new WordValidator(word);
-            return vld.Validate() == null;
+            return new WordValidator(word).Validate() == null;
         }
 
         /// <summary>
@@ -71,8 +70,7 @@ namespace Cydevex.JukeDoX.Voices.FineSpeech.UserDictionary
 
         private bool NoNeedToConvert(string reading)
         {
-            var v = new ReadingValidator(reading);
-            return v.Validate() == null;
+            return new ReadingValidator(reading).Validate() == null;
         }
     }
 }
