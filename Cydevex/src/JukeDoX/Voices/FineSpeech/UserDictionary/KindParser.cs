@@ -37,8 +37,7 @@ namespace Cydevex.JukeDoX.Voices.FineSpeech.UserDictionary
         {
             for (var i = 0; i < fskind.Length; i++)
             {
-                string s = fskind[i];
-                if (StringComparer.OrdinalIgnoreCase.Equals(str, s))
+                if (StringComparer.OrdinalIgnoreCase.Equals(str, fskind[i]))
                 {
                     return i + 1;
                 }
