@@ -49,15 +49,13 @@ namespace Cydevex.JukeDoX.Voices.Mute
         {
             if (Contains(sWord))
             {
-                var e = Get(sWord);
-                Remove(e);
+                Remove(Get(sWord));
             }
         }
 
         public int IndexOf(string word)
         {
-            var e = Get(word);
-            return base.IndexOf(e);
+            return base.IndexOf(Get(word));
         }
 
         /// <summary>
