@@ -92,18 +92,18 @@ namespace Cydevex.JukeDoX.Voices.Mute
         /// </summary>
         public bool IsDirty()
         {
-            VoiceDictionaryEntry[] arr = Reader.Read().ToArray();
-            if (arr.Length != Count)
+            VoiceDictionaryEntry[] stored = Reader.Read().ToArray();
+            if (stored.Length != Count)
             {
                 // 項目数が不一致
                 return true;
             }
-            VoiceDictionaryEntry[] arr2 = this.ToArray();
-            if (arr.Except(arr2).Any())
+            VoiceDictionaryEntry[] current = this.ToArray();
+            if (stored.Except(current).Any())
             {
                 return true;
             }
-            return arr2.Except(arr).Any();
+            return current.Except(stored).Any();
         }
 
         protected override void InsertItem(int index, VoiceDictionaryEntry item)
