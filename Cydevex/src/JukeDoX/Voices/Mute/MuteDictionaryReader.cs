@@ -27,8 +27,7 @@ namespace Cydevex.JukeDoX.Voices.Mute
                 return System.Linq.Enumerable.Empty<VoiceDictionaryEntry>();
             }
 
-            XDocument doc = XDocument.Parse(text);
-            return this.Parse(doc);
+            return this.Parse(XDocument.Parse(text));
         }
 
         private string LoadText()
