@@ -162,7 +162,6 @@ namespace Cydevex.Voices.FineSpeech
 
         public IEnumerable<VoiceDictionaryEntry> EnumEntries()
         {
-            var k = new DictionaryEntryEqualityComparer();
             return this[0].EnumEntriesInFile(init.FSUserDictionaryFile);
         }
 
