@@ -25,9 +25,7 @@ namespace Cydevex.Voices.SAPI.Tags
             // Each tag pattern is wrapped in a capturing group so Regex.Split keeps the matched
             // tags in its output instead of dropping them.
             string splitRegex = "(" + svs.TagRegex + ")" + "|" + "(" + svv.TagRegex + ")";
-            var splitedTexts = Regex.Split(text,splitRegex);
-
-            foreach(var item in splitedTexts)
+            foreach(var item in Regex.Split(text,splitRegex))
             {
                 // Regex.Split로 분리된 문자열안에 태그보다 앞에 공백문자열이 먼저 들어오는 점을 확인하였음.
                 if (string.IsNullOrWhiteSpace(item))
