@@ -291,9 +291,8 @@ namespace Cydevex.Audio.Util
 
 				var x = temp[srcIndex + i] * (1 - r);
 				var y = temp[destIndex + i] * r;
-				var z = x + y;
 
-				temp[destIndex + i] = (short)z;
+				temp[destIndex + i] = (short)(x + y);
 			}
 		}
 
