@@ -35,9 +35,9 @@ namespace Cydevex.JukeDoX.Voices.Mute
         {
             // Materialised before the file is opened, so a failing enumeration leaves the old file
             // untouched.
-            var arr = es.Select(CreateEntry).ToArray();
+            var entries = es.Select(CreateEntry).ToArray();
 
-            return new XDocument(new XElement(DocumentFormat.Root, new XElement(DocumentFormat.Entries, arr)));
+            return new XDocument(new XElement(DocumentFormat.Root, new XElement(DocumentFormat.Entries, entries)));
         }
 
         private XElement CreateEntry(VoiceDictionaryEntry item)
