@@ -25,10 +25,10 @@ namespace Cydevex.JukeDoX.Voices.FineSpeech.UserDictionary
                 return word;
             }
             // 全角・大文字小文字
-            string tmp = Strings.StrConv(Strings.StrConv(word, VbStrConv.Uppercase, 0), VbStrConv.Wide, 0);
-            if (IsWordNoNeedToConvert(tmp))
+            string converted = Strings.StrConv(Strings.StrConv(word, VbStrConv.Uppercase, 0), VbStrConv.Wide, 0);
+            if (IsWordNoNeedToConvert(converted))
             {
-                return tmp;
+                return converted;
             }
             return null;
         }
@@ -56,14 +56,14 @@ namespace Cydevex.JukeDoX.Voices.FineSpeech.UserDictionary
             // 全角
             // ※すでにカタカナに正規化されている場合は以下の処理は特に影響しない
             // 「ヰ」　→　「イ」　「ヱ」　→　「エ」に変更
-            string tmp = Strings.StrConv(Strings.StrConv(reading, VbStrConv.Katakana, 0), VbStrConv.Wide, 0)
+            string converted = Strings.StrConv(Strings.StrConv(reading, VbStrConv.Katakana, 0), VbStrConv.Wide, 0)
                 .Replace("ヰ", "イ").Replace("ヱ", "エ");
             // Drops everything outside katakana U+30A1–U+30FA and ー’＿, so spaces or kanji vanish
             // instead of failing validation.
-            tmp = Regex.Replace(tmp, ptn, "");
-            if (NoNeedToConvert(tmp))
+            converted = Regex.Replace(converted, ptn, "");
+            if (NoNeedToConvert(converted))
             {
-                return tmp;
+                return converted;
             }
             return null;
         }
