@@ -21,11 +21,11 @@ namespace Cydevex.Voices.SAPI.UserDictionary
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public void Init(MSVoiceControl vc, IVoiceDictionary d, string word, string reading)
+        public void Init(MSVoiceControl vc, IVoiceDictionary dic, string word, string reading)
         {
             this.vc = vc;
-            this.dic = d;
-            this.Language = d.Language;
+            this.dic = dic;
+            this.Language = dic.Language;
             this.Word = word ?? "";
             this.Reading = reading ?? "";
         }
