@@ -178,16 +178,16 @@ namespace Cydevex.Audio.Util
 
 			while(wlcp >= total)
 			{
-				var store2 = WriteData(output, outOffset, temp, total);
-				outOffset += store2;
-				processedCount += store2;
-				var source = ReadData(this.source, srcOffset, temp, total);
-				srcOffset += source;
-				read += source;
-				written += store2;
-				if(source != total)
+				var stored = WriteData(output, outOffset, temp, total);
+				outOffset += stored;
+				processedCount += stored;
+				var loaded = ReadData(source, srcOffset, temp, total);
+				srcOffset += loaded;
+				read += loaded;
+				written += stored;
+				if(loaded != total)
 				{
-					rest = source - total;
+					rest = loaded - total;
 					return true;
 				}
 				wlcp -= total;
@@ -203,11 +203,11 @@ namespace Cydevex.Audio.Util
 				{
 					temp[i] = temp[i + wlcp];
 				}
-				var source = ReadData(this.source, srcOffset, temp, shiftLength, wlcp);
-				srcOffset += source;
-				if(source != wlcp)
+				var loaded = ReadData(source, srcOffset, temp, shiftLength, wlcp);
+				srcOffset += loaded;
+				if(loaded != wlcp)
 				{
-					rest = source - wlcp;
+					rest = loaded - wlcp;
 					return true;
 				}
 			}
@@ -227,22 +227,22 @@ namespace Cydevex.Audio.Util
 
 		private static int ReadData(short[] source, int offset, short[] dest, int length)
 		{
-			var len1 = source.Length - offset;
-			var len2 = dest.Length;
+			var remaining = source.Length - offset;
+			var destLength = dest.Length;
 
-			var store = Math.Min(length, len1);
-			store = Math.Min(store, len2);
+			var store = Math.Min(length, remaining);
+			store = Math.Min(store, destLength);
 			Array.Copy(source, offset, dest, 0, store);
 			return store;
 		}
 
 		private static int ReadData(short[] source, int srcOffset, short[] dest, int destOffset, int length)
 		{
-			var len1 = source.Length - srcOffset;
-			var len2 = dest.Length;
+			var remaining = source.Length - srcOffset;
+			var destLength = dest.Length;
 
-			var store = Math.Min(length, len1);
-			store = Math.Min(store, len2);
+			var store = Math.Min(length, remaining);
+			store = Math.Min(store, destLength);
 			Array.Copy(source, srcOffset, dest, destOffset, store);
 			return store;
 		}
@@ -291,9 +291,8 @@ namespace Cydevex.Audio.Util
 
 				var x = temp[srcIndex + i] * (1 - r);
 				var y = temp[destIndex + i] * r;
-				var z = x + y;
 
-				temp[destIndex + i] = (short)z;
+				temp[destIndex + i] = (short)(x + y);
 			}
 		}
 

@@ -25,18 +25,17 @@ namespace Cydevex.JukeDoX.Voices.FineSpeech.UserDictionary
                 return word;
             }
             // 全角・大文字小文字
-            string tmp = Strings.StrConv(Strings.StrConv(word, VbStrConv.Uppercase, 0), VbStrConv.Wide, 0);
-            if (IsWordNoNeedToConvert(tmp))
+            string converted = Strings.StrConv(Strings.StrConv(word, VbStrConv.Uppercase, 0), VbStrConv.Wide, 0);
+            if (IsWordNoNeedToConvert(converted))
             {
-                return tmp;
+                return converted;
             }
             return null;
         }
 
         private bool IsWordNoNeedToConvert(string word)
         {
-            var vld = new WordValidator(word);
-            return vld.Validate() == null;
+            return new WordValidator(word).Validate() == null;
         }
 
         /// <summary>
@@ -57,22 +56,21 @@ namespace Cydevex.JukeDoX.Voices.FineSpeech.UserDictionary
             // 全角
             // ※すでにカタカナに正規化されている場合は以下の処理は特に影響しない
             // 「ヰ」　→　「イ」　「ヱ」　→　「エ」に変更
-            string tmp = Strings.StrConv(Strings.StrConv(reading, VbStrConv.Katakana, 0), VbStrConv.Wide, 0)
+            string converted = Strings.StrConv(Strings.StrConv(reading, VbStrConv.Katakana, 0), VbStrConv.Wide, 0)
                 .Replace("ヰ", "イ").Replace("ヱ", "エ");
             // Drops everything outside katakana U+30A1–U+30FA and ー’＿, so spaces or kanji vanish
             // instead of failing validation.
-            tmp = Regex.Replace(tmp, ptn, "");
-            if (NoNeedToConvert(tmp))
+            converted = Regex.Replace(converted, ptn, "");
+            if (NoNeedToConvert(converted))
             {
-                return tmp;
+                return converted;
             }
             return null;
         }
 
         private bool NoNeedToConvert(string reading)
         {
-            var v = new ReadingValidator(reading);
-            return v.Validate() == null;
+            return new ReadingValidator(reading).Validate() == null;
         }
     }
 }
