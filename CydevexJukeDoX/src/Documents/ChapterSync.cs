@@ -282,7 +282,7 @@ namespace Cydevex.JukeDoX.Documents
 		public Paragraph Get(Contents contents)
 		{
 			// Compares by reference, so only the cell's own Contents instance matches.
-			var c = this.Table.GetAll().FirstOrDefault(c1 => (object)c1.GetContents() == (object)contents);
+			var c = this.Table.GetAll().FirstOrDefault(c1 => c1.GetContents() == contents);
 			return this.Get(c);
 		}
 
