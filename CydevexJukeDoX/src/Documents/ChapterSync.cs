@@ -123,8 +123,7 @@ namespace Cydevex.JukeDoX.Documents
 					// still shown.
 					try
 					{
-						var i = CreateContent(c);
-						p.Inlines.Add(i);
+						p.Inlines.Add(CreateContent(c));
 					}
 					catch (Exception)
 					{
@@ -349,8 +348,7 @@ namespace Cydevex.JukeDoX.Documents
 				var p = new Paragraph();
 				try
 				{
-					var r = new Run(cell.Text);
-					p.Inlines.Add(r);
+					p.Inlines.Add(new Run(cell.Text));
 				}
 				catch (Exception)
 				{
