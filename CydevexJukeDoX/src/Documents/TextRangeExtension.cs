@@ -11,8 +11,8 @@ namespace Cydevex.JukeDoX.Documents
 		public static DocumentRange GetDocumentRange(this TextRange tr)
 		{
 			ParagraphOffset start = tr.Start.GetParagraphOffset();
-			ParagraphOffset e = tr.End.GetParagraphOffset();
-			DocumentRange r = new DocumentRange(start, e);
+			ParagraphOffset end = tr.End.GetParagraphOffset();
+			DocumentRange r = new DocumentRange(start, end);
 			return r;
 		}
 	}
