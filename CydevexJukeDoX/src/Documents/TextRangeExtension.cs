@@ -12,8 +12,7 @@ namespace Cydevex.JukeDoX.Documents
 		{
 			ParagraphOffset start = tr.Start.GetParagraphOffset();
 			ParagraphOffset end = tr.End.GetParagraphOffset();
-			DocumentRange r = new DocumentRange(start, end);
-			return r;
+			return new DocumentRange(start, end);
 		}
 	}
 }
