@@ -51,9 +51,9 @@ namespace Cydevex.JukeDoX.UpdateCheck {
 			var d = str.Split( ',' );
 			var ver = d[0].Trim();
 			var url = d[1].Trim();
-			var localVer = new Version( ver );
+			var remoteVer = new Version( ver );
 			var fileUri = new Uri( url );
-			return new UpdateInfo( localVer , fileUri );
+			return new UpdateInfo( remoteVer , fileUri );
 		}
 	}
 }
