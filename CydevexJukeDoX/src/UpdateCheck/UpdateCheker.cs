@@ -38,8 +38,7 @@ namespace Cydevex.JukeDoX.UpdateCheck {
 
 		private async Task<HttpResponseMessage> GetServerResource() {
 			using ( var http = new HttpClient() ) {
-				var response = await http.GetAsync( this.checkUrl );
-				return response;
+				return await http.GetAsync( this.checkUrl );
 			}
 		}
 
