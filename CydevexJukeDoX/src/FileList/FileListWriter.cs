@@ -31,9 +31,7 @@ namespace Cydevex.JukeDoX.FileList
 
 			using ( StreamWriter w = new StreamWriter( path, false, Encoding.UTF8 ) )
 			{
-				string num = index.ToString();
-				string dspl = string.Format( "#{0}", num );
-				w.WriteLine( dspl );
+				w.WriteLine( string.Format( "#{0}", index ) );
 
 				foreach ( var f in fl.Where( f => !f.IsTemp ) )
 				{
