@@ -86,19 +86,19 @@ namespace Cydevex.JukeDoX.FileList
 
                 // Fields are title, path, save flag. A comma inside the title or path splits it
                 // apart, so the entry is read wrongly or dropped.
-                string[] spl = s.Split( delimiter );
+                string[] fields = s.Split( delimiter );
 
-                if ( spl.Length < 2 ) { return null; }
+                if ( fields.Length < 2 ) { return null; }
 
-                var fpath = GetPath( spl[ 1 ] );
+                var fpath = GetPath( fields[ 1 ] );
                 // Entries whose file or folder document no longer exists are dropped on load.
                 if ( !File.Exists( fpath ) && !Directory.Exists( fpath ) ) { return null; }
 
                 return new FileListEntry()
                 {
-                    Title    = spl[ 0 ],
+                    Title    = fields[ 0 ],
                     Path     = fpath,
-                    SaveFlag = GetSaveFlag( spl )
+                    SaveFlag = GetSaveFlag( fields )
                 };
             }
             catch ( Exception )
@@ -112,14 +112,14 @@ namespace Cydevex.JukeDoX.FileList
             return v.Trim( '"' ).Normalize();
         }
 
-        bool GetSaveFlag( string[] spl )
+        bool GetSaveFlag( string[] fields )
         {
-            if ( spl.Length >= 3 )
+            if ( fields.Length >= 3 )
             {
-                var svstr = spl[ 2 ].Trim( '"' );
-                var bl = false;
+                var svstr = fields[ 2 ].Trim( '"' );
+                var saveFlag = false;
                 // A missing or unparsable flag reads as false.
-                if ( Boolean.TryParse( svstr, out bl ) ) { return bl; }
+                if ( Boolean.TryParse( svstr, out saveFlag ) ) { return saveFlag; }
             }
             return false;
         }
