@@ -137,10 +137,9 @@ namespace Cydevex.JukeDoX
             var doc = CurrentDocument;
             // With no document open, nothing counts as checked.
             if (doc == null) return true;
-            var result = doc.ChapterTree
+            return doc.ChapterTree
                 .GetAllChapters()
                 .All(c => c.IsSelected == false);
-            return result;
         }
 
         /// <summary>
@@ -375,8 +374,7 @@ namespace Cydevex.JukeDoX
         async Task<bool> SaveDocumentOverWrite(DocumentFile d)
         {
             var sv = new DocumentSaver(wselector, dialog);
-            var r = await sv.Overwrite(d);
-            return r != null;
+            return await sv.Overwrite(d) != null;
         }
 
         async Task<bool> SaveDocumentCreateNew(DocumentFile d)
@@ -450,15 +448,13 @@ namespace Cydevex.JukeDoX
         {
             // FullName turns a relative path into an absolute one.
             var p = new FileInfo(path).FullName;
-            var f = new DocumentFile(p);
-            return f;
+            return new DocumentFile(p);
         }
 
         DocumentFile CreateFromFolder(string path)
         {
             var p = new DirectoryInfo(path).FullName;
-            var f = new DocumentFile(p);
-            return f;
+            return new DocumentFile(p);
         }
 
 
