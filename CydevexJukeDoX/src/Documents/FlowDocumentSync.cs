@@ -118,9 +118,9 @@ namespace Cydevex.JukeDoX.Documents
 				}
 				else
 				{
-					foreach (var l in chapters)
+					foreach (var c in chapters)
 					{
-						l.ChapterSync.Save();
+						c.ChapterSync.Save();
 					}
 
 					return;
