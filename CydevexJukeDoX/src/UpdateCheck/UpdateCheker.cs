@@ -47,9 +47,9 @@ namespace Cydevex.JukeDoX.UpdateCheck {
 		/// is reported as an unknown error.
 		/// </summary>
 		private UpdateInfo FillData( string str ) {
-			var d = str.Split( ',' );
-			var ver = d[0].Trim();
-			var url = d[1].Trim();
+			var fields = str.Split( ',' );
+			var ver = fields[0].Trim();
+			var url = fields[1].Trim();
 			var remoteVer = new Version( ver );
 			var fileUri = new Uri( url );
 			return new UpdateInfo( remoteVer , fileUri );
