@@ -11,9 +11,8 @@ namespace Cydevex.JukeDoX.Documents
 		public static DocumentRange GetDocumentRange(this TextRange tr)
 		{
 			ParagraphOffset start = tr.Start.GetParagraphOffset();
-			ParagraphOffset e = tr.End.GetParagraphOffset();
-			DocumentRange r = new DocumentRange(start, e);
-			return r;
+			ParagraphOffset end = tr.End.GetParagraphOffset();
+			return new DocumentRange(start, end);
 		}
 	}
 }

@@ -38,8 +38,7 @@ namespace Cydevex.JukeDoX.UpdateCheck {
 
 		private async Task<HttpResponseMessage> GetServerResource() {
 			using ( var http = new HttpClient() ) {
-				var response = await http.GetAsync( this.checkUrl );
-				return response;
+				return await http.GetAsync( this.checkUrl );
 			}
 		}
 
@@ -48,12 +47,12 @@ namespace Cydevex.JukeDoX.UpdateCheck {
 		/// is reported as an unknown error.
 		/// </summary>
 		private UpdateInfo FillData( string str ) {
-			var d = str.Split( ',' );
-			var ver = d[0].Trim();
-			var url = d[1].Trim();
-			var localVer = new Version( ver );
+			var fields = str.Split( ',' );
+			var ver = fields[0].Trim();
+			var url = fields[1].Trim();
+			var remoteVer = new Version( ver );
 			var fileUri = new Uri( url );
-			return new UpdateInfo( localVer , fileUri );
+			return new UpdateInfo( remoteVer , fileUri );
 		}
 	}
 }

@@ -123,8 +123,7 @@ namespace Cydevex.JukeDoX.Documents
 					// still shown.
 					try
 					{
-						var i = CreateContent(c);
-						p.Inlines.Add(i);
+						p.Inlines.Add(CreateContent(c));
 					}
 					catch (Exception)
 					{
@@ -282,7 +281,7 @@ namespace Cydevex.JukeDoX.Documents
 		public Paragraph Get(Contents contents)
 		{
 			// Compares by reference, so only the cell's own Contents instance matches.
-			var c = this.Table.GetAll().FirstOrDefault(c1 => (object)c1.GetContents() == (object)contents);
+			var c = this.Table.GetAll().FirstOrDefault(c1 => c1.GetContents() == contents);
 			return this.Get(c);
 		}
 
@@ -349,8 +348,7 @@ namespace Cydevex.JukeDoX.Documents
 				var p = new Paragraph();
 				try
 				{
-					var r = new Run(cell.Text);
-					p.Inlines.Add(r);
+					p.Inlines.Add(new Run(cell.Text));
 				}
 				catch (Exception)
 				{
