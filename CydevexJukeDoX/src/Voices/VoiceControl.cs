@@ -129,7 +129,7 @@ namespace Cydevex.JukeDoX.Voices
         var value = match.Groups[VoiceTags.ValueGroupName].Value;
         var seconds = int.Parse(value);
 
-        return Null.GetNullData(TimeSpan.FromSeconds((double)seconds));
+        return Null.GetNullData(TimeSpan.FromSeconds(seconds));
       }
 
 
