@@ -35,8 +35,7 @@ namespace Cydevex.JukeDoX.Playback
 
         public bool MoveNext()
         {
-            var np = this.ParagraphData?.MoveNext();
-            if (np ?? false) { return true; }
+            if (this.ParagraphData?.MoveNext() ?? false) { return true; }
 
             // After moving to another paragraph, its stored position is reset so it is read from
             // its start, or from its end when going back.
@@ -51,8 +50,7 @@ namespace Cydevex.JukeDoX.Playback
 
         public bool MovePrev()
         {
-            var np = this.ParagraphData?.MovePrev();
-            if (np ?? false) { return true; }
+            if (this.ParagraphData?.MovePrev() ?? false) { return true; }
 
             if (this.ChapterData.MovePrev())
             {
@@ -118,14 +116,12 @@ namespace Cydevex.JukeDoX.Playback
         {
             // Joins the text of every chapter before this one in tree order; if the chapter is not
             // in the tree, all chapters are taken.
-            var c = file.Document.ChapterTree.GetAllChapters().TakeWhile(t => t != chapter).Select(t => t.ToString()).ToArray();
-            return string.Concat(c);
+            return string.Concat(file.Document.ChapterTree.GetAllChapters().TakeWhile(t => t != chapter).Select(t => t.ToString()).ToArray());
         }
 
         private static string GetChapterContext(JDXChapter chapter, Paragraph para)
         {
-            var p = chapter.ChapterSync.Paragraphs.TakeWhile(t => t != para).Select(t => t.GetText()).ToArray();
-            return string.Concat(p);
+            return string.Concat(chapter.ChapterSync.Paragraphs.TakeWhile(t => t != para).Select(t => t.GetText()).ToArray());
         }
 
         public IParagraphData Cteate(Paragraph para)
