@@ -79,9 +79,7 @@ namespace Cydevex.JukeDoX.Playback
             var p2 = new ParagraphOffset(paragraph, sub2);
             var dr = new DocumentRange(p1, p2);
 
-            var ttr = new TextToRead(swp.Text, cc, fc, dr);
-
-            Dictionary.Add(swp, ttr);
+            Dictionary.Add(swp, new TextToRead(swp.Text, cc, fc, dr));
         }
 
         public bool MoveNext()
@@ -193,8 +191,7 @@ namespace Cydevex.JukeDoX.Playback
             var p2 = new ParagraphOffset(paragraph, sub2);
             var dr = new DocumentRange(p1, p2);
 
-            var ttr = new TextToRead(swp.Text, cc, fc, dr);
-            Dictionary.Add(swp, ttr);
+            Dictionary.Add(swp, new TextToRead(swp.Text, cc, fc, dr));
         }
 
         public bool MoveNext()
@@ -273,8 +270,7 @@ namespace Cydevex.JukeDoX.Playback
 
         private void Add(Paragraph p)
         {
-            var pd = pFactory.Cteate(p);            
-            Dict.Add(p, pd);
+            Dict.Add(p, pFactory.Cteate(p));
         }
 
         public bool MoveNext()
@@ -323,8 +319,7 @@ namespace Cydevex.JukeDoX.Playback
         /// </summary>
         public void Seek(Paragraph p)
         {
-            var target = Paragraphs.FirstOrDefault(t => t == p);
-            Index = Array.IndexOf(Paragraphs, target);
+            Index = Array.IndexOf(Paragraphs, Paragraphs.FirstOrDefault(t => t == p));
         }
 
     }
