@@ -63,8 +63,7 @@ namespace Cydevex.JukeDoX.Playback
 
 		void Add( Paragraph p )
 		{
-			var data = pFactory.Cteate( p );
-			Dict.Add( p, data );
+			Dict.Add( p, pFactory.Cteate( p ) );
 		}
 
 
@@ -109,8 +108,7 @@ namespace Cydevex.JukeDoX.Playback
 		public void Seek( Paragraph p )
 		{
 			// If p is not in the table, IndexOf returns -1 and Current is null.
-			var item = Paragraphs.FirstOrDefault( t => t == p );
-			Index = Array.IndexOf( Paragraphs, item );
+			Index = Array.IndexOf( Paragraphs, Paragraphs.FirstOrDefault( t => t == p ) );
 		}
 
 	}
