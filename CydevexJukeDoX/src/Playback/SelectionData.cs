@@ -68,8 +68,7 @@ namespace Cydevex.JukeDoX.Playback
         }
         private void Add(Paragraph p)
         {
-            var d = this.pFactory.Cteate(p);
-            this.Dict.Add(p, d);
+            this.Dict.Add(p, this.pFactory.Cteate(p));
         }
         public bool MoveNext()
         {
@@ -107,9 +106,8 @@ namespace Cydevex.JukeDoX.Playback
         }
         public void Seek(Paragraph p)
         {
-            var t = this.Paragraphs.FirstOrDefault(i => i == p);
             // A paragraph outside the selection gives Index -1.
-            this.Index = Array.IndexOf(Paragraphs, t);
+            this.Index = Array.IndexOf(Paragraphs, this.Paragraphs.FirstOrDefault(i => i == p));
         }
     }
 }
