@@ -29,18 +29,18 @@ namespace Cydevex.JukeDoX.Playback
             // empty.
             IEnumerable<Paragraph> Init(DocumentFile f, DocumentRange r)
             {
-                var flag = false;
+                var inSelection = false;
                 foreach (var p in f.Document.FlowDocumentSync.GetParagraphs())
                 {
                     if (p == r.From.Paragraph)
-                        flag = true;
+                        inSelection = true;
 
-                    if (flag)
+                    if (inSelection)
                         yield return p;
 
                     // Checked after the yield so the end paragraph itself is included.
                     if (p == r.To.Paragraph)
-                        flag = false;
+                        inSelection = false;
                 }
             }
         }
