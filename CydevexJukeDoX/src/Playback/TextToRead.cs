@@ -26,9 +26,7 @@ namespace Cydevex.JukeDoX.Playback
 
         public bool Contains( ParagraphOffset po )
         {
-            var tr = DocumentRange.GetTextRange();
-            var tp = po.GetTextPointer();
-            return tr.Contains( tp );
+            return DocumentRange.GetTextRange().Contains( po.GetTextPointer() );
         }
     }
 
@@ -190,26 +188,22 @@ namespace Cydevex.JukeDoX.Playback
 
         LinkedListNode<StringWithPosition> AddStart()
         {
-            var node = CreateForword( 0 );
-            return List.AddFirst( node );
+            return List.AddFirst( CreateForword( 0 ) );
         }
 
         LinkedListNode<StringWithPosition> AddEnd()
         {
-            var node = CreateBackword( OriginalText.Length );
-            return List.AddLast( node );
+            return List.AddLast( CreateBackword( OriginalText.Length ) );
         }
 
         LinkedListNode<StringWithPosition> AddAfter( int textIndex )
         {
-            var node = CreateForword( textIndex );
-            return List.AddAfter( CurrentNode, node );
+            return List.AddAfter( CurrentNode, CreateForword( textIndex ) );
         }
 
         LinkedListNode<StringWithPosition> AddBefore( int textIndex )
         {
-            var node = CreateBackword( textIndex );
-            return List.AddBefore( CurrentNode, node );
+            return List.AddBefore( CurrentNode, CreateBackword( textIndex ) );
         }
 
 
@@ -266,9 +260,7 @@ namespace Cydevex.JukeDoX.Playback
         /// </summary>
         public bool Contains( int length )
         {
-            var larg = length >= StartIndex;
-            var rarg = length <  NextStartIndex;
-            return larg && rarg;
+            return length >= StartIndex && length < NextStartIndex;
         }
     }
 }
