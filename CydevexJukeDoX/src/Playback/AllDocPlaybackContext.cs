@@ -19,8 +19,7 @@ namespace Cydevex.JukeDoX.Playback
             // The position objects depend on one another and are built in file, chapter, position
             // order.
             ChapterPos = new ChapterPlaybackPosition(FilePos.Current, setting);
-            var c = ChapterPos.Current;
-            InChapterPos = factory.CreateForAllDoc(file, c);
+            InChapterPos = factory.CreateForAllDoc(file, ChapterPos.Current);
 
             FilePos.FilePositionChanged += FilePos_FilePositionChanged;
             ChapterPos.ChapterPositionChanged += ChapterPos_ChapterPositionChanged;
@@ -58,8 +57,7 @@ namespace Cydevex.JukeDoX.Playback
 
         private void UpdateInChapterPos()
         {
-            var c = ChapterPos.Current;
-            InChapterPos = factory.CreateForAllDoc(ChapterPos.File, c);
+            InChapterPos = factory.CreateForAllDoc(ChapterPos.File, ChapterPos.Current);
         }
 
         private readonly IPlaybackSetting setting;
