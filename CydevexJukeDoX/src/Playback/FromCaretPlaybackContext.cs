@@ -53,12 +53,9 @@ namespace Cydevex.JukeDoX.Playback
 
         private void UpdatenInChapterPos()
         {
-            var f = FilePos.Current;
-            var c = ChapterPos.Current;
-
             // The in-chapter position is always rebuilt from the caret, even after moving to
             // another file or chapter.
-            InChapterPos = factory.CreateForCaret(po, f, c);
+            InChapterPos = factory.CreateForCaret(po, FilePos.Current, ChapterPos.Current);
 
         }
 
