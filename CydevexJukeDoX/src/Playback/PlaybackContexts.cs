@@ -130,8 +130,7 @@ namespace Cydevex.JukeDoX.Playback
       this.factory = f;
       this.FilePos = new FilePlaybackPosition(file, files, set);
       this.ChapterPos = new ChapterPlaybackPosition(this.FilePos.Current, chapter, this.setting);
-      var currentChapter = this.ChapterPos.Current;
-      this.InChapterPos = this.factory.CreateForSelectedChapter(file, currentChapter);
+      this.InChapterPos = this.factory.CreateForSelectedChapter(file, this.ChapterPos.Current);
       // Handlers are attached only after all three positions exist, so a change event can never
       // reach a context that is half built.
       this.FilePos.FilePositionChanged += this.FilePos_FilePositionChanged;
@@ -170,8 +169,7 @@ namespace Cydevex.JukeDoX.Playback
 
     private void UpdateInChapterPos()
     {
-      var currentChapter = this.ChapterPos.Current;
-      this.InChapterPos = this.factory.CreateForSelectedChapter(this.ChapterPos.File, currentChapter);
+      this.InChapterPos = this.factory.CreateForSelectedChapter(this.ChapterPos.File, this.ChapterPos.Current);
     }
 
     private FilePlaybackPosition FilePos { get; }
