@@ -31,33 +31,26 @@ namespace Cydevex.JukeDoX.Playback
             }
             else
             {
-                var ch = file.Document.CurrentChapter;
-                return new SelectedChapterPlaybackContext(file, this.doc.FileList, ch, this.setting, inchapterFactory);
+                return new SelectedChapterPlaybackContext(file, this.doc.FileList, file.Document.CurrentChapter, this.setting, inchapterFactory);
             }
         }
         public IPlaybackContext CreateFromCaret(DocumentFile file, ParagraphOffset po)
         {
             // Unlike CreateFromFile, the chapter is read from the manager and not from the file's
             // document.
-            var ch = doc.CurrentChapter;
-            return new FromCaretPlaybackContext(po, file, ch, this.doc.FileList, this.setting, inchapterFactory);
+            return new FromCaretPlaybackContext(po, file, doc.CurrentChapter, this.doc.FileList, this.setting, inchapterFactory);
         }
         public IPlaybackContext CreateSelection(DocumentRange dr)
         {
-            var file = doc.CurrentFile;
-            var ch = doc.CurrentChapter;
-            return new TextSelectionPlaybackContext(dr, file, ch, this.setting, inchapterFactory);
+            return new TextSelectionPlaybackContext(dr, doc.CurrentFile, doc.CurrentChapter, this.setting, inchapterFactory);
         }
         public IPlaybackContext CreateSelectionRepeat(DocumentRange dr)
         {
-            var file = doc.CurrentFile;
-            var ch = doc.CurrentChapter;
-            return new TextSelectionRepeatPlaybackContext(dr, file, ch, this.setting, inchapterFactory);
+            return new TextSelectionRepeatPlaybackContext(dr, doc.CurrentFile, doc.CurrentChapter, this.setting, inchapterFactory);
         }
         public IPlaybackContext CreateCells()
         {
-            var file = doc.CurrentFile;
-            return new SelectedCellPlaybackContext(doc.CurrentChapter, file, this.setting, inchapterFactory);
+            return new SelectedCellPlaybackContext(doc.CurrentChapter, doc.CurrentFile, this.setting, inchapterFactory);
         }
 
         /// <summary>
