@@ -141,9 +141,7 @@ namespace Cydevex.JukeDoX.Playback
 				this.StopPlay();
 
 				this.view.SyncDoc();
-				DocumentFile df = this.doc.CurrentFile;
-				ParagraphOffset offset = this.view.GetCaret();
-				this.PlaybackContext = this.factory.CreateFromCaret(df, offset);
+				this.PlaybackContext = this.factory.CreateFromCaret(this.doc.CurrentFile, this.view.GetCaret());
 
 				this.StartPlay();
 			}
@@ -161,8 +159,7 @@ namespace Cydevex.JukeDoX.Playback
 				this.StopPlay();
 
 				this.view.SyncDoc();
-				DocumentRange range = this.view.GetTextSelection();
-				this.PlaybackContext = this.factory.CreateSelection(range);
+				this.PlaybackContext = this.factory.CreateSelection(this.view.GetTextSelection());
 
 				this.StartPlay();
 			}
@@ -180,8 +177,7 @@ namespace Cydevex.JukeDoX.Playback
 				this.StopPlay();
 
 				this.view.SyncDoc();
-				DocumentRange range = this.view.GetTextSelection();
-				this.PlaybackContext = this.factory.CreateSelectionRepeat(range);
+				this.PlaybackContext = this.factory.CreateSelectionRepeat(this.view.GetTextSelection());
 
 				this.StartPlay();
 			}
