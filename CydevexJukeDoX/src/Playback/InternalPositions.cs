@@ -168,13 +168,13 @@ namespace Cydevex.JukeDoX.Playback
 
         int MaxIndex => chapters.Count - 1;
 
-        public ChapterPlaybackPosition(DocumentFile file, IPlaybackSetting tbl)
+        public ChapterPlaybackPosition(DocumentFile file, IPlaybackSetting setting)
         {
             File = file;
             chapters = file.Document.ChapterTree.GetAllChapters().ToList();
             index = 0;
         }
-        public ChapterPlaybackPosition(DocumentFile file, JDXChapter chapter, IPlaybackSetting tbl)
+        public ChapterPlaybackPosition(DocumentFile file, JDXChapter chapter, IPlaybackSetting setting)
         {
             File = file;
             // Null or the dummy root chapter means the whole document, so playback starts at the
@@ -189,7 +189,7 @@ namespace Cydevex.JukeDoX.Playback
             chapters = file.Document.ChapterTree.GetAllChapters().ToList();
             index = chapters.IndexOf(chapter);
         }
-        public ChapterPlaybackPosition(ParagraphOffset po, DocumentFile file, JDXChapter chapter, IPlaybackSetting tbl)
+        public ChapterPlaybackPosition(ParagraphOffset po, DocumentFile file, JDXChapter chapter, IPlaybackSetting setting)
         {
             File = file;
             if (chapter == null || chapter == file.Document.DummyRootChapter)
