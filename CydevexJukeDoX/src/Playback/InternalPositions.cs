@@ -37,12 +37,12 @@ namespace Cydevex.JukeDoX.Playback
             var rand = new Random();
             // Random keys give a random order; the starting file is then moved to the front so
             // playback begins with it.
-            var s = files.Where(f => f.Document != null).Where(f => f.IsSelected).Select(f => new { File = f, Order = rand.Next() }).OrderBy(i => i.Order).Select(i => i.File).ToList();
+            var shuffled = files.Where(f => f.Document != null).Where(f => f.IsSelected).Select(f => new { File = f, Order = rand.Next() }).OrderBy(i => i.Order).Select(i => i.File).ToList();
             // If the starting file was filtered out, Remove does nothing and Insert still puts it
             // first.
-            s.Remove(file);
-            s.Insert(0, file);
-            return s;
+            shuffled.Remove(file);
+            shuffled.Insert(0, file);
+            return shuffled;
         }
         public event EventHandler<PositionChangedEventArgs> FilePositionChanged;
         public DocumentFile Current => list[index];
