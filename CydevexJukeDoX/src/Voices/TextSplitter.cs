@@ -45,8 +45,7 @@ namespace Cydevex.JukeDoX.Voices
 				{
 					yield break;
 				}
-				var seg = str.Substring(index, len);
-				yield return seg;
+				yield return str.Substring(index, len);
 				if (nextindex >= str.Length)
 				{
 					yield break;
