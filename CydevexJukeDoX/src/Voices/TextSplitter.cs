@@ -311,7 +311,7 @@ namespace Cydevex.JukeDoX.Voices
 		/// Break words used only for long passages, tried only where a kanji follows. The surrogate
 		/// range stands for supplementary-plane ideographs.
 		/// </summary>
-		private static readonly string[] strs;
+		private static readonly string[] breakWords;
 		private static readonly int contentLength;
 		private static readonly int searchOffset;
 
@@ -319,7 +319,7 @@ namespace Cydevex.JukeDoX.Voices
 		{
 			contentLength = 150;
 			searchOffset = 50;
-			strs = new[] { 
+			breakWords = new[] { 
 				"が",
 				"の",
 				"を",
@@ -350,10 +350,10 @@ namespace Cydevex.JukeDoX.Voices
 
 		public ContentTextSplitterImpl()
 		{
-			var strs2 = from str in strs select "(?:" + str + ")";
-			var forstr = string.Join("|", strs2);
+			var wordGroups = from word in breakWords select "(?:" + word + ")";
+			var wordAlternation = string.Join("|", wordGroups);
 			// Group 1 catches runs of half-width spaces; the break words follow the pipe.
-			var regstr = "( +)|(?:(?:" + forstr + ")(?=[々〇〻\\u3400-\\u9FFF\\uF900-\\uFAFF\\uD840-\\uD87F\\uDC00-\\uDFFF]))";
+			var regstr = "( +)|(?:(?:" + wordAlternation + ")(?=[々〇〻\\u3400-\\u9FFF\\uF900-\\uFAFF\\uD840-\\uD87F\\uDC00-\\uDFFF]))";
 			this.regEx = new Regex(regstr, RegexOptions.Compiled);
 			this.rRegEx = new Regex(regstr, RegexOptions.Compiled | RegexOptions.RightToLeft);
 		}
