@@ -37,12 +37,12 @@ namespace Cydevex.JukeDoX.Playback
             var rand = new Random();
             // Random keys give a random order; the starting file is then moved to the front so
             // playback begins with it.
-            var s = files.Where(f => f.Document != null).Where(f => f.IsSelected).Select(f => new { File = f, Order = rand.Next() }).OrderBy(i => i.Order).Select(i => i.File).ToList();
+            var shuffled = files.Where(f => f.Document != null).Where(f => f.IsSelected).Select(f => new { File = f, Order = rand.Next() }).OrderBy(i => i.Order).Select(i => i.File).ToList();
             // If the starting file was filtered out, Remove does nothing and Insert still puts it
             // first.
-            s.Remove(file);
-            s.Insert(0, file);
-            return s;
+            shuffled.Remove(file);
+            shuffled.Insert(0, file);
+            return shuffled;
         }
         public event EventHandler<PositionChangedEventArgs> FilePositionChanged;
         public DocumentFile Current => list[index];
@@ -168,13 +168,13 @@ namespace Cydevex.JukeDoX.Playback
 
         int MaxIndex => chapters.Count - 1;
 
-        public ChapterPlaybackPosition(DocumentFile file, IPlaybackSetting tbl)
+        public ChapterPlaybackPosition(DocumentFile file, IPlaybackSetting setting)
         {
             File = file;
             chapters = file.Document.ChapterTree.GetAllChapters().ToList();
             index = 0;
         }
-        public ChapterPlaybackPosition(DocumentFile file, JDXChapter chapter, IPlaybackSetting tbl)
+        public ChapterPlaybackPosition(DocumentFile file, JDXChapter chapter, IPlaybackSetting setting)
         {
             File = file;
             // Null or the dummy root chapter means the whole document, so playback starts at the
@@ -189,7 +189,7 @@ namespace Cydevex.JukeDoX.Playback
             chapters = file.Document.ChapterTree.GetAllChapters().ToList();
             index = chapters.IndexOf(chapter);
         }
-        public ChapterPlaybackPosition(ParagraphOffset po, DocumentFile file, JDXChapter chapter, IPlaybackSetting tbl)
+        public ChapterPlaybackPosition(ParagraphOffset po, DocumentFile file, JDXChapter chapter, IPlaybackSetting setting)
         {
             File = file;
             if (chapter == null || chapter == file.Document.DummyRootChapter)

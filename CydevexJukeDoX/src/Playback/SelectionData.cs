@@ -29,18 +29,18 @@ namespace Cydevex.JukeDoX.Playback
             // empty.
             IEnumerable<Paragraph> Init(DocumentFile f, DocumentRange r)
             {
-                var flag = false;
+                var inSelection = false;
                 foreach (var p in f.Document.FlowDocumentSync.GetParagraphs())
                 {
                     if (p == r.From.Paragraph)
-                        flag = true;
+                        inSelection = true;
 
-                    if (flag)
+                    if (inSelection)
                         yield return p;
 
                     // Checked after the yield so the end paragraph itself is included.
                     if (p == r.To.Paragraph)
-                        flag = false;
+                        inSelection = false;
                 }
             }
         }
@@ -68,8 +68,7 @@ namespace Cydevex.JukeDoX.Playback
         }
         private void Add(Paragraph p)
         {
-            var d = this.pFactory.Cteate(p);
-            this.Dict.Add(p, d);
+            this.Dict.Add(p, this.pFactory.Cteate(p));
         }
         public bool MoveNext()
         {
@@ -107,9 +106,8 @@ namespace Cydevex.JukeDoX.Playback
         }
         public void Seek(Paragraph p)
         {
-            var t = this.Paragraphs.FirstOrDefault(i => i == p);
             // A paragraph outside the selection gives Index -1.
-            this.Index = Array.IndexOf(Paragraphs, t);
+            this.Index = Array.IndexOf(Paragraphs, this.Paragraphs.FirstOrDefault(i => i == p));
         }
     }
 }
