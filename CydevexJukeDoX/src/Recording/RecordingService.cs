@@ -124,10 +124,10 @@ namespace Cydevex.JukeDoX.Recording
             if (doc != null)
             {
                 this.CanFileRecord = true;
-                bool c1 = chapter?.IsSectionChapter ?? false;
-                bool c2 = doc.ChapterTree.GetAllChapters().Any(c => c.IsSelected);
-                this.CanChapterRecord = c1 || c2;
-                this.CanDelimiterRecord = chapter != null || c2;
+                bool isSectionChapter = chapter?.IsSectionChapter ?? false;
+                bool anyChapterSelected = doc.ChapterTree.GetAllChapters().Any(c => c.IsSelected);
+                this.CanChapterRecord = isSectionChapter || anyChapterSelected;
+                this.CanDelimiterRecord = chapter != null || anyChapterSelected;
                 this.CanCellRecord = chapter?.IsTableChapter ?? false;
             }
             else
