@@ -200,8 +200,7 @@ namespace Cydevex.JukeDoX.Recording
                 DocumentRange selection = this.view.GetCaretToViewEnd();
                 var sp = new DefaultSavePath(file, this.encoder.Setting);
                 // Default output path suggested to the user in the file dialog.
-                string cache = sp.GetFile();
-                string outfile = this.dialog.SelectFile(cache);
+                string outfile = this.dialog.SelectFile(sp.GetFile());
                 if (outfile == null) return false;
 
                 RecordingSelection selection2 = new RecordingSelection
@@ -227,8 +226,7 @@ namespace Cydevex.JukeDoX.Recording
 
                 DocumentRange selection = this.view.GetTextSelection();
                 var sp = new DefaultSavePath(file, this.encoder.Setting);
-                string cache = sp.GetFile();
-                string outfile = this.dialog.SelectFile(cache);
+                string outfile = this.dialog.SelectFile(sp.GetFile());
                 if (outfile == null) return false;
 
                 RecordingSelection selection2 = new RecordingSelection
@@ -278,16 +276,14 @@ namespace Cydevex.JukeDoX.Recording
                 // single file.
                 if (rf.IsPerChapter)
                 {
-                    string cache = sp.GetFolder();
-                    string outfolder = this.dialog.SelectFolder(cache);
+                    string outfolder = this.dialog.SelectFolder(sp.GetFolder());
                     if (outfolder == null) return false;
 
                     rf.OutFolder = outfolder;
                 }
                 else
                 {
-                    string cache = sp.GetFile();
-                    string outfile = this.dialog.SelectFile(cache);
+                    string outfile = this.dialog.SelectFile(sp.GetFile());
                     if (outfile == null) return false;
 
                     rf.OutFile = outfile;
@@ -334,15 +330,13 @@ namespace Cydevex.JukeDoX.Recording
                 // A single chapter goes to one file. Several chapters go to a folder.
                 if (rc.IsSingle)
                 {
-                    string cache = sp.GetFile();
-                    string outfile = this.dialog.SelectFile(cache);
+                    string outfile = this.dialog.SelectFile(sp.GetFile());
                     if (outfile == null) return false;
                     rc.OutFile = outfile;
                 }
                 else
                 {
-                    string cache = sp.GetFolder();
-                    string outfolder = this.dialog.SelectFolder(cache);
+                    string outfolder = this.dialog.SelectFolder(sp.GetFolder());
                     if (outfolder == null) return false;
                     rc.OutFolder = outfolder;
                 }
