@@ -203,13 +203,13 @@ namespace Cydevex.JukeDoX.Recording
                 string outfile = this.dialog.SelectFile(sp.GetFile());
                 if (outfile == null) return false;
 
-                RecordingSelection selection2 = new RecordingSelection
+                RecordingSelection recordingSelection = new RecordingSelection
                 {
                     File = file,
                     Selection = selection,
                     OutFile = outfile,
                 };
-                return this.RecordSelection(selection2);
+                return this.RecordSelection(recordingSelection);
             }
             catch (Exception e)
             {
@@ -229,13 +229,13 @@ namespace Cydevex.JukeDoX.Recording
                 string outfile = this.dialog.SelectFile(sp.GetFile());
                 if (outfile == null) return false;
 
-                RecordingSelection selection2 = new RecordingSelection
+                RecordingSelection recordingSelection = new RecordingSelection
                 {
                     File = file,
                     Selection = selection,
                     OutFile = outfile,
                 };
-                return this.RecordSelection(selection2);
+                return this.RecordSelection(recordingSelection);
             }
             catch (Exception e)
             {
