@@ -36,7 +36,7 @@ namespace Cydevex.JukeDoX.Recording
         /// Running number of spoken pieces, shown in progress messages. It starts at 1 and goes up
         /// only after a piece has been handed on.
         /// </summary>
-        private int I { get; set; } = 1;
+        private int PieceNumber { get; set; } = 1;
 
         public TextSelectionRecorder(RecordingSelection selection, IVoiceService voice, VoiceEncoder encoder, IRecordingCacheService cache, IPlaybackSetting playSetting)
         {
@@ -164,12 +164,12 @@ namespace Cydevex.JukeDoX.Recording
                 string cachefile = this.cache.WriteCache(data.WaveBuffer);
                 // The progress label holds at most the first 40 characters of the piece.
                 string synthtext = new string(s.Take(40).ToArray());
-                this.subject.OnNext(new RecordingProgress($"音声合成完了({this.I}:{synthtext}...)", 1, 3));
+                this.subject.OnNext(new RecordingProgress($"音声合成完了({this.PieceNumber}:{synthtext}...)", 1, 3));
                 yield return cachefile;
                 // This runs only when the next item is requested. The piece joins the context
                 // after its own synthesis, not before.
                 context.Append(s);
-                this.I++;
+                this.PieceNumber++;
             }
         }
 
