@@ -112,30 +112,30 @@ namespace Cydevex.JukeDoX.Recording
         /// </summary>
         private IEnumerable<Tuple<string, string>> GetSynthSource()
         {
-            var dr = this.selection.Selection;
-            var c = this.selection.File.Document.ChapterTree.GetAllChapters();
+            var range = this.selection.Selection;
+            var chapters = this.selection.File.Document.ChapterTree.GetAllChapters();
             var context = new StringBuilder();
-            bool on = false;
-            foreach (var d in c)
+            bool inRange = false;
+            foreach (var chapter in chapters)
             {
-                foreach (var item in d.ChapterSync.Paragraphs)
+                foreach (var paragraph in chapter.ChapterSync.Paragraphs)
                 {
-                    if (item == dr.From.Paragraph) on = true;
-                    var text = item.GetText();
-                    if (on)
+                    if (paragraph == range.From.Paragraph) inRange = true;
+                    var text = paragraph.GetText();
+                    if (inRange)
                     {
                         // The tail is cut before the head because the To offset is measured from
                         // the paragraph start. Example: for "abcdef" with From offset length 2 and
                         // To offset length 5, this gives "abcde" and then "cde". Cutting the head
                         // first would give "cdef".
-                        if (item == dr.To.Paragraph)
-                            text = text.Substring(0, Math.Min(dr.To.OffsetText.Length, text.Length));
-                        if (item == dr.From.Paragraph)
-                            text = text.Substring(dr.From.OffsetText.Length);
+                        if (paragraph == range.To.Paragraph)
+                            text = text.Substring(0, Math.Min(range.To.OffsetText.Length, text.Length));
+                        if (paragraph == range.From.Paragraph)
+                            text = text.Substring(range.From.OffsetText.Length);
                         yield return Tuple.Create(text, context.ToString());
                     }
 
-                    if (item == dr.To.Paragraph) yield break;
+                    if (paragraph == range.To.Paragraph) yield break;
                     // Paragraph texts are joined with no separator. Inside the range, the trimmed
                     // text is what gets added.
                     context.Append(text);
