@@ -142,7 +142,7 @@ namespace Cydevex.JukeDoX.Recording
       // count covers selected cells only. It serves both as the progress total and as an argument
       // to GetPath.
       var count = contents.Count(c => c.IsIn(cells.SelectedCell));
-      int ti = 1;
+      int index = 1;
       foreach (var c in contents)
       {
         // The check runs for every cell, including cells that are not selected.
@@ -150,15 +150,15 @@ namespace Cydevex.JukeDoX.Recording
 
         if (c.IsIn(cells.SelectedCell))
         {
-          RecordCell(c, ti, count);
+          RecordCell(c, index, count);
           var col = ExcelUtil.ToExcelColumn(c.ColmnIndex);
           // A RowIndex of 0 shows as row 1.
           var row = c.RowIndex + 1;
-          subject.OnNext(new RecordingProgress($"セル{col}{row}録音完了", ti, count));
-          // ti advances even when a blank cell writes no file, so the numbering keeps gaps.
+          subject.OnNext(new RecordingProgress($"セル{col}{row}録音完了", index, count));
+          // index advances even when a blank cell writes no file, so the numbering keeps gaps.
           // Example: three selected cells where the second is blank give files for indices 1 and
           // 3, with count 3.
-          ti++;
+          index++;
         }
       }
     }
