@@ -192,7 +192,7 @@ namespace Cydevex.JukeDoX.Recording
       {
         cts.Token.ThrowIfCancellationRequested();
 
-        // The context holds the chapters before this one (with FromFileBase) plus the text of
+        // The context holds the chapters before this one (with FromFileStart) plus the text of
         // every earlier cell that was recorded.
         var context = Context.ToString();
 

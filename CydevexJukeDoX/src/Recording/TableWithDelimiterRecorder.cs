@@ -36,7 +36,7 @@ namespace Cydevex.JukeDoX.Recording
         private readonly IPlaybackSetting playSetting;
 
         /// <summary>
-        /// Text before the piece being spoken, used to parse voice settings. With FromDocumentStart
+        /// Text before the piece being spoken, used to parse voice settings. With FromFileStart
         /// it is seeded with the preceding chapters. Otherwise it starts empty.
         /// </summary>
         private StringBuilder Context { get; } = new StringBuilder();
