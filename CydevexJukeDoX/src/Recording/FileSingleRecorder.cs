@@ -131,10 +131,10 @@ namespace Cydevex.JukeDoX.Recording
         var c = chapters[i];
         // The sequence is lazy at this point. AddRange enumerates it, and that is when synthesis
         // and the cancellation checks actually run.
-        var l = SynthTexts(c);
+        var cacheFiles = SynthTexts(c);
 
         // 生成したキャッシュ出力列データ確保
-        CacheList.AddRange(l);
+        CacheList.AddRange(cacheFiles);
       }
     }
 
