@@ -169,8 +169,8 @@ namespace Cydevex.JukeDoX.Recording
     private void Record(string text, int i)
     {
       // Only the first 40 characters go into the message.
-      var buf = new string(text.Take(40).ToArray());
-      subject.OnNext(new RecordingProgress($"区切り範囲録音開始 {TaskIndex}:{buf}...", TaskIndex, TaskCount));
+      var excerpt = new string(text.Take(40).ToArray());
+      subject.OnNext(new RecordingProgress($"区切り範囲録音開始 {TaskIndex}:{excerpt}...", TaskIndex, TaskCount));
       subject.OnNext(new RecordingProgress($"音声合成開始 {TaskIndex}", TaskIndex, TaskCount));
       var cacheList = SynthText(text).ToArray();
       subject.OnNext(new RecordingProgress($"エンコード開始 {TaskIndex}", TaskIndex, TaskCount));
