@@ -32,8 +32,8 @@ namespace Cydevex.JukeDoX.Recording
         /// </summary>
         public string GetPath(JDXChapter chapter, int i, Codec c)
         {
-            int x = i + 1;
-            string outfile = x + "_" + chapter.Name;
+            int no = i + 1;
+            string outfile = no + "_" + chapter.Name;
             outfile = FilePathUtil.GetFileName(outfile, 16);
             outfile += c.GetExtension();
 

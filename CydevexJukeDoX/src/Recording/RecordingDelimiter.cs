@@ -14,8 +14,8 @@ namespace Cydevex.JukeDoX.Recording
 
         public string GetPath(string text, int i, Codec c)
         {
-            int x = i + 1;
-            string outfile = x + "_" + text;
+            int no = i + 1;
+            string outfile = no + "_" + text;
             outfile = FilePathUtil.GetFileName(outfile, 16);
             outfile += c.GetExtension();
 

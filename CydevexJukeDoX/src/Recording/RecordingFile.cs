@@ -28,8 +28,8 @@ namespace Cydevex.JukeDoX.Recording
         {
             // i is zero-based, but file names count from one. For example, i = 0 and chapter
             // "Intro" give "1_Intro" before shortening.
-            int x = i + 1;
-            string outfile = x + "_" + chapter.Name;
+            int no = i + 1;
+            string outfile = no + "_" + chapter.Name;
             outfile = FilePathUtil.GetFileName(outfile, 16);
             outfile += codec.GetExtension();
             string path = Path.Combine(OutFolder, outfile);
