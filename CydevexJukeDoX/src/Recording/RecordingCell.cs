@@ -32,8 +32,8 @@ namespace Cydevex.JukeDoX.Recording
             string col = ExcelUtil.ToExcelColumn(cell.ColmnIndex);
             // RowIndex is zero-based, while the cell label counts rows from one, as in "B3".
             int row = cell.RowIndex + 1;
-            string i = index.ToString($"D{len}");
-            string filename = $"{prefix}{i}_{col}{row}{c.GetExtension()}";
+            string number = index.ToString($"D{len}");
+            string filename = $"{prefix}{number}_{col}{row}{c.GetExtension()}";
             string path = Path.Combine(OutFolder, filename);
             Directory.CreateDirectory(OutFolder);
             return path;

@@ -32,9 +32,9 @@ namespace Cydevex.JukeDoX.Recording
                 len = 2;
             string col = ExcelUtil.ToExcelColumn(cell.ColmnIndex);
             int row = cell.RowIndex + 1;
-            string i = cellIndex.ToString($"D{len}");
+            string number = cellIndex.ToString($"D{len}");
             int j = inCellIndex + 1;
-            string filename = $"{prefix}{i}_{col}{row}-{j}{codec.GetExtension()}";
+            string filename = $"{prefix}{number}_{col}{row}-{j}{codec.GetExtension()}";
             string path = Path.Combine(OutFolder, filename);
             Directory.CreateDirectory(OutFolder);
             return path;
