@@ -5,11 +5,11 @@ using System.Linq;
 namespace Cydevex.JukeDoX.Recording {
 	public static class FilePathUtil {
 		/// <summary>
-		/// Replaces invalid file name characters with underscores, then keeps at most v characters.
+		/// Replaces invalid file name characters with underscores, then keeps at most maxLength characters.
 		/// </summary>
-		public static string GetFileName( string text , int v ) {
+		public static string GetFileName( string text , int maxLength ) {
 			return new string( text.Select( FixPathChar )
-					.Take( v )
+					.Take( maxLength )
 					.ToArray() );
 		}
 
