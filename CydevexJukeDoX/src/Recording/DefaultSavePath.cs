@@ -108,9 +108,9 @@ namespace Cydevex.JukeDoX.Recording
 
             var folder = Path.GetDirectoryName(path);
             var name = Path.GetFileNameWithoutExtension(path);
-            var n = string.Format("{0}({1})", name, i);
+            var numberedName = string.Format("{0}({1})", name, i);
             var ext = Path.GetExtension(path);
-            var fileName = string.Format("{0}{1}", n, ext);
+            var fileName = string.Format("{0}{1}", numberedName, ext);
 
             return Path.Combine(folder, fileName);
         }
@@ -172,13 +172,13 @@ namespace Cydevex.JukeDoX.Recording
         /// </summary>
         private string GetFixedFolderPath(string path, int i)
         {
-            var d = new DirectoryInfo(path);
+            var dir = new DirectoryInfo(path);
 
             // Parent is null for a drive root, so a root path cannot be numbered here.
-            var p = d.Parent.FullName;
-            var n = d.Name;
-            var m = string.Format("{0}({1})",n, i);
-            return Path.Combine(p, m);
+            var parent = dir.Parent.FullName;
+            var name = dir.Name;
+            var numberedName = string.Format("{0}({1})",name, i);
+            return Path.Combine(parent, numberedName);
         }
         
         #endregion
