@@ -51,9 +51,8 @@ namespace Cydevex.JukeDoX.Recording
         {
             var folder = GetBaseFolder(baseFolder);
             var name = GetFileNameWithoutExtension() + CodecExtension.GetExtension(setting.Codec);
-            var pre = Path.Combine(folder, name);                
 
-            return FixFilePath(pre);
+            return FixFilePath(Path.Combine(folder, name));
         }
 
         /// <summary>
@@ -127,9 +126,8 @@ namespace Cydevex.JukeDoX.Recording
         {
             var folder = GetBaseFolder(baseFolder);
             var name = GetFolderName() ?? "録音";
-            var pre = Path.Combine(folder, name);
 
-            return FixFolderPath(pre);
+            return FixFolderPath(Path.Combine(folder, name));
         }
 
         private string GetFolderName()
