@@ -15,13 +15,13 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
         /// <summary>
         /// Table chapters and section chapters are written by different writers.
         /// </summary>
-        public static IChapterWriter GetWriter( ChapterList.JDXChapter chapter, DaisyNcc ncc, DaisyXHtml xhtml, DaisySmil smil, IDaisyPackage rp )
+        public static IChapterWriter GetWriter( ChapterList.JDXChapter chapter, DaisyNcc ncc, DaisyXHtml xhtml, DaisySmil smil, IDaisyPackage packager )
         {
             if ( chapter.IsTableChapter )
             {
-                return new TableChapterWriter( chapter, ncc, xhtml, smil, rp );
+                return new TableChapterWriter( chapter, ncc, xhtml, smil, packager );
             }
-            return new SectionChapterWriter( chapter, ncc, xhtml, smil, rp );
+            return new SectionChapterWriter( chapter, ncc, xhtml, smil, packager );
         }
     }
 
@@ -36,13 +36,13 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
 
 
 
-        public SectionChapterWriter( ChapterList.JDXChapter chapter, DaisyNcc ncc, DaisyXHtml xhtml, DaisySmil smil, IDaisyPackage rp )
+        public SectionChapterWriter( ChapterList.JDXChapter chapter, DaisyNcc ncc, DaisyXHtml xhtml, DaisySmil smil, IDaisyPackage packager )
         {
             this.chapter    = chapter;
             this.Ncc        = ncc;
             this.XHtml      = xhtml;
             this.Smil       = smil;
-            this.packager   = rp;
+            this.packager   = packager;
             this.Div        = XHtml.AddDiv();
         }
 

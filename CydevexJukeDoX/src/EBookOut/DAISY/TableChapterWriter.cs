@@ -20,13 +20,13 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
 
         private string Synthed { get; set; } = "";
 
-        public TableChapterWriter(JDXChapter chapter,DaisyNcc ncc,DaisyXHtml xhtml, DaisySmil smil, IDaisyPackage rp)
+        public TableChapterWriter(JDXChapter chapter,DaisyNcc ncc,DaisyXHtml xhtml, DaisySmil smil, IDaisyPackage packager)
         {
             this.chapter = chapter;
             this.Ncc = ncc;
             this.XHtml = xhtml;
             this.Smil = smil;
-            this.packager = rp;
+            this.packager = packager;
             
 
             // The table element is created once per writer, so every row added later lands inside
