@@ -197,21 +197,21 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
 
                 if ( item.ContentType == ContentType.Image )
                 {
-                    var bf = sb.ToString();
-                    if ( !string.IsNullOrWhiteSpace( bf ) ) { yield return bf; }
+                    var text = sb.ToString();
+                    if ( !string.IsNullOrWhiteSpace( text ) ) { yield return text; }
                     sb.Clear();
                     yield return item.Image;
                     continue;
                 }
 
                 {
-                    var bf = sb.ToString();
-                    if ( !string.IsNullOrWhiteSpace( bf ) ) { yield return bf; }
+                    var text = sb.ToString();
+                    if ( !string.IsNullOrWhiteSpace( text ) ) { yield return text; }
                     sb.Clear();
                 }
             }
-            var b = sb.ToString();
-            if ( !string.IsNullOrWhiteSpace( b ) ) { yield return b; }
+            var last = sb.ToString();
+            if ( !string.IsNullOrWhiteSpace( last ) ) { yield return last; }
         }
 
         string CreateTextContent( string text, string containerId )
