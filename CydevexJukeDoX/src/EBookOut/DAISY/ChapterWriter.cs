@@ -219,10 +219,10 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
             // The text synthesized so far is passed in before the new text is appended; SaveAudio
             // receives the running context.
             var info = packager.SaveAudio( text, Synthed );
-            var gid = XHtml.AddSpan( text, containerId );
+            var spanId = XHtml.AddSpan( text, containerId );
             Synthed += text;
 
-            var xhtmlPath = $"{XHtml.FileName}#{gid}";
+            var xhtmlPath = $"{XHtml.FileName}#{spanId}";
             return Smil.Add( xhtmlPath, info );
         }
 
