@@ -79,14 +79,12 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
                 if ( i == 0 )
                 {
                     token.ThrowIfCancellationRequested();
-                    var e = contents[ 0 ];
-                    var id = AddHeadding( e );
+                    var id = AddHeadding( contents[ 0 ] );
                     Ncc.AddTitleChapter( chapter.Name, $"{Smil.FileName}#{id}" );
                     continue;
                 }
                 token.ThrowIfCancellationRequested();
-                var item = contents[ i ];
-                AddParagraph( item );
+                AddParagraph( contents[ i ] );
             }
         }
 
@@ -109,14 +107,12 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
                 if ( i == 0 )
                 {
                     token.ThrowIfCancellationRequested();
-                    var e  = contents[ 0 ];
-                    var id = AddHeadding( e );
+                    var id = AddHeadding( contents[ 0 ] );
                     Ncc.AddChapter( chapter.Level ?? 0, chapter.Name, $"{Smil.FileName}#{id}" );
                     continue;
                 }
                 token.ThrowIfCancellationRequested();
-                var item = contents[ i ];
-                AddParagraph( item );
+                AddParagraph( contents[ i ] );
             }
         }
 
