@@ -48,9 +48,9 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
             // ToArray forces every row and cell to be created, which synthesizes and saves audio
             // for all of them; only the first SMIL id is kept as the chapter's link target. With
             // no cells it is null and the link ends in a bare "#".
-            var tr0 = chapter.Table.Cells.SelectMany(r => CreateTableRow(r, TableId)).ToArray().FirstOrDefault();
+            var firstId = chapter.Table.Cells.SelectMany(r => CreateTableRow(r, TableId)).ToArray().FirstOrDefault();
 
-            Ncc.AddTitleChapter(chapter.Name, Smil.FileName + "#" + tr0);
+            Ncc.AddTitleChapter(chapter.Name, Smil.FileName + "#" + firstId);
         }
 
         public void Save(CancellationToken token)
@@ -59,9 +59,9 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
 
             // Same full pass as SaveFirst, but the chapter is added as an h1 heading instead of
             // the title heading.
-            var tr0 = chapter.Table.Cells.SelectMany(r => CreateTableRow(r, TableId)).ToArray().FirstOrDefault();
+            var firstId = chapter.Table.Cells.SelectMany(r => CreateTableRow(r, TableId)).ToArray().FirstOrDefault();
 
-            Ncc.AddChapter(0, chapter.Name, Smil.FileName + "#" + tr0);
+            Ncc.AddChapter(0, chapter.Name, Smil.FileName + "#" + firstId);
 
         }
 
