@@ -87,36 +87,36 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
             return filename;
         }
 
-        public AudioInfo SaveAudio(string t, string beforeT)
+        public AudioInfo SaveAudio(string text, string textBefore)
         {
-            var allT = new StringBuilder(beforeT);
+            var context = new StringBuilder(textBefore);
 
-            var samples = voice.Splitter.Split(t);
+            var pieces = voice.Splitter.Split(text);
             var wavebuffer = new LinkedList<byte[]>();
-            var all = TimeSpan.Zero;
-            foreach (var item in samples)
+            var duration = TimeSpan.Zero;
+            foreach (var piece in pieces)
             {
                 // The settings are worked out again for each piece from all text spoken so far,
                 // including the pieces of this call.
-                var setting = voice.ParseSetting(allT.ToString(), voice.Setting);
-                var synthed = voice.Synth(item,ref setting);
+                var setting = voice.ParseSetting(context.ToString(), voice.Setting);
+                var synthed = voice.Synth(piece,ref setting);
                 
                 // The length is computed as 22050 Hz, 16-bit mono PCM. For example, 44100 bytes
                 // gives 1 second.
-                all += Cydevex.Audio.Util.WaveInfo.GetTotalTime(synthed.WaveBuffer, 22050, 16, 1);
+                duration += Cydevex.Audio.Util.WaveInfo.GetTotalTime(synthed.WaveBuffer, 22050, 16, 1);
              
                 wavebuffer.AddLast(synthed.WaveBuffer);
-                allT.Append(item);
+                context.Append(piece);
             }
             // The running total across all clips becomes ncc:totalTime when Save is called.
-            TotalTime += all;
+            TotalTime += duration;
 
             var path = Path.Combine(rootDir, audioName.GetName());
             var saved = encoder.SaveWave(wavebuffer.SelectMany(i => i).ToArray(), path);
 
             // Each call saves its own file, so the clip always starts at zero and lasts the summed
             // length.
-            var audioInfo = new AudioInfo(Path.GetFileName(saved),TimeSpan.Zero,all);
+            var audioInfo = new AudioInfo(Path.GetFileName(saved),TimeSpan.Zero,duration);
 
 
             return audioInfo;
