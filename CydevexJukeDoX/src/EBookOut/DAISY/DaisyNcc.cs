@@ -29,9 +29,7 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
             meta.SetAttributeValue(XNamespace.None.GetName("http-equiv"), "Content-Type");
             meta.SetAttributeValue(XNamespace.None.GetName("content"), "text/html; charset=UTF-8");
 
-            var head = new XElement(ns.GetName("head"), meta);
-
-            return head;
+            return new XElement(ns.GetName("head"), meta);
         }
 
         public XDocument Document { get; 

@@ -116,10 +116,7 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
 
             // Each call saves its own file, so the clip always starts at zero and lasts the summed
             // length.
-            var audioInfo = new AudioInfo(Path.GetFileName(saved),TimeSpan.Zero,duration);
-
-
-            return audioInfo;
+            return new AudioInfo(Path.GetFileName(saved),TimeSpan.Zero,duration);
         }
 
         public void Save()
