@@ -103,8 +103,7 @@ namespace Cydevex.JukeDoX.Recording
         {
             for (int i = 0; i < chapters.Length; i++)
             {
-                var c = chapters[i];
-                this.RecordChapter(c, i);
+                this.RecordChapter(chapters[i], i);
             }
         }
 

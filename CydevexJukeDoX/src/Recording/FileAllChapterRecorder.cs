@@ -119,8 +119,7 @@ namespace Cydevex.JukeDoX.Recording
     {
       for (int i = 0; i < chapters.Length; i++)
       {
-        var c = chapters[i];
-        RecordChapter(c, i);
+        RecordChapter(chapters[i], i);
       }
     }
     /// <summary>

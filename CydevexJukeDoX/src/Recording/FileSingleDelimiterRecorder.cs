@@ -107,8 +107,7 @@ namespace Cydevex.JukeDoX.Recording
         {
             for (int textNumber = 0; textNumber < splitted.Length; textNumber++)
             {
-                string t = splitted[textNumber];
-                this.RecordSplitted(t, textNumber);
+                this.RecordSplitted(splitted[textNumber], textNumber);
             }
         }
 
