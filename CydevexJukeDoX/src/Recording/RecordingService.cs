@@ -182,8 +182,8 @@ namespace Cydevex.JukeDoX.Recording
             else
             {
                 var file = this.docman.CurrentFile;
-                var chapter = this.docman.GetSelectedSectionChapters();
-                return this.RecordChapter(file, chapter);
+                var chapters = this.docman.GetSelectedSectionChapters();
+                return this.RecordChapter(file, chapters);
             }
         }
 
