@@ -124,10 +124,10 @@ namespace Cydevex.JukeDoX.Recording
             if (doc != null)
             {
                 this.CanFileRecord = true;
-                bool c1 = chapter?.IsSectionChapter ?? false;
-                bool c2 = doc.ChapterTree.GetAllChapters().Any(c => c.IsSelected);
-                this.CanChapterRecord = c1 || c2;
-                this.CanDelimiterRecord = chapter != null || c2;
+                bool isSectionChapter = chapter?.IsSectionChapter ?? false;
+                bool anyChapterSelected = doc.ChapterTree.GetAllChapters().Any(c => c.IsSelected);
+                this.CanChapterRecord = isSectionChapter || anyChapterSelected;
+                this.CanDelimiterRecord = chapter != null || anyChapterSelected;
                 this.CanCellRecord = chapter?.IsTableChapter ?? false;
             }
             else
@@ -182,8 +182,8 @@ namespace Cydevex.JukeDoX.Recording
             else
             {
                 var file = this.docman.CurrentFile;
-                var chapter = this.docman.GetSelectedSectionChapters();
-                return this.RecordChapter(file, chapter);
+                var chapters = this.docman.GetSelectedSectionChapters();
+                return this.RecordChapter(file, chapters);
             }
         }
 
@@ -200,17 +200,16 @@ namespace Cydevex.JukeDoX.Recording
                 DocumentRange selection = this.view.GetCaretToViewEnd();
                 var sp = new DefaultSavePath(file, this.encoder.Setting);
                 // Default output path suggested to the user in the file dialog.
-                string cache = sp.GetFile();
-                string outfile = this.dialog.SelectFile(cache);
+                string outfile = this.dialog.SelectFile(sp.GetFile());
                 if (outfile == null) return false;
 
-                RecordingSelection selection2 = new RecordingSelection
+                RecordingSelection recordingSelection = new RecordingSelection
                 {
                     File = file,
                     Selection = selection,
                     OutFile = outfile,
                 };
-                return this.RecordSelection(selection2);
+                return this.RecordSelection(recordingSelection);
             }
             catch (Exception e)
             {
@@ -227,17 +226,16 @@ namespace Cydevex.JukeDoX.Recording
 
                 DocumentRange selection = this.view.GetTextSelection();
                 var sp = new DefaultSavePath(file, this.encoder.Setting);
-                string cache = sp.GetFile();
-                string outfile = this.dialog.SelectFile(cache);
+                string outfile = this.dialog.SelectFile(sp.GetFile());
                 if (outfile == null) return false;
 
-                RecordingSelection selection2 = new RecordingSelection
+                RecordingSelection recordingSelection = new RecordingSelection
                 {
                     File = file,
                     Selection = selection,
                     OutFile = outfile,
                 };
-                return this.RecordSelection(selection2);
+                return this.RecordSelection(recordingSelection);
             }
             catch (Exception e)
             {
@@ -278,16 +276,14 @@ namespace Cydevex.JukeDoX.Recording
                 // single file.
                 if (rf.IsPerChapter)
                 {
-                    string cache = sp.GetFolder();
-                    string outfolder = this.dialog.SelectFolder(cache);
+                    string outfolder = this.dialog.SelectFolder(sp.GetFolder());
                     if (outfolder == null) return false;
 
                     rf.OutFolder = outfolder;
                 }
                 else
                 {
-                    string cache = sp.GetFile();
-                    string outfile = this.dialog.SelectFile(cache);
+                    string outfile = this.dialog.SelectFile(sp.GetFile());
                     if (outfile == null) return false;
 
                     rf.OutFile = outfile;
@@ -334,15 +330,13 @@ namespace Cydevex.JukeDoX.Recording
                 // A single chapter goes to one file. Several chapters go to a folder.
                 if (rc.IsSingle)
                 {
-                    string cache = sp.GetFile();
-                    string outfile = this.dialog.SelectFile(cache);
+                    string outfile = this.dialog.SelectFile(sp.GetFile());
                     if (outfile == null) return false;
                     rc.OutFile = outfile;
                 }
                 else
                 {
-                    string cache = sp.GetFolder();
-                    string outfolder = this.dialog.SelectFolder(cache);
+                    string outfolder = this.dialog.SelectFolder(sp.GetFolder());
                     if (outfolder == null) return false;
                     rc.OutFolder = outfolder;
                 }

@@ -36,7 +36,7 @@ namespace Cydevex.JukeDoX.Recording
         /// Running number of spoken pieces, shown in progress messages. It starts at 1 and goes up
         /// only after a piece has been handed on.
         /// </summary>
-        private int I { get; set; } = 1;
+        private int PieceNumber { get; set; } = 1;
 
         public TextSelectionRecorder(RecordingSelection selection, IVoiceService voice, VoiceEncoder encoder, IRecordingCacheService cache, IPlaybackSetting playSetting)
         {
@@ -112,30 +112,30 @@ namespace Cydevex.JukeDoX.Recording
         /// </summary>
         private IEnumerable<Tuple<string, string>> GetSynthSource()
         {
-            var dr = this.selection.Selection;
-            var c = this.selection.File.Document.ChapterTree.GetAllChapters();
+            var range = this.selection.Selection;
+            var chapters = this.selection.File.Document.ChapterTree.GetAllChapters();
             var context = new StringBuilder();
-            bool on = false;
-            foreach (var d in c)
+            bool inRange = false;
+            foreach (var chapter in chapters)
             {
-                foreach (var item in d.ChapterSync.Paragraphs)
+                foreach (var paragraph in chapter.ChapterSync.Paragraphs)
                 {
-                    if (item == dr.From.Paragraph) on = true;
-                    var text = item.GetText();
-                    if (on)
+                    if (paragraph == range.From.Paragraph) inRange = true;
+                    var text = paragraph.GetText();
+                    if (inRange)
                     {
                         // The tail is cut before the head because the To offset is measured from
                         // the paragraph start. Example: for "abcdef" with From offset length 2 and
                         // To offset length 5, this gives "abcde" and then "cde". Cutting the head
                         // first would give "cdef".
-                        if (item == dr.To.Paragraph)
-                            text = text.Substring(0, Math.Min(dr.To.OffsetText.Length, text.Length));
-                        if (item == dr.From.Paragraph)
-                            text = text.Substring(dr.From.OffsetText.Length);
+                        if (paragraph == range.To.Paragraph)
+                            text = text.Substring(0, Math.Min(range.To.OffsetText.Length, text.Length));
+                        if (paragraph == range.From.Paragraph)
+                            text = text.Substring(range.From.OffsetText.Length);
                         yield return Tuple.Create(text, context.ToString());
                     }
 
-                    if (item == dr.To.Paragraph) yield break;
+                    if (paragraph == range.To.Paragraph) yield break;
                     // Paragraph texts are joined with no separator. Inside the range, the trimmed
                     // text is what gets added.
                     context.Append(text);
@@ -164,12 +164,12 @@ namespace Cydevex.JukeDoX.Recording
                 string cachefile = this.cache.WriteCache(data.WaveBuffer);
                 // The progress label holds at most the first 40 characters of the piece.
                 string synthtext = new string(s.Take(40).ToArray());
-                this.subject.OnNext(new RecordingProgress($"音声合成完了({this.I}:{synthtext}...)", 1, 3));
+                this.subject.OnNext(new RecordingProgress($"音声合成完了({this.PieceNumber}:{synthtext}...)", 1, 3));
                 yield return cachefile;
                 // This runs only when the next item is requested. The piece joins the context
                 // after its own synthesis, not before.
                 context.Append(s);
-                this.I++;
+                this.PieceNumber++;
             }
         }
 

@@ -15,13 +15,13 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
         /// <summary>
         /// Table chapters and section chapters are written by different writers.
         /// </summary>
-        public static IChapterWriter GetWriter( ChapterList.JDXChapter chapter, DaisyNcc ncc, DaisyXHtml xhtml, DaisySmil smil, IDaisyPackage rp )
+        public static IChapterWriter GetWriter( ChapterList.JDXChapter chapter, DaisyNcc ncc, DaisyXHtml xhtml, DaisySmil smil, IDaisyPackage packager )
         {
             if ( chapter.IsTableChapter )
             {
-                return new TableChapterWriter( chapter, ncc, xhtml, smil, rp );
+                return new TableChapterWriter( chapter, ncc, xhtml, smil, packager );
             }
-            return new SectionChapterWriter( chapter, ncc, xhtml, smil, rp );
+            return new SectionChapterWriter( chapter, ncc, xhtml, smil, packager );
         }
     }
 
@@ -36,13 +36,13 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
 
 
 
-        public SectionChapterWriter( ChapterList.JDXChapter chapter, DaisyNcc ncc, DaisyXHtml xhtml, DaisySmil smil, IDaisyPackage rp )
+        public SectionChapterWriter( ChapterList.JDXChapter chapter, DaisyNcc ncc, DaisyXHtml xhtml, DaisySmil smil, IDaisyPackage packager )
         {
             this.chapter    = chapter;
             this.Ncc        = ncc;
             this.XHtml      = xhtml;
             this.Smil       = smil;
-            this.packager   = rp;
+            this.packager   = packager;
             this.Div        = XHtml.AddDiv();
         }
 
@@ -79,14 +79,12 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
                 if ( i == 0 )
                 {
                     token.ThrowIfCancellationRequested();
-                    var e = contents[ 0 ];
-                    var id = AddHeadding( e );
+                    var id = AddHeadding( contents[ 0 ] );
                     Ncc.AddTitleChapter( chapter.Name, $"{Smil.FileName}#{id}" );
                     continue;
                 }
                 token.ThrowIfCancellationRequested();
-                var item = contents[ i ];
-                AddParagraph( item );
+                AddParagraph( contents[ i ] );
             }
         }
 
@@ -109,14 +107,12 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
                 if ( i == 0 )
                 {
                     token.ThrowIfCancellationRequested();
-                    var e  = contents[ 0 ];
-                    var id = AddHeadding( e );
+                    var id = AddHeadding( contents[ 0 ] );
                     Ncc.AddChapter( chapter.Level ?? 0, chapter.Name, $"{Smil.FileName}#{id}" );
                     continue;
                 }
                 token.ThrowIfCancellationRequested();
-                var item = contents[ i ];
-                AddParagraph( item );
+                AddParagraph( contents[ i ] );
             }
         }
 
@@ -197,21 +193,21 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
 
                 if ( item.ContentType == ContentType.Image )
                 {
-                    var bf = sb.ToString();
-                    if ( !string.IsNullOrWhiteSpace( bf ) ) { yield return bf; }
+                    var text = sb.ToString();
+                    if ( !string.IsNullOrWhiteSpace( text ) ) { yield return text; }
                     sb.Clear();
                     yield return item.Image;
                     continue;
                 }
 
                 {
-                    var bf = sb.ToString();
-                    if ( !string.IsNullOrWhiteSpace( bf ) ) { yield return bf; }
+                    var text = sb.ToString();
+                    if ( !string.IsNullOrWhiteSpace( text ) ) { yield return text; }
                     sb.Clear();
                 }
             }
-            var b = sb.ToString();
-            if ( !string.IsNullOrWhiteSpace( b ) ) { yield return b; }
+            var last = sb.ToString();
+            if ( !string.IsNullOrWhiteSpace( last ) ) { yield return last; }
         }
 
         string CreateTextContent( string text, string containerId )
@@ -219,10 +215,10 @@ namespace Cydevex.JukeDoX.EBookOut.DAISY
             // The text synthesized so far is passed in before the new text is appended; SaveAudio
             // receives the running context.
             var info = packager.SaveAudio( text, Synthed );
-            var gid = XHtml.AddSpan( text, containerId );
+            var spanId = XHtml.AddSpan( text, containerId );
             Synthed += text;
 
-            var xhtmlPath = $"{XHtml.FileName}#{gid}";
+            var xhtmlPath = $"{XHtml.FileName}#{spanId}";
             return Smil.Add( xhtmlPath, info );
         }
 
