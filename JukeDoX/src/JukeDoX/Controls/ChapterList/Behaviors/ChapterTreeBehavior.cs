@@ -36,8 +36,7 @@ namespace Cydevex.JukeDoX.Controls.ChapterList.Behaviors
         {
             // A tree bound to chapters selects the chapter itself; a TreeViewItem gives its
             // DataContext. Anything else sets Chapter to null.
-            var item = e.NewValue as JDXChapter ?? (e.NewValue as TreeViewItem)?.DataContext as JDXChapter;
-            this.Chapter = item;
+            this.Chapter = e.NewValue as JDXChapter ?? (e.NewValue as TreeViewItem)?.DataContext as JDXChapter;
         }
     }
 }
