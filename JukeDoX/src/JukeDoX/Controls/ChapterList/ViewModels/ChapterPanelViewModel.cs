@@ -192,9 +192,7 @@ namespace Cydevex.JukeDoX.Controls.ChapterList.ViewModels
                 return;
             }
 
-            var allChapter = root.GetAllChapters();
-
-            foreach (var chapter in allChapter)
+            foreach (var chapter in root.GetAllChapters())
             {
                 chapter.IsSelected = true;
             }
@@ -210,9 +208,7 @@ namespace Cydevex.JukeDoX.Controls.ChapterList.ViewModels
                 return;
             }
 
-            var allChapter = root.GetAllChapters();
-
-            foreach (var chapter in allChapter)
+            foreach (var chapter in root.GetAllChapters())
             {
                 chapter.IsSelected = false;
             }
@@ -230,8 +226,7 @@ namespace Cydevex.JukeDoX.Controls.ChapterList.ViewModels
                 return;
             }
 
-            var descendents = parent.Descendends();
-            foreach (var d in descendents)
+            foreach (var d in parent.Descendends())
             {
                 d.IsSelected = true;
             }
@@ -248,8 +243,7 @@ namespace Cydevex.JukeDoX.Controls.ChapterList.ViewModels
                 return;
             }
 
-            var descendents = parent.Descendends();
-            foreach (var d in descendents)
+            foreach (var d in parent.Descendends())
             {
                 d.IsSelected = false;
             }
@@ -268,8 +262,7 @@ namespace Cydevex.JukeDoX.Controls.ChapterList.ViewModels
                 return;
             }
 
-            var allChapter = root.GetAllChapters();
-            foreach (var c in allChapter)
+            foreach (var c in root.GetAllChapters())
             {
                 if (c.Children.Any() == false)
                 {
