@@ -151,9 +151,9 @@ namespace Cydevex.JukeDoX.Controls.ChapterList.ViewModels
 
 
 
-        private void DoSelectChapter(object ti)
+        private void DoSelectChapter(object item)
         {
-            var chapter = ti as JDXChapter;
+            var chapter = item as JDXChapter;
             // A non-chapter argument becomes null and is passed on to SetCurrentChapter as is.
             docman.SetCurrentChapter(chapter);
         }
