@@ -38,18 +38,18 @@ namespace Cydevex.JukeDoX.Controls.Documents.Behaviors
                 return;
             }
             // The index in Columns is the model column, whatever order the columns are shown in.
-            var cl = this.AssociatedObject.SelectedCells.Min(c => this.AssociatedObject.Columns.IndexOf(c.Column));
-            var cr = this.AssociatedObject.SelectedCells.Max(c => this.AssociatedObject.Columns.IndexOf(c.Column));
+            var columnFrom = this.AssociatedObject.SelectedCells.Min(c => this.AssociatedObject.Columns.IndexOf(c.Column));
+            var columnTo = this.AssociatedObject.SelectedCells.Max(c => this.AssociatedObject.Columns.IndexOf(c.Column));
             var rows = this.AssociatedObject.SelectedCells.Select(c => (IList<JDXTableCell>)c.Item);
             // The range is the bounding rectangle of all selected cells. For example, cells at
             // column 1 row 1 and column 3 row 4 give columns 1–3 and rows 1–4, including
             // unselected cells in between.
-            var rt = rows.Min(r => this.AssociatedObject.Items.IndexOf(r));
-            var rb = rows.Max(r => this.AssociatedObject.Items.IndexOf(r));
+            var rowFrom = rows.Min(r => this.AssociatedObject.Items.IndexOf(r));
+            var rowTo = rows.Max(r => this.AssociatedObject.Items.IndexOf(r));
 
             // A new instance is assigned on each change, so the dependency property sees a
             // different value and its binding updates.
-            SelectedRangeIndex = new GridRange{ ColumnFrom = cl, ColumnTo = cr, RowFrom = rt, RowTo = rb };
+            SelectedRangeIndex = new GridRange{ ColumnFrom = columnFrom, ColumnTo = columnTo, RowFrom = rowFrom, RowTo = rowTo };
         }
 
     }
