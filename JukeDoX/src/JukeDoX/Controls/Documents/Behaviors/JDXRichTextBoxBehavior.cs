@@ -184,9 +184,7 @@ namespace Cydevex.JukeDoX.Controls.Documents.Behaviors
                     // again.
                     tr.ApplyPropertyValue(TextElement.ForegroundProperty, TextForeColor);
 
-                    var ranges = GetTagRanges(tr);
-
-                    foreach (var range in ranges)
+                    foreach (var range in GetTagRanges(tr))
                     {
                         range.ApplyPropertyValue(TextElement.ForegroundProperty, TagHighlightBrush);
                     }
@@ -278,9 +276,7 @@ namespace Cydevex.JukeDoX.Controls.Documents.Behaviors
 
         private void ReadingPositionChanged(DependencyPropertyChangedEventArgs e)
         {
-            var ttr = e.NewValue as TextToRead;
-            var old = e.OldValue as TextToRead;
-            SetReadingPosition(ttr, old);
+            SetReadingPosition(e.NewValue as TextToRead, e.OldValue as TextToRead);
         }
 
         private void ColorChanged(DependencyPropertyChangedEventArgs e)
@@ -300,8 +296,7 @@ namespace Cydevex.JukeDoX.Controls.Documents.Behaviors
         {
             var tagPatterns = VoiceTags.Select(tag => tag.TagRegex);
             var guarded = tagPatterns.Select(tag => "(" + tag + ")");
-            var pattarn = string.Join("|", guarded);
-            tagRegex = new Regex(pattarn, RegexOptions.Compiled);
+            tagRegex = new Regex(string.Join("|", guarded), RegexOptions.Compiled);
         }
 
         private void SetReadingPosition(TextToRead ttr, TextToRead old)
@@ -422,10 +417,7 @@ namespace Cydevex.JukeDoX.Controls.Documents.Behaviors
 
         private IEnumerable<TextRange> GetTagRanges(TextRange tr)
         {
-            var s = tr.Text;
-            var matches = tagRegex.Matches(s);
-
-            foreach (Match item in matches)
+            foreach (Match item in tagRegex.Matches(tr.Text))
             {
                 var trText = GetTextRange(item, tr);
                 if (trText != null)
