@@ -171,8 +171,7 @@ namespace Cydevex.JukeDoX.Controls.Documents.ViewModels
             for (var i = 0; i < max; i++)
             {
                 var gc = new System.Windows.Controls.DataGridTextColumn();
-                var col = Recording.ExcelUtil.ToExcelColumn(i);
-                gc.Header = col;
+                gc.Header = Recording.ExcelUtil.ToExcelColumn(i);
                 // Each grid item is one row list, so the path indexes cell i of that row and shows
                 // its Text.
                 gc.Binding = new System.Windows.Data.Binding($"[{i}].Text");
