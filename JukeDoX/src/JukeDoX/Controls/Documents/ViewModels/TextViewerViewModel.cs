@@ -148,9 +148,9 @@ namespace Cydevex.JukeDoX.Controls.Documents.ViewModels
             viewerService.SetRichTextBox(rtb);
         }
 
-        private void SetGrid(bool t)
+        private void SetGrid(bool visible)
         {
-            GridVisiblityUpdated?.Invoke(this, t);
+            GridVisiblityUpdated?.Invoke(this, visible);
         }
 
         /// <summary>
