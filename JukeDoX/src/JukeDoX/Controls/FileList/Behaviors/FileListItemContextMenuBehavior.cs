@@ -43,8 +43,7 @@ namespace Cydevex.JukeDoX.Controls.FileList.Behaviors
 		{
 			var self = sender as ContextMenu;
 			var target = self.PlacementTarget as ListBoxItem;
-			var hogeOrg = target?.DataContext;
-			TargetFile = hogeOrg as DocumentFile;
+			TargetFile = target?.DataContext as DocumentFile;
 		}
 
 	}
