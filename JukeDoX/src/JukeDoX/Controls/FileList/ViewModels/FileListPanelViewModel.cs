@@ -277,8 +277,7 @@ namespace Cydevex.JukeDoX.Controls.FileList.ViewModels
 			// stays checked. Checking a file through this path is never done here.
 			if (d.IsSelected == false)
 			{
-				var b = docman.FileList.Count((f) => f.IsSelected) < 1;
-				d.IsSelected = b;
+				d.IsSelected = docman.FileList.Count((f) => f.IsSelected) < 1;
 			}
 		}
 
@@ -370,10 +369,9 @@ namespace Cydevex.JukeDoX.Controls.FileList.ViewModels
 		/// <param name="file"></param>
 		private void OnOpenFolder(DocumentFile file)
 		{
-			var path = file.FilePath;
 			// The /select switch opens the folder with the file highlighted; the path is quoted so
 			// spaces in it survive.
-			System.Diagnostics.Process.Start("explorer.exe", "/select,\"" + path + "\"");
+			System.Diagnostics.Process.Start("explorer.exe", "/select,\"" + file.FilePath + "\"");
 		}
 
 		/// <summary>
