@@ -268,16 +268,16 @@ namespace Cydevex.JukeDoX.Controls.FileList.ViewModels
 		/// <summary>
 		/// ファイルリストでファイルにチェックされたの沙汰
 		/// </summary>
-		/// <param name="d"></param>
-		private void OnCheckFile(DocumentFile d)
+		/// <param name="file"></param>
+		private void OnCheckFile(DocumentFile file)
 		{
-			if (d == null) return;
+			if (file == null) return;
 
 			// A file can be unchecked only when no other file is checked, so at least one file
 			// stays checked. Checking a file through this path is never done here.
-			if (d.IsSelected == false)
+			if (file.IsSelected == false)
 			{
-				d.IsSelected = docman.FileList.Count((f) => f.IsSelected) < 1;
+				file.IsSelected = docman.FileList.Count((f) => f.IsSelected) < 1;
 			}
 		}
 
