@@ -412,12 +412,12 @@ namespace Cydevex.JukeDoX.Controls.FileList.ViewModels
 		{
 			// Dropped paths are split into existing files and folders; paths that exist as neither
 			// are dropped silently.
-			var f = files.Where((f2) => System.IO.File.Exists(f2)).ToArray();
-			var dir = files.Where((f2) => System.IO.Directory.Exists(f2)).ToArray();
+			var filePaths = files.Where((path) => System.IO.File.Exists(path)).ToArray();
+			var dir = files.Where((path) => System.IO.Directory.Exists(path)).ToArray();
 
 			// Files are opened in one batch first, then each folder in turn, awaited one after
 			// another.
-			await docman.OpenFile(f);
+			await docman.OpenFile(filePaths);
 
 			foreach (var d in dir)
 			{
