@@ -18,7 +18,7 @@ namespace Cydevex.JukeDoX.Controls.FileList.Behaviors
 				"FileDropCommand",
 				typeof(ICommand),
 				typeof(FileDropBehavior),
-				new PropertyMetadata((PropertyChangedCallback)null));
+				new PropertyMetadata(null));
 
 		/// <summary>
 		/// ファイルドロップ時に実行するコマンド

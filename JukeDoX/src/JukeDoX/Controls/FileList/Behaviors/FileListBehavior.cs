@@ -15,7 +15,7 @@ namespace Cydevex.JukeDoX.Controls.FileList.Behaviors
 				"SelectedFile",
 				typeof(DocumentFile),
 				typeof(FileListBehavior),
-				new PropertyMetadata((PropertyChangedCallback)null));
+				new PropertyMetadata(null));
 
 		public DocumentFile SelectedFile
 		{
