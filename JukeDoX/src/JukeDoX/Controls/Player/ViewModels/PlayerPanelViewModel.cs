@@ -116,9 +116,9 @@ namespace Cydevex.JukeDoX.Controls.Player.ViewModels
             });
 
             // 編集画面が使用可能になっている
-            var teedit = view.ObserveProperty(v => v.IsTextEditReady);
+            var textEditReady = view.ObserveProperty(v => v.IsTextEditReady);
             // ズームインボタン
-            this.ZoomIn = teedit.ToReactiveCommand();
+            this.ZoomIn = textEditReady.ToReactiveCommand();
             // ズームインボタンが押された時
             this.ZoomIn.Subscribe(() =>
             {
@@ -127,7 +127,7 @@ namespace Cydevex.JukeDoX.Controls.Player.ViewModels
             });
 
             // ズームアウトボタン
-            this.ZoomOut = teedit.ToReactiveCommand();
+            this.ZoomOut = textEditReady.ToReactiveCommand();
             // ズームアウトボタンが押された時
             this.ZoomOut.Subscribe(() =>
             {
