@@ -35,14 +35,14 @@ namespace Cydevex.JukeDoX.Controls.ViewModels
 
         public string WindowTitle { get; } = "DAISY保存";
         
-        public DaisyOutDialogViewModel(DocumentFile file, IDaisyWriter daisyWriter, IEBookOutDialogService dialog, IVoiceService v, IAppInfoService appInfo)
+        public DaisyOutDialogViewModel(DocumentFile file, IDaisyWriter daisyWriter, IEBookOutDialogService dialog, IVoiceService voice, IAppInfoService appInfo)
         {
             this.daisyWriter = daisyWriter;
             // The handler writes into Progress, so progress reports must not arrive before
             // Progress is created a few lines below.
             this.daisyWriter.Progress.ProgressChanged += Progress_ProgressChanged;
             this.dialog = dialog;
-            this.voice = v;
+            this.voice = voice;
             this.appInfo = appInfo;
             this.File = file;
             var prop = file.Document.Properties;
