@@ -220,7 +220,7 @@ namespace Cydevex.JukeDoX.Controls.ViewModels
             {
                 return str;
             }
-            return str = this.GetFromFileName();
+            return this.GetFromFileName();
         }
 
         /// <summary>
