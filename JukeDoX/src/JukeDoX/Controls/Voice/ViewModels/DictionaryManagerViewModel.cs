@@ -362,16 +362,16 @@ namespace Cydevex.JukeDoX.Controls.Voice.ViewModels
         {
             // The view passes its selected items untyped; anything that is not an entry is
             // skipped, and an empty selection does nothing.
-            var ary = items
+            var entries = items
                 .OfType<VoiceDictionaryEntry>()
                 .ToArray();
 
-            if (ary == null)
+            if (entries == null)
             {
                 return;
             }
 
-            if (!ary.Any())
+            if (!entries.Any())
             {
                 return;
             }
@@ -380,7 +380,7 @@ namespace Cydevex.JukeDoX.Controls.Voice.ViewModels
 
             // Entries are removed by word, working from a copied array because unregistering may
             // change the collection the selection came from.
-            foreach (var e in ary.ToArray())
+            foreach (var e in entries.ToArray())
             {
                 // Unregistering by word removes whatever entry in the dictionary has that word.
                 dic.UnRegister(e.Word);
