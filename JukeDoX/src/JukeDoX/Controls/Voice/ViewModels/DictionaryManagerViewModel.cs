@@ -389,14 +389,12 @@ namespace Cydevex.JukeDoX.Controls.Voice.ViewModels
 
         private void ExportEntry()
         {
-            var dic = this.SelectedDictionary.Value;
-            this.dicservice.Export(dic);
+            this.dicservice.Export(this.SelectedDictionary.Value);
         }
 
         private void ImportEntry()
         {
-            var dic = this.SelectedDictionary.Value;
-            this.dicservice.Import(dic);
+            this.dicservice.Import(this.SelectedDictionary.Value);
         }
 
         private void OnOK()
