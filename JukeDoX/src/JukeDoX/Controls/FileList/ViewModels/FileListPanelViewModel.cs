@@ -268,17 +268,16 @@ namespace Cydevex.JukeDoX.Controls.FileList.ViewModels
 		/// <summary>
 		/// ファイルリストでファイルにチェックされたの沙汰
 		/// </summary>
-		/// <param name="d"></param>
-		private void OnCheckFile(DocumentFile d)
+		/// <param name="file"></param>
+		private void OnCheckFile(DocumentFile file)
 		{
-			if (d == null) return;
+			if (file == null) return;
 
 			// A file can be unchecked only when no other file is checked, so at least one file
 			// stays checked. Checking a file through this path is never done here.
-			if (d.IsSelected == false)
+			if (file.IsSelected == false)
 			{
-				var b = docman.FileList.Count((f) => f.IsSelected) < 1;
-				d.IsSelected = b;
+				file.IsSelected = docman.FileList.Count((f) => f.IsSelected) < 1;
 			}
 		}
 
@@ -370,10 +369,9 @@ namespace Cydevex.JukeDoX.Controls.FileList.ViewModels
 		/// <param name="file"></param>
 		private void OnOpenFolder(DocumentFile file)
 		{
-			var path = file.FilePath;
 			// The /select switch opens the folder with the file highlighted; the path is quoted so
 			// spaces in it survive.
-			System.Diagnostics.Process.Start("explorer.exe", "/select,\"" + path + "\"");
+			System.Diagnostics.Process.Start("explorer.exe", "/select,\"" + file.FilePath + "\"");
 		}
 
 		/// <summary>
@@ -414,12 +412,12 @@ namespace Cydevex.JukeDoX.Controls.FileList.ViewModels
 		{
 			// Dropped paths are split into existing files and folders; paths that exist as neither
 			// are dropped silently.
-			var f = files.Where((f2) => System.IO.File.Exists(f2)).ToArray();
-			var dir = files.Where((f2) => System.IO.Directory.Exists(f2)).ToArray();
+			var filePaths = files.Where((path) => System.IO.File.Exists(path)).ToArray();
+			var dir = files.Where((path) => System.IO.Directory.Exists(path)).ToArray();
 
 			// Files are opened in one batch first, then each folder in turn, awaited one after
 			// another.
-			await docman.OpenFile(f);
+			await docman.OpenFile(filePaths);
 
 			foreach (var d in dir)
 			{
