@@ -67,16 +67,16 @@ namespace Cydevex.Voices.GUI.Model
             this.ReadingCollision = collision?.Reading;
 
             // 読みが同一 Yomigana
-            var a = System.StringComparer.CurrentCulture.Equals(importing.Reading, collision.Reading);
+            var sameReading = System.StringComparer.CurrentCulture.Equals(importing.Reading, collision.Reading);
 
             // 品詞と優先度が同一 Kind, Option
-            var b = importing.Kind == collision.Kind;
+            var sameKind = importing.Kind == collision.Kind;
             // The reading is compared with the current culture; kind and option are compared with
             // ==.
-            var c = importing.Option == collision.Option;
+            var sameOption = importing.Option == collision.Option;
 
             // 完全同一（同言語圏での）
-            if (a && b && c)
+            if (sameReading && sameKind && sameOption)
             {
                 // Only an exact match of reading, kind and option counts as AllEqual.
                 this.ImportTask = ImportTask.AllEqual;
