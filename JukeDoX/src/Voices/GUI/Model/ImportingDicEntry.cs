@@ -322,8 +322,7 @@ namespace Cydevex.Voices.GUI.Model
                 return;
             }
 
-            var args = new PropertyChangedEventArgs(name);
-            this.PropertyChanged(this, args);
+            this.PropertyChanged(this, new PropertyChangedEventArgs(name));
         }
         #endregion
     }
