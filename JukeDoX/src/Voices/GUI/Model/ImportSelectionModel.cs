@@ -128,7 +128,7 @@ namespace Cydevex.Voices.GUI.Model
         private VoiceDictionaryEntry CreateOtherNamed(ImportingDicEntry arg)
         {
             // Only the word changes; reading, kind and option come from the imported entry.
-            var w = this.EnsureReading(arg.Word);
+            var w = this.EnsureUniqueWord(arg.Word);
 
             return new VoiceDictionaryEntry
             {
@@ -142,7 +142,7 @@ namespace Cydevex.Voices.GUI.Model
         /// <summary>
         /// 名前を付け直して。
         /// </summary>
-        private string EnsureReading(string w)
+        private string EnsureUniqueWord(string w)
         {
             // A suffix is always appended, starting at (1), even when the bare word is free. If
             // 猫（１） exists, the result is 猫（２). The loop ends only once the dictionary lacks the
