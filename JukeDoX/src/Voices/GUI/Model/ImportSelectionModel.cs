@@ -128,11 +128,9 @@ namespace Cydevex.Voices.GUI.Model
         private VoiceDictionaryEntry CreateOtherNamed(ImportingDicEntry arg)
         {
             // Only the word changes; reading, kind and option come from the imported entry.
-            var w = this.EnsureUniqueWord(arg.Word);
-
             return new VoiceDictionaryEntry
             {
-                Word = w,
+                Word = this.EnsureUniqueWord(arg.Word),
                 Reading = arg.Importing.Reading,
                 Kind = arg.Importing.Kind,
                 Option = arg.Importing.Option
