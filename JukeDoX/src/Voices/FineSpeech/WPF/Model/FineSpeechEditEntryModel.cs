@@ -158,8 +158,8 @@ namespace Cydevex.Voices.FineSpeech.WPF.Model {
 				Reading = Reading,
 			};
 			ve.SetFSKind(Kind);
-			// Entries built here always carry option 0.
-			ve.Option = 0;
+			// Entries built here always carry option None.
+			ve.Option = VoiceDictionaryEntryOptions.None;
 
 			return ve;
 		}
