@@ -197,8 +197,7 @@ namespace Cydevex.Voices.FineSpeech.WPF.Model {
 		}
 
 		public void Save() {
-			var ve = CreateEntry();
-			dic.Register(ve);
+			dic.Register(CreateEntry());
 		}
 
 		/// <summary>
