@@ -187,9 +187,9 @@ namespace Cydevex.Voices.FineSpeech.WPF.Model {
 				return true;
 			}
 
-			var xe = dic.Get(Word);
+			var stored = dic.Get(Word);
 			var e = CreateEntry();
-			return !comparer.Equals(xe, e);
+			return !comparer.Equals(stored, e);
 		}
 
 		public bool IsOverwriting() {
