@@ -218,8 +218,7 @@ namespace Cydevex.Voices.FineSpeech.WPF.Model {
 		/// Keeps the first accent in each block, clears the rest, then recomputes positions.
 		/// </summary>
 		private void FixAll() {
-			var ss = Split(this);
-			foreach (var block in ss) {
+			foreach (var block in Split(this)) {
 				var e = block.FirstOrDefault(_ => _.HasAccent);
 				FixAccent(e, block);
 				FixPosition(block);
