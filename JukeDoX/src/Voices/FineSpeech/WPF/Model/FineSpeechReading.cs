@@ -112,7 +112,7 @@ namespace Cydevex.Voices.FineSpeech.WPF.Model {
 	public class FineSpeechReading : ObservableCollection<FineSpeechReadingElement> {
 		public event EventHandler TextChanged;
 
-		public FineSpeechReading(IEnumerable<FineSpeechReadingElement> eum) : base(eum) {
+		public FineSpeechReading(IEnumerable<FineSpeechReadingElement> elements) : base(elements) {
 			foreach (var item in this) {
 				item.PropertyChanged += Item_PropertyChanged;
 			}
