@@ -64,13 +64,13 @@ namespace Cydevex.Voices.FineSpeech.WPF.ViewModel
             // The parameter is the element whose button was clicked, passed as CommandParameter
             // from the accent item template.
             this.SetAccent = new ReactiveCommand<FineSpeechReadingElement>();
-            this.SetAccent.Subscribe(o => this.OnSetAccent(o));
+            this.SetAccent.Subscribe(element => this.OnSetAccent(element));
 
             this.SetSeparator = new ReactiveCommand<FineSpeechReadingElement>();
-            this.SetSeparator.Subscribe(o => this.OnSetSeparator(o));
+            this.SetSeparator.Subscribe(element => this.OnSetSeparator(element));
 
             this.SetEmpty = new ReactiveCommand<FineSpeechReadingElement>();
-            this.SetEmpty.Subscribe(o => this.OnSetEmpty(o));
+            this.SetEmpty.Subscribe(element => this.OnSetEmpty(element));
 
             // OK is enabled only when both Word and Reading are free of errors.
             this.OK = new[] { this.Word.ObserveHasErrors, this.Reading.ObserveHasErrors }
@@ -151,24 +151,24 @@ namespace Cydevex.Voices.FineSpeech.WPF.ViewModel
         {
         }
 
-        private void OnSetAccent(FineSpeechReadingElement o)
+        private void OnSetAccent(FineSpeechReadingElement element)
         {
-            o.HasAccent = true;
+            element.HasAccent = true;
         }
 
-        private void OnSetSeparator(FineSpeechReadingElement o)
+        private void OnSetSeparator(FineSpeechReadingElement element)
         {
             // Unlike OnSetAccent, the element is replaced at its position rather than changed in
             // place.
             var reading = this.Elements.Value;
-            var index = reading.IndexOf(o);
+            var index = reading.IndexOf(element);
             reading[index] = new FineSpeechReadingElement(true, false);
         }
 
-        private void OnSetEmpty(FineSpeechReadingElement o)
+        private void OnSetEmpty(FineSpeechReadingElement element)
         {
             var reading = this.Elements.Value;
-            var index = reading.IndexOf(o);
+            var index = reading.IndexOf(element);
             reading[index] = new FineSpeechReadingElement(false, true);
         }
 
