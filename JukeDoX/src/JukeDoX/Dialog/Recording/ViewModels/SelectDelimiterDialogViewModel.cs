@@ -75,12 +75,12 @@ namespace Cydevex.JukeDoX.Dialog.Recording.ViewModels
                     Delimiters.Add(new Delimiter("ユーザー定義", "", false)));
             }
             {
-                var b1 = this.Folder.Select(s => !string.IsNullOrWhiteSpace(s));
-                var b2 = this.EnabledDelimiter.ObserveProperty(c => c.Count).Select(c => c >= 1);
+                var folderIsNotEmpty = this.Folder.Select(s => !string.IsNullOrWhiteSpace(s));
+                var anyDelimiterIsEnabled = this.EnabledDelimiter.ObserveProperty(c => c.Count).Select(c => c >= 1);
                 // Ok is enabled only while the folder is non-blank and at least one delimiter is
                 // enabled. An enabled user-defined slot counts even if its value is empty. Count
                 // starts at 0, so Ok starts disabled.
-                this.Ok = new[] { b1, b2 }.CombineLatestValuesAreAllTrue().ToReactiveCommand();
+                this.Ok = new[] { folderIsNotEmpty, anyDelimiterIsEnabled }.CombineLatestValuesAreAllTrue().ToReactiveCommand();
                 this.Ok.Subscribe(_ => this.RequestClose?.Invoke(this, true));
                 this.Cancel = new ReactiveCommand();
                 this.Cancel.Subscribe(_ => this.RequestClose?.Invoke(this, false));
