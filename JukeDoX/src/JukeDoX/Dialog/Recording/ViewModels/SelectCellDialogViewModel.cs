@@ -115,7 +115,7 @@ namespace Cydevex.JukeDoX.Dialog.Recording.ViewModels
             // through the shared group.
             var tableReadMode = this.IsHorizontal.Value ? Cydevex.JukeDoX.Playback.TableReadMode.Horizontal : Cydevex.JukeDoX.Playback.TableReadMode.Vertical;
 
-            var result = new RecordingCell
+            return new RecordingCell
             {
                 Chapter = this.Def.Chapter,
                 File = this.Def.DocFile,
@@ -124,8 +124,6 @@ namespace Cydevex.JukeDoX.Dialog.Recording.ViewModels
                 SelectedCell = selectedRange,
                 TableReadMode = tableReadMode,
             };
-
-            return result;
         }
     }
 }

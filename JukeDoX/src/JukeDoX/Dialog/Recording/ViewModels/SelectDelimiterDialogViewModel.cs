@@ -136,14 +136,13 @@ namespace Cydevex.JukeDoX.Dialog.Recording.ViewModels
             // Only the output folder and the delimiters come from the dialog. Chapter and document
             // file are taken unchanged from Def.
             var delimiters = this.EnabledDelimiter.Select(d => d.Value).ToArray();
-            var result = new RecordingDelimiter
+            return new RecordingDelimiter
             {
                 Chapter = this.Def.Chapter,
                 Delimiters = delimiters,
                 File = this.Def.DocFile,
                 OutFolder = folder
             };
-            return result;
         }
     }
 
