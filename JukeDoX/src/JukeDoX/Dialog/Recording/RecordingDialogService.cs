@@ -34,14 +34,12 @@ namespace Cydevex.JukeDoX.Dialog.Recording
 
         private CommonSaveFileDialog InitFileDialog()
         {
-            var sfd = new CommonSaveFileDialog("録音ファイル選択");
-            return sfd;
+            return new CommonSaveFileDialog("録音ファイル選択");
         }
 
         private CommonOpenFileDialog InitFolderDialog()
         {
-            var dfd = new CommonOpenFileDialog("録音ファイル保存フォルダ選択") { IsFolderPicker = true };
-            return dfd;
+            return new CommonOpenFileDialog("録音ファイル保存フォルダ選択") { IsFolderPicker = true };
         }
 
         /// <summary>
