@@ -173,14 +173,14 @@ namespace Cydevex.JukeDoX.Dialog.Recording
         /// <summary>
         /// 各種録音処理の進捗状況を表示するダイアログを開く。
         /// </summary>
-        /// <param name="t">録音処理オブジェクト。</param>
+        /// <param name="recorder">録音処理オブジェクト。</param>
         /// <returns></returns>
-        public bool OpenProgress(IRecorder t)
+        public bool OpenProgress(IRecorder recorder)
         {
             var dlg = new RecordingProgressDialog()
             {
                 Owner = Application.Current.MainWindow,
-                ViewModel = new RecordingProgressDialogViewModel(t),
+                ViewModel = new RecordingProgressDialogViewModel(recorder),
             };
             dlg.ShowDialog();
             // Result is false on error or stop and true on normal completion; it stays false if

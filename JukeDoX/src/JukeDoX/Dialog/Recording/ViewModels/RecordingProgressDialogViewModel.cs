@@ -13,9 +13,9 @@ namespace Cydevex.JukeDoX.Dialog.Recording.ViewModels
     {
         private readonly IRecorder task;
 
-        public RecordingProgressDialogViewModel(IRecorder t)
+        public RecordingProgressDialogViewModel(IRecorder recorder)
         {
-            this.task = t;
+            this.task = recorder;
             // Subscribed in the constructor before the properties below are created; this relies
             // on Progress emitting nothing until Start, or OnNext would hit null properties.
             this.task.Progress
