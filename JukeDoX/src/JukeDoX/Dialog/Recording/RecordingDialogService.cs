@@ -34,14 +34,12 @@ namespace Cydevex.JukeDoX.Dialog.Recording
 
         private CommonSaveFileDialog InitFileDialog()
         {
-            var sfd = new CommonSaveFileDialog("録音ファイル選択");
-            return sfd;
+            return new CommonSaveFileDialog("録音ファイル選択");
         }
 
         private CommonOpenFileDialog InitFolderDialog()
         {
-            var dfd = new CommonOpenFileDialog("録音ファイル保存フォルダ選択") { IsFolderPicker = true };
-            return dfd;
+            return new CommonOpenFileDialog("録音ファイル保存フォルダ選択") { IsFolderPicker = true };
         }
 
         /// <summary>
@@ -175,14 +173,14 @@ namespace Cydevex.JukeDoX.Dialog.Recording
         /// <summary>
         /// 各種録音処理の進捗状況を表示するダイアログを開く。
         /// </summary>
-        /// <param name="t">録音処理オブジェクト。</param>
+        /// <param name="recorder">録音処理オブジェクト。</param>
         /// <returns></returns>
-        public bool OpenProgress(IRecorder t)
+        public bool OpenProgress(IRecorder recorder)
         {
             var dlg = new RecordingProgressDialog()
             {
                 Owner = Application.Current.MainWindow,
-                ViewModel = new RecordingProgressDialogViewModel(t),
+                ViewModel = new RecordingProgressDialogViewModel(recorder),
             };
             dlg.ShowDialog();
             // Result is false on error or stop and true on normal completion; it stays false if

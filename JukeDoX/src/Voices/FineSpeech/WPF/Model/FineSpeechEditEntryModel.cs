@@ -158,8 +158,8 @@ namespace Cydevex.Voices.FineSpeech.WPF.Model {
 				Reading = Reading,
 			};
 			ve.SetFSKind(Kind);
-			// Entries built here always carry option 0.
-			ve.Option = 0;
+			// Entries built here always carry option None.
+			ve.Option = VoiceDictionaryEntryOptions.None;
 
 			return ve;
 		}
@@ -187,9 +187,9 @@ namespace Cydevex.Voices.FineSpeech.WPF.Model {
 				return true;
 			}
 
-			var xe = dic.Get(Word);
+			var stored = dic.Get(Word);
 			var e = CreateEntry();
-			return !comparer.Equals(xe, e);
+			return !comparer.Equals(stored, e);
 		}
 
 		public bool IsOverwriting() {
@@ -197,8 +197,7 @@ namespace Cydevex.Voices.FineSpeech.WPF.Model {
 		}
 
 		public void Save() {
-			var ve = CreateEntry();
-			dic.Register(ve);
+			dic.Register(CreateEntry());
 		}
 
 		/// <summary>

@@ -112,7 +112,7 @@ namespace Cydevex.Voices.FineSpeech.WPF.Model {
 	public class FineSpeechReading : ObservableCollection<FineSpeechReadingElement> {
 		public event EventHandler TextChanged;
 
-		public FineSpeechReading(IEnumerable<FineSpeechReadingElement> eum) : base(eum) {
+		public FineSpeechReading(IEnumerable<FineSpeechReadingElement> elements) : base(elements) {
 			foreach (var item in this) {
 				item.PropertyChanged += Item_PropertyChanged;
 			}
@@ -218,8 +218,7 @@ namespace Cydevex.Voices.FineSpeech.WPF.Model {
 		/// Keeps the first accent in each block, clears the rest, then recomputes positions.
 		/// </summary>
 		private void FixAll() {
-			var ss = Split(this);
-			foreach (var block in ss) {
+			foreach (var block in Split(this)) {
 				var e = block.FirstOrDefault(_ => _.HasAccent);
 				FixAccent(e, block);
 				FixPosition(block);
