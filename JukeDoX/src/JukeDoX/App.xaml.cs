@@ -76,8 +76,8 @@ namespace Cydevex.JukeDoX
 
             // The splash screen is shown only after activation passes. It is closed once the main
             // window is visible.
-            var ss = new Cydevex.JukeDoX.Views.SplashScreen();
-            ss.Show();
+            var splashScreen = new Cydevex.JukeDoX.Views.SplashScreen();
+            splashScreen.Show();
 
             // 設定初期化
             this.CheckSetting();
@@ -97,7 +97,7 @@ namespace Cydevex.JukeDoX
             this.MainWindow = new Cydevex.JukeDoX.Views.MainWindow();
             this.MainWindow.Show();
 
-            ss.Close();
+            splashScreen.Close();
         }
 
         private bool CheckRegistration()
