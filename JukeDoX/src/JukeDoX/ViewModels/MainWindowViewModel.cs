@@ -355,32 +355,32 @@ namespace Cydevex.JukeDoX.ViewModels
         /// </summary>
         private void OnRecordDelimiter()
         {
-            var f = docman.CurrentFile;
+            var file = docman.CurrentFile;
             // Without a current file there is nothing to record, so the command does nothing
             // rather than calling the recorder with null.
-            if (f == null)
+            if (file == null)
             {
                 return;
             }
 
-            var c = docman.CurrentChapter;
+            var chapter = docman.CurrentChapter;
             // No chapter selected, or the document's dummy root selected, both mean "the whole
             // file", so the file-level recording is used.
-            if (c == null || c == f.Document.DummyRootChapter)
+            if (chapter == null || chapter == file.Document.DummyRootChapter)
             {
-                recording.RecordFileWithDelimiter(f);
+                recording.RecordFileWithDelimiter(file);
             }
             else
             {
                 // Table chapters are recorded cell by cell from the selected table chapter rather
                 // than as one chapter.
-                if (c.IsTableChapter)
+                if (chapter.IsTableChapter)
                 {
                     recording.RecordCellsWithDelimiter(docman.CurrentFile, docman.GetSelectedTableChapter());
                 }
                 else
                 {
-                    recording.RecordChapterWithDelimiter(docman.CurrentFile, c);
+                    recording.RecordChapterWithDelimiter(docman.CurrentFile, chapter);
                 }
             }
         }
