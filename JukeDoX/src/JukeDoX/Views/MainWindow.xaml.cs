@@ -113,13 +113,13 @@ namespace Cydevex.JukeDoX.Views
             var dirty=VM.GetDirtyFile();
             if (temps.Any() || dirty.Any())
             {
-                var sw = new SaveConfirmDialog();
-                var dm = ServiceLocator.Current.GetInstance<DocumentManager>();
-                sw.VM = new SaveConfirmDialogViewModel(temps, dirty, dm);
-                sw.ShowDialog();
+                var dialog = new SaveConfirmDialog();
+                var docman = ServiceLocator.Current.GetInstance<DocumentManager>();
+                dialog.VM = new SaveConfirmDialogViewModel(temps, dirty, docman);
+                dialog.ShowDialog();
                 // The dialog's Result starts false, so closing it without the view model raising
                 // CloseRequested also keeps the window open.
-                return (sw.Result == false);
+                return (dialog.Result == false);
             }
             else
             {
