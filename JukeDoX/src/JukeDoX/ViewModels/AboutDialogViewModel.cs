@@ -107,11 +107,11 @@ namespace Cydevex.JukeDoX.ViewModels
     {
         //credits
 
-        public OssInfo(string name, Uri uri, string cr, string license)
+        public OssInfo(string name, Uri uri, string copyRight, string license)
         {
             Name = name;
             Uri = uri;
-            CopyRight = cr;
+            CopyRight = copyRight;
             License = license;
         }
 
