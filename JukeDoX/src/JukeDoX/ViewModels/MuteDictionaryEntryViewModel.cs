@@ -59,9 +59,9 @@ namespace Cydevex.JukeDoX.ViewModels
 
 
    
-        private bool CanOK(string t)
+        private bool CanOK(string word)
         {
-            if (string.IsNullOrEmpty(t))
+            if (string.IsNullOrEmpty(word))
             {
                 return false;
             }
@@ -73,7 +73,7 @@ namespace Cydevex.JukeDoX.ViewModels
                 return false;
             }
 
-            if (dic.Contains(t))
+            if (dic.Contains(word))
             {
                 return false;
             }
@@ -82,7 +82,7 @@ namespace Cydevex.JukeDoX.ViewModels
             return true;
         }
 
-        private bool CanCancel(string t)
+        private bool CanCancel(string word)
         {
             return true;
         }
@@ -91,13 +91,13 @@ namespace Cydevex.JukeDoX.ViewModels
         {
             var dic = Dic.Value;
 
-            var val = Text.Value;
+            var word = Text.Value;
 
 
             // Only the word is supplied; the reading is left empty.
             dic.Register(new VoiceDictionaryEntry
             {
-                 Word = val, 
+                 Word = word, 
                  Reading = string.Empty,
                  Kind = 0,
                  Option = 0,
@@ -113,12 +113,12 @@ namespace Cydevex.JukeDoX.ViewModels
         {
             var dic = Dic.Value;
 
-            var val = Text.Value;
-            if (CanOK(val) && ConfirmSave(val))
+            var word = Text.Value;
+            if (CanOK(word) && ConfirmSave(word))
             {
                 dic.Register(new VoiceDictionaryEntry
                 {
-                    Word = val,
+                    Word = word,
                     Reading = string.Empty,
                     Kind = 0,
                     Option = 0,
@@ -132,14 +132,14 @@ namespace Cydevex.JukeDoX.ViewModels
         /// Called only after CanOK passed, so Dic.Value is set here. Empty text or a word already
         /// in the dictionary returns false without a prompt.
         /// </summary>
-        private bool ConfirmSave(string val)
+        private bool ConfirmSave(string word)
         {
-            if (string.IsNullOrEmpty(val))
+            if (string.IsNullOrEmpty(word))
             {
                 return false;
             }
 
-            if (Dic.Value.Contains(val))
+            if (Dic.Value.Contains(word))
             {
                 return false;
             }
