@@ -99,8 +99,8 @@ namespace Cydevex.JukeDoX.ViewModels
             {
                  Word = word, 
                  Reading = string.Empty,
-                 Kind = 0,
-                 Option = 0,
+                 Kind = VoiceDictionaryEntryKinds.Unknown,
+                 Option = VoiceDictionaryEntryOptions.None,
             });
 
             this.CloseRequested?.Invoke(this, EventArgs.Empty);
@@ -120,8 +120,8 @@ namespace Cydevex.JukeDoX.ViewModels
                 {
                     Word = word,
                     Reading = string.Empty,
-                    Kind = 0,
-                    Option = 0,
+                    Kind = VoiceDictionaryEntryKinds.Unknown,
+                    Option = VoiceDictionaryEntryOptions.None,
                 });
             }
 
