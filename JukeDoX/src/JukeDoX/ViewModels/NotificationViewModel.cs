@@ -37,11 +37,9 @@ namespace Cydevex.JukeDoX.ViewModels
 
             // Null notifications and blank text never enter the list, though Notification itself
             // still holds them.
-            var notificationAdmits = Notification
-                .Where(n => !string.IsNullOrWhiteSpace(n?.Text));
-
-
-            this.Notifications = notificationAdmits.ToReactiveCollection();
+            this.Notifications = Notification
+                .Where(n => !string.IsNullOrWhiteSpace(n?.Text))
+                .ToReactiveCollection();
 
 
 
@@ -62,11 +60,9 @@ namespace Cydevex.JukeDoX.ViewModels
 
             this.Notification = new ReactiveProperty<Notification>();
 
-            var notificationAdmits = Notification
-                .Where(n => !string.IsNullOrWhiteSpace(n?.Text));
-
-
-            this.Notifications = notificationAdmits.ToReactiveCollection();
+            this.Notifications = Notification
+                .Where(n => !string.IsNullOrWhiteSpace(n?.Text))
+                .ToReactiveCollection();
 
 
 
