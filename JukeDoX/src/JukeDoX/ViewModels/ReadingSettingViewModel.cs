@@ -33,9 +33,9 @@ namespace Cydevex.JukeDoX.ViewModels
 
 
 
-        public ReadingSettingViewModel(IPlaybackSetting set)
+        public ReadingSettingViewModel(IPlaybackSetting setting)
         {
-            this.setting = set;
+            this.setting = setting;
 
             this.TableReadModes = new[]
             {
