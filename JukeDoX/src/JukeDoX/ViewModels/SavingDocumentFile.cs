@@ -14,11 +14,11 @@ namespace Cydevex.JukeDoX.ViewModels
         private readonly DocumentFile file;
         private readonly DocumentManager docman;
 
-        public SavingDocumentFile(DocumentFile d, DocumentManager docman)
+        public SavingDocumentFile(DocumentFile file, DocumentManager docman)
         {
-            this.file = d;
+            this.file = file;
             this.docman = docman;
-            this.FileName = d.FileName;
+            this.FileName = file.FileName;
             this.IsSaved = new ReactiveProperty<bool>(false);
             // A saved row cannot be saved again.
             this.Save = this.IsSaved.Select(b => !b).ToAsyncReactiveCommand();
