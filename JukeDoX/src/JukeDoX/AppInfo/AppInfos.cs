@@ -19,35 +19,29 @@ namespace Cydevex.JukeDoX.AppInfo
         /// </summary>
         public static string GetAppCompany()
         {
-            var c = GetCustomAttribute<AssemblyCompanyAttribute>(Assembly.GetExecutingAssembly());
-            return c.Company;
+            return GetCustomAttribute<AssemblyCompanyAttribute>(Assembly.GetExecutingAssembly()).Company;
         }
 
         public static string GetAppCopyright()
         {
-            var c = GetCustomAttribute<AssemblyCopyrightAttribute>(Assembly.GetExecutingAssembly());
-            return c.Copyright;
+            return GetCustomAttribute<AssemblyCopyrightAttribute>(Assembly.GetExecutingAssembly()).Copyright;
         }
 
         public static string GetAppDescription()
         {
-            var c = GetCustomAttribute<AssemblyDescriptionAttribute>(Assembly.GetExecutingAssembly());
-            return c.Description;
+            return GetCustomAttribute<AssemblyDescriptionAttribute>(Assembly.GetExecutingAssembly()).Description;
         }
 
         public static string GetAppProduct()
         {
-            var c = GetCustomAttribute<AssemblyProductAttribute>(Assembly.GetExecutingAssembly());
-            return c.Product;
+            return GetCustomAttribute<AssemblyProductAttribute>(Assembly.GetExecutingAssembly()).Product;
         }
         /// <summary>
         /// Assembly version from the name, not the file or informational version.
         /// </summary>
         public static Version GetAppVer()
         {
-            var _assembly = System.Reflection.Assembly.GetExecutingAssembly();
-            var name = _assembly.GetName();
-            return name.Version;
+            return System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
         }
 
         /// <summary>
@@ -61,9 +55,7 @@ namespace Cydevex.JukeDoX.AppInfo
         {
             // Returns null when the attribute is absent or applied more than once throws from the
             // framework call.
-            T val = Attribute.GetCustomAttribute(a, typeof(T))
-                as T;
-            return val;
+            return Attribute.GetCustomAttribute(a, typeof(T)) as T;
         }
     }
 }
