@@ -48,14 +48,14 @@ namespace Cydevex.JukeDoX.AppInfo
         /// 指定したAssemblyからカスタム属性オブジェクトを取得する
         /// </summary>
         /// <typeparam name="T">取得する属性型</typeparam>
-        /// <param name="a">対象Assembly</param>
+        /// <param name="assembly">対象Assembly</param>
         /// <returns>指定された型のカスタム属性</returns>
-        private static T GetCustomAttribute<T>(Assembly a)
+        private static T GetCustomAttribute<T>(Assembly assembly)
             where T : Attribute
         {
             // Returns null when the attribute is absent or applied more than once throws from the
             // framework call.
-            return Attribute.GetCustomAttribute(a, typeof(T)) as T;
+            return Attribute.GetCustomAttribute(assembly, typeof(T)) as T;
         }
     }
 }
