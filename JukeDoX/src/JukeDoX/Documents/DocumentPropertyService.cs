@@ -19,8 +19,7 @@ namespace Cydevex.JukeDoX.Documents
         {
             if (docman.CurrentDocument == null)
                 return;
-            var props = docman.CurrentDocument.Properties;
-            ShowPropertyDialog(props);
+            ShowPropertyDialog(docman.CurrentDocument.Properties);
         }
 
         /// <summary>
@@ -30,8 +29,7 @@ namespace Cydevex.JukeDoX.Documents
         {
             if (file?.Document == null)
                 return;
-            var props = file.Document.Properties;
-            ShowPropertyDialog(props);
+            ShowPropertyDialog(file.Document.Properties);
         }
 
         private void ShowPropertyDialog(DocumentProperty props)
