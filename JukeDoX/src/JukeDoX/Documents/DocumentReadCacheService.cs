@@ -20,8 +20,7 @@ namespace Cydevex.JukeDoX.Documents
 
         public string CopyFile(string filepath)
         {
-            var ext = Path.GetExtension(filepath);
-            var copyDest = GetCacheFilePath(ext);
+            var copyDest = GetCacheFilePath(Path.GetExtension(filepath));
             // File.Copy without overwrite throws if copyDest exists. The name was checked unused
             // just above.
             File.Copy(filepath, copyDest);
@@ -60,8 +59,7 @@ namespace Cydevex.JukeDoX.Documents
         /// </summary>
         public Uri WriteImageCache(Stream imageSourceStream)
         {
-            var ext = ".png";
-            var dest = GetCacheFilePath(ext);
+            var dest = GetCacheFilePath(".png");
             try
             {
                 using (var image = Image.FromStream(imageSourceStream))
