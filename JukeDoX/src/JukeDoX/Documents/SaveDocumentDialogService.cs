@@ -10,17 +10,17 @@ namespace Cydevex.JukeDoX.Documents
     {
         private readonly CommonSaveFileDialog sfd;
 
-        public SaveDocumentDialogService(WriterSelector ws)
+        public SaveDocumentDialogService(WriterSelector writerSelector)
         {
-            sfd = InitSaveDialog(ws.Filter);
+            sfd = InitSaveDialog(writerSelector.Filter);
         }
 
         private CommonSaveFileDialog InitSaveDialog(Tuple<string,string>[] filters)
         {
             var sfd = new CommonSaveFileDialog();
-            foreach(var f in filters)
+            foreach(var filter in filters)
             {
-                sfd.Filters.Add(new CommonFileDialogFilter(f.Item1, f.Item2));
+                sfd.Filters.Add(new CommonFileDialogFilter(filter.Item1, filter.Item2));
             }
             return sfd;
         }
@@ -50,13 +50,13 @@ namespace Cydevex.JukeDoX.Documents
         /// <summary>
         /// The loop stops at the first numbered path for which File.Exists is false.
         /// </summary>
-        private static string EnsurePath(string w)
+        private static string EnsurePath(string path)
         {
-            var fixedPath = w;
+            var fixedPath = path;
             var i = 1;
             do
             {
-                fixedPath = GetModified(w, i);
+                fixedPath = GetModified(path, i);
                 i++;
             }
             while (File.Exists(fixedPath));
