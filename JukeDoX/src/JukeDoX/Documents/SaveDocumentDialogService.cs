@@ -69,8 +69,7 @@ namespace Cydevex.JukeDoX.Documents
             var file = Path.GetFileNameWithoutExtension(orig);
             var ext = Path.GetExtension(orig);
             var add = string.Format("({0})", i);
-            var w = file + add + ext;
-            return Path.Combine(dir, w);
+            return Path.Combine(dir, file + add + ext);
         }
     }
 }
