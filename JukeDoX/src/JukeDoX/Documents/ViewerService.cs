@@ -96,9 +96,9 @@ namespace Cydevex.JukeDoX.Documents
         /// </summary>
         public void InputTag(string tagName, string value)
         {
-            var r = new TextRange(this.rtb.CaretPosition, this.rtb.CaretPosition);
-            r.Text = "＜" + tagName + "：：" + value + "＞";
-            this.rtb.CaretPosition = r.End;
+            var range = new TextRange(this.rtb.CaretPosition, this.rtb.CaretPosition);
+            range.Text = "＜" + tagName + "：：" + value + "＞";
+            this.rtb.CaretPosition = range.End;
         }
 
         /// <summary>
