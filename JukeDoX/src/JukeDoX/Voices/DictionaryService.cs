@@ -73,12 +73,12 @@ namespace Cydevex.JukeDoX.Voices {
 
     public void Export(IDIC d) {
       // The owner is the active window, or null when none is active.
-      var fw = Application.Current.Windows.OfType<Window>().
+      var owner = Application.Current.Windows.OfType<Window>().
         SingleOrDefault(w => w.IsActive);
       fileSave.DefaultFileName = "新しい" + init.ExportDescription;
       fileSave.DefaultExtension = init.ExportExtension;
       // Cancelling writes nothing.
-      if (fileSave.ShowDialog(fw) == CommonFileDialogResult.Ok) {
+      if (fileSave.ShowDialog(owner) == CommonFileDialogResult.Ok) {
         using (var dw = new Cydevex.Voices.Dictionary.DictionaryWriter(fileSave.FileName)) {
           dw.Write(d);
         }
@@ -107,9 +107,9 @@ namespace Cydevex.JukeDoX.Voices {
     }
 
     private Entry[] SelectImportEntry(IDIC d) {
-      var fw = Application.Current.Windows.OfType<Window>().
+      var owner = Application.Current.Windows.OfType<Window>().
         SingleOrDefault(w => w.IsActive);
-      if (fileOpen.ShowDialog(fw) == CommonFileDialogResult.Ok) {
+      if (fileOpen.ShowDialog(owner) == CommonFileDialogResult.Ok) {
         // The selection dialog is shown inside these using blocks, so the file stays open until
         // the user closes it.
         using (var fs = File.OpenRead(fileOpen.FileName))
@@ -133,9 +133,9 @@ namespace Cydevex.JukeDoX.Voices {
     private void ShowFsAddDialog(IDIC d, string word, string reading) {
       var w = new Cydevex.Voices.FineSpeech.WPF.View.FineSpeechModifyEntryView();
       // When the converter returns null, the text is used as given.
-      var _w = fsConv.ConvertWord(word) ?? word;
-      var _r = fsConv.ConvertReading(reading) ?? reading;
-      w.VM.Model.Init(d, _w, _r, null, true);
+      var fsWord = fsConv.ConvertWord(word) ?? word;
+      var fsReading = fsConv.ConvertReading(reading) ?? reading;
+      w.VM.Model.Init(d, fsWord, fsReading, null, true);
       // Setting DialogResult on a window shown with ShowDialog closes it. The result is not read
       // afterwards.
       w.VM.CloseWindow = () => { w.DialogResult = true; };
@@ -170,10 +170,10 @@ namespace Cydevex.JukeDoX.Voices {
       var w = new ImportSelectionView();
       w.VM.Reset(es, d);
       w.ShowDialog();
-      var tes = w.VM.GetResult();
+      var result = w.VM.GetResult();
       // A null result from the view model is handled the same way as a cancel.
-      if (tes == null) return null;
-      return tes.ToArray();
+      if (result == null) return null;
+      return result.ToArray();
     }
   }
 }
