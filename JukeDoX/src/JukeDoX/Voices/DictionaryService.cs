@@ -48,8 +48,7 @@ namespace Cydevex.JukeDoX.Voices {
     }
 
     public void ShowManager() {
-      var p = new DictionaryManagerDialog();
-      p.ShowDialog();
+      new DictionaryManagerDialog().ShowDialog();
     }
 
     public void ShowAdd(IDIC d, string word = "", string reading = "") {
@@ -115,8 +114,7 @@ namespace Cydevex.JukeDoX.Voices {
         using (var fs = File.OpenRead(fileOpen.FileName))
         using (var sr = new StringReader(fs.ReadAsText()))
         using (var er = new Cydevex.Voices.Dictionary.DictionaryReader(sr)) {
-          var entries = er.GetEntries();
-          return ShowImportDialog(entries, d);
+          return ShowImportDialog(er.GetEntries(), d);
         }
       }
       else return null;
