@@ -390,7 +390,7 @@ namespace Cydevex.JukeDoX.Controls.ViewModels
         /// </summary>
         private string GetNarrator()
         {
-            // With FSV3 as the default engine the narrator is FSKind; otherwise it is the
+            // With FineSpeech as the default engine the narrator is FSKind; otherwise it is the
             // configured SAPI voice name.
             if (this.voice.Setting.DefaultEngine == VoiceEngine.FineSpeech)
             {
@@ -404,7 +404,7 @@ namespace Cydevex.JukeDoX.Controls.ViewModels
         /// </summary>
         private VoiceLanguage GetLanguage()
         {
-            // FSV3 always yields Japanese. Otherwise the language is whatever the configured SAPI
+            // FineSpeech always yields Japanese. Otherwise the language is whatever the configured SAPI
             // voice reports.
             if (this.voice.Setting.DefaultEngine == VoiceEngine.FineSpeech)
             {

@@ -10,7 +10,7 @@ namespace Cydevex.JukeDoX.Controls.Setting.ViewModels
     using Reactive.Bindings.Extensions;
 
     /// <summary>
-    /// 精舎設定パネルのViewModel
+    /// FineSpeech設定パネルのViewModel
     /// </summary>
     public class FineSpeechSettingViewModel
     {

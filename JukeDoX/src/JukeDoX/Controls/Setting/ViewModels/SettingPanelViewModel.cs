@@ -56,7 +56,7 @@ namespace Cydevex.JukeDoX.Controls.Setting.ViewModels
         }
 
         /// <summary>
-        /// 精舎を選択状態／非選択状態を切り替えます。
+        /// FineSpeechを選択状態／非選択状態を切り替えます。
         /// </summary>
         public ReactiveProperty<bool> IsFineSpeechSelected { get; private set; }
         /// <summary>
